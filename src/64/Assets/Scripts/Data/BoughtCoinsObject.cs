@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BoughtCoinsObject:BoughtProductObject {
+
+	public BoughtCoinsObject() : base() {}
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class BoughtPotionObject:BoughtConsumableObject {
+
+	public BoughtPotionObject() : base() {}
+}

@@ -1,0 +1,30 @@
+using UnityEngine;
+using UnityEngine.UI;
+using DG.Tweening;
+using SimpleJSON;
+
+[ExecuteInEditMode]
+public class SafeAreaController : MonoBehaviour
+{
+    public SafeAreaBehaviourMode behaviour;
+    void Start()
+    {
+        if ((int)Screen.safeArea.height != Screen.height)
+        {
+            if (behaviour == SafeAreaBehaviourMode.MOVE_POSITION)
+            {
+                transform.position = new Vector3(transform.position.x, transform.position.y - 40, 0);
+              
+                
+            }
+            else
+            {
+                Rect rectTransform = GetComponent<RectTransform>().rect;
+                GetComponent<RectTransform>().sizeDelta = new Vector2(rectTransform.width, rectTransform.height + 40);
+            }
+            
+        }
+    }
+
+  
+}

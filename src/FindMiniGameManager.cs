@@ -1,0 +1,22 @@
+using UnityEngine;
+
+public class FindMiniGameManager : MiniGameManager
+{
+    void Start()
+    {
+        minigameStatus = Singleton<PlayerController>.I.minigamesStatus.Find(x => x.id == 8);
+        minigameStatus.ResetCurrentScore();
+    }
+
+    public override void ContinueMiniGame()
+    {
+        FindObjectOfType<FindBoardGameController>().PlayNextLevel(true);
+        base.ContinueMiniGame();
+    }
+
+    public override void QuitMiniGame()
+    {
+        minigameStatus.gamesPlayed++;
+        base.QuitMiniGame();
+    }
+}
