@@ -25,7 +25,7 @@ public class NotificationLayerController : MonoBehaviour
         popupInstance.autoCloseIn = autoCloseIn;
         popupInstance.callbackOnClick = callbackOnClick;
 
-        popupInstance.transform.SetParent(GameObject.Find("ForcedCanvasModal").GetComponent<Transform>(), false);
+        popupInstance.transform.SetParent(GameObject.Find("ForcedModalCanvas").GetComponent<Transform>(), false);
        
         return popupInstance;
     }

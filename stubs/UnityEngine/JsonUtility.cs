@@ -1,0 +1,14 @@
+// Stand-in for Unity's UnityEngine.JsonUtility: handed on to System.Text.Json with fields included.
+using System.Text.Json;
+
+namespace UnityEngine
+{
+	public static class JsonUtility
+	{
+		static readonly JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true };
+		static readonly JsonSerializerOptions pretty = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true };
+
+		public static string ToJson(object obj, bool prettyPrint = false) { return obj == null ? "" : JsonSerializer.Serialize(obj, obj.GetType(), prettyPrint ? pretty : options); }
+		public static T FromJson<T>(string json) { return JsonSerializer.Deserialize<T>(json, options); }
+	}
+}
