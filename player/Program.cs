@@ -74,16 +74,18 @@ public static class Program
 		foreach (MethodInfo m in live.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)) {
 			if (m.Name != name) continue;
 			ParameterInfo[] ps = m.GetParameters();
-			if (arg == null && ps.Length == 0) { m.Invoke(live, null); return; }
-			if (arg != null && ps.Length == 1) {
-				object value;
-				if (ps[0].ParameterType == typeof(int)) value = int.Parse(arg, CultureInfo.InvariantCulture);
-				else if (ps[0].ParameterType == typeof(string)) value = arg;
-				else if (ps[0].ParameterType.IsEnum) value = Enum.Parse(ps[0].ParameterType, arg);
+			int given = arg == null ? 0 : 1;
+			if (ps.Length < given || Array.Exists(ps, p => p.Position >= given && !p.IsOptional)) continue;
+			object[] values = Array.ConvertAll(ps, p => p.DefaultValue);
+			if (arg != null) {
+				Type t = ps[0].ParameterType;
+				if (t == typeof(int)) values[0] = int.Parse(arg, CultureInfo.InvariantCulture);
+				else if (t == typeof(string)) values[0] = arg;
+				else if (t.IsEnum) values[0] = Enum.Parse(t, arg);
 				else continue;
-				m.Invoke(live, new[] { value });
-				return;
 			}
+			m.Invoke(live, values);
+			return;
 		}
 		throw new Exception("no method " + target + (arg == null ? "()" : "(" + arg + ")"));
 	}

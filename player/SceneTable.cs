@@ -7,6 +7,553 @@ public static class SceneTable
 	public static void Register()
 	{
 		Engine.scenes["LoadingScene"] = () => {
+			Engine.Spawn<Canvas>("ModalCanvas");
+			Engine.Spawn<Canvas>("ForcedModalCanvas");
+			Engine.Spawn<RemoteLogger>("RemoteLogger");
+			Engine.Spawn<LoadingSceneController>("LoadingSceneController", c => {
+				c.introCanvas.SetActive(false);
+				c.loadingCanvas.SetActive(false);
+				c.popupIntro.transform.SetParent(c.introCanvas.transform, false);
+				c.popupAdopt.transform.SetParent(c.introCanvas.transform, false);
+				AdoptPopup(c.popupAdopt, c.popupAnimation, c.errorLabel, c.blackFront);
+			});
 		};
+		Engine.scenes["IntroScene"] = () => {
+			Engine.Spawn<Spine.Unity.SkeletonAnimation>("IntroAnimation", s => {
+				IntroAnimationController c = s.gameObject.AddComponent<IntroAnimationController>();
+				AdoptPopup(c.popupAdopt, c.popupAnimation, c.errorLabel, c.blackFront);
+			});
+		};
+		Engine.scenes["MainScene"] = () => {
+			Engine.Spawn<Camera>("Main Camera", c => {
+				c.gameObject.tag = "MainCamera";
+				c.orthographicSize = 960;
+				c.transform.position = new Vector3(540, 960, -10);
+			});
+			Transform canvas = Engine.Spawn<Canvas>("MainCanvas").transform;
+			Engine.Spawn<Canvas>("ForcedModalCanvas");
+			Engine.Spawn<Canvas>("ModalCanvas");
+
+			// The four rooms (order = NextRoom order), each with the children DirtController looks up by name.
+			var rooms = new System.Collections.Generic.List<RoomController>();
+			foreach (var r in new[] { (ROOM.BEDROOM, "BedroomContainer"), (ROOM.BATHROOM, "BathroomContainer"),
+					(ROOM.DINNINGROOM, "DinningroomContainer"), (ROOM.KITCHEN, "KitchenContainer") }) {
+				rooms.Add(Engine.Spawn<RoomController>(r.Item2, room => {
+					room.room = r.Item1;
+					foreach (string child in new[] { "DirtElementsZone", "ZSeparator" }) {
+						var rt = (RectTransform)new GameObject(child).transform;
+						rt.SetParent(room.transform, false);
+						rt.position = new Vector3(540, 500);
+						rt.sizeDelta = new Vector2(900, 400);
+					}
+					room.lightsOff = Engine.Spawn<UnityEngine.UI.Image>("LightsOff", null, room.transform).gameObject;
+					if (r.Item1 != ROOM.KITCHEN) return;
+					// The kitchen table: 6 plates (food first, then potions), each with a "ConsumableIcon" collider.
+					Engine.Spawn<BoxCollider2D>("Table", t => { t.size = new Vector2(1080, 150); t.transform.position = new Vector3(540, 200); }, room.transform);
+					Engine.Spawn<ConsumablesTableController>("ConsumablesTable", table => {
+						for (int i = 0; i < 6; i++) {
+							int x = 165 + 150 * i;
+							table.plates.Add(Engine.Spawn<ConsumablePlateElement>("Plate" + i, p => {
+								p.transform.position = new Vector3(x, 350);
+								p.consumableIcon = Engine.Spawn<UnityEngine.UI.Image>("ConsumableIcon", icon => {
+									icon.gameObject.AddComponent<Canvas>();
+									icon.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(120, 120);
+								}, p.transform);
+								p.ghostConsumable = Engine.Spawn<UnityEngine.UI.Image>("GhostConsumable", g => g.gameObject.AddComponent<Canvas>(), p.transform);
+								p.quantityLabel = Engine.Spawn<UnityEngine.UI.Text>("QuantityLabel", null, p.transform);
+							}, table.transform));
+						}
+					}, room.transform);
+				}, canvas));
+			}
+
+			// The pet: Spine skeleton + its two behaviours, and the touch zones CharacterController raycasts by name.
+			CharacterController character = Engine.Spawn<Spine.Unity.SkeletonAnimation>("Character", s => {
+				s.transform.position = new Vector3(540, 900);
+				var cc = s.gameObject.AddComponent<CharacterController>();
+				cc.characterAnimation = s;
+				cc.characterAnimationController = s.gameObject.AddComponent<CharacterAnimationController>();
+				foreach (var z in new[] { ("FullBodyZone", 0f, 0f, 400f, 500f), ("FaceZone", 0f, 140f, 300f, 180f),
+						("MouthZone", 0f, 100f, 120f, 80f), ("BodyZone", 0f, -110f, 300f, 250f), ("TailZone", 260f, -180f, 120f, 120f) })
+					Engine.Spawn<BoxCollider2D>(z.Item1, c => { c.offset = new Vector2(z.Item2, z.Item3); c.size = new Vector2(z.Item4, z.Item5); }, s.transform);
+			}, canvas).GetComponent<CharacterController>();
+
+			Engine.Spawn<StatusBarsController>("StatusBars", null, canvas);
+			Engine.Spawn<ExpBarController>("ExpBar", null, canvas);
+			Engine.Spawn<CashBarController>("CashBar", null, canvas);
+			Engine.Spawn<ButtonShopController>("ButtonShop", null, canvas);
+
+			// The scene controller, and the room dirt (one DirtController; its images sit under it, always active,
+			// each dirt image named by DIRT_ELEMENT, with a Canvas and a Button that picks it up); the two reference each other.
+			Engine.Spawn<MainSceneController>("MainSceneController", m => {
+				m.rooms = rooms;
+				m.character = character;
+				m.dirtController = Engine.Spawn<DirtController>("DirtController", d => {
+					d.mainSceneController = m;
+					foreach (System.Collections.Generic.List<UnityEngine.UI.Image> list in new[] { d.dirtKitchenElements, d.dirtDinningroomElements, d.dirtBathroomElements })
+						foreach (string name in System.Enum.GetNames(typeof(DIRT_ELEMENT)))
+							list.Add(Engine.Spawn<UnityEngine.UI.Image>(name, i => { i.gameObject.AddComponent<Canvas>(); i.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => d.CleanElement(i.gameObject)); }, d.transform));
+					d.dirtBg.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(d.CleanDirtBg);
+				}, canvas);
+			});
+		};
+		Engine.scenes["MinigamesScene"] = () => {
+			GameObject canvas = new GameObject("Canvas");
+			canvas.SetActive(false);
+			T Panel<T>(string name, System.Action<T> setup = null) where T : GenericPanelController {
+				return Engine.Spawn<T>(name, p => { p.gameObject.AddComponent<CanvasGroup>(); if (setup != null) setup(p); }, canvas.transform, false);
+			}
+			UIPanelMinigameDailyRanking daily = Panel<UIPanelMinigameDailyRanking>("UIPanelMinigameDailyRanking", p => p.rankingListElement = RankingRow(p.transform));
+			UIPanelMinigameGlobalRanking global = Panel<UIPanelMinigameGlobalRanking>("UIPanelMinigameGlobalRanking", p => p.rankingListElement = RankingRow(p.transform));
+			PopupEnergyOptionsController energy = Panel<PopupEnergyOptionsController>("PopupEnergyOptions");
+			UIPanelMinigame panel = Panel<UIPanelMinigame>("UIPanelMinigame", p => {
+				p.UIPanelMinigameDailyRanking = daily;
+				p.UIPanelMinigameGlobalRanking = global;
+				p.popupEnergyOptions = energy;
+			});
+			UIPanelGlobalRanking trophies = Panel<UIPanelGlobalRanking>("UIPanelGlobalRanking", p => {
+				p.rankingListElement = RankingRow(p.transform);
+				for (int i = 0; i < 3; i++) p.globalPrizesElements.Add(Labelled("GlobalPrize", p.transform, "LabelTrophiesQuantity", "LabelStickersPacksQuantity", "StickersPackIcon"));
+			});
+			UIPanelUnlockAllGames unlock = Panel<UIPanelUnlockAllGames>("UIPanelUnlockAllGames");
+			MinigameIconObjectController icon = Engine.Spawn<MinigameIconObjectController>("MinigameIcon", null, canvas.transform);
+			Engine.Spawn<MinigamesSceneController>("MinigamesSceneController", c => {
+				c.refMinigameIconObject = icon.gameObject;
+				c.UIPanelMinigame = panel;
+				c.UIPanelGlobalRanking = trophies;
+				c.UIPanelUnlockAllMinigames = unlock;
+			}, canvas.transform);
+			canvas.SetActive(true);
+		};
+		Engine.scenes["BasketMiniGameScene"] = () => {
+			Transform scene = MinigameScene();
+			GameObject ball = Prefab("Prefabs/MiniGames/Basket/BasketBall", go => {
+				go.AddComponent<Rigidbody2D>().isKinematic = true;
+				go.AddComponent<SpringJoint2D>();
+				go.AddComponent<CircleCollider2D>();
+				go.AddComponent<TriggerBall>();
+			});
+			Tagged("MidPoint", "minigame.basket.midpoint", scene).AddComponent<Rigidbody2D>();
+			foreach (string colour in new[] { "red", "green", "yellow" }) {
+				Tagged("Star", "minigame.basket.star." + colour, scene).AddComponent<BoxCollider2D>();
+				Tagged("Need", "minigame.basket.need." + colour, scene).AddComponent<BoxCollider2D>();
+			}
+			Tagged("Down", "minigame.basket.down", scene).AddComponent<BoxCollider2D>();
+			Engine.Spawn<BasketMiniGameManager>("BasketMiniGameManager", m => {
+				m.gameObject.AddComponent<TimerMiniGameController>();
+				m.extraContinueTime = 10f;
+			}, scene);
+			Engine.Spawn<BasketBoardGameController>("BasketBoardGameController", b => {
+				b.minTimeSpawn = 4f;
+				b.maxTimeSpawn = 8f;
+				b.TimerIcon.tag = "minigame.basket.timer";
+			}, scene);
+			Engine.Spawn<PlayerBasketMiniGameController>("PlayerBasketMiniGameController", p => {
+				p.basketBallPrefab = ball;
+				p.maxStrtch = 150f;
+			}, scene);
+			scene.gameObject.SetActive(true);
+		};
+		Engine.scenes["BubblesMiniGameScene"] = () => {
+			Transform scene = MinigameScene();
+			GameObject bubble = Prefab("Prefabs/MiniGames/Bubbles/Bubble", go => {
+				go.tag = "minigame.bubbles.bubble";
+				go.AddComponent<SpriteRenderer>().sprite = new Sprite();
+				go.AddComponent<Rigidbody2D>().isKinematic = true;
+				go.AddComponent<CircleCollider2D>();
+				go.AddComponent<BubbleCell>();
+			});
+			Tagged("BubblesLimit", "minigame.bubbles.bubbleslimit", scene).AddComponent<BoxCollider2D>();
+			Tagged("TopLimit", "minigame.bubbles.toplimit", scene).AddComponent<BoxCollider2D>();
+			Engine.Spawn<BubblesMiniGameManager>("BubblesMiniGameManager", null, scene);
+			Engine.Spawn<BubblesBoardGameController>("BubblesBoardGameController", b => {
+				b.bubblePrefab = bubble;
+				b.gridEmptyWidth = 8;
+				b.gridEmptyHeight = 14;
+				b.bubblePanelHeight = 5;
+				b.colorsAmount = 3;
+			}, scene);
+			BubblesPlayerController player = Engine.Spawn<BubblesPlayerController>("BubblesPlayerController", null, scene);
+			Engine.Spawn<GuideLine>("GuideLine", null, player.transform);
+			scene.gameObject.SetActive(true);
+		};
+		Engine.scenes["FindMiniGameScene"] = () => {
+			Transform scene = MinigameScene();
+			GameObject cup = Prefab("Prefabs/MiniGames/Find/Cup", go => {
+				go.tag = "minigame.find.cup";
+				go.AddComponent<BoxCollider2D>();
+				go.AddComponent<FindCup>();
+			});
+			Engine.Spawn<FindMiniGameManager>("FindMiniGameManager", null, scene);
+			Engine.Spawn<FindBoardGameController>("FindBoardGameController", b => {
+				b.cupPrefab = cup;
+				foreach (int n in new[] { 3, 4, 6 }) {
+					Transform[] points = new Transform[n];
+					for (int i = 0; i < n; i++) points[i] = Tagged("Cup" + n + "-" + i, "Untagged", b.transform).transform;
+					Set(b, "cups" + n + "Position", points);
+				}
+			}, scene);
+			scene.gameObject.SetActive(true);
+		};
+		Engine.scenes["FoodShopScene"] = () => {
+			new GameObject("ShoppingCartContainer");
+			Engine.Spawn<FoodShopSceneController>("FoodShopSceneController", c => {
+				for (int i = 0; i < 6; i++) {
+					c.food.Add(Engine.Spawn<FoodElementController>("Food" + i, f => {
+						f.gameObject.AddComponent<UnityEngine.UI.Button>();
+						f.foodShelf = Engine.Spawn<FoodShelfController>("Shelf", null, f.transform);
+					}, c.transform));
+				}
+				c.elementsToHideInTutorial = new[] { Tagged("ButtonBack", "Untagged", c.transform), Tagged("ButtonPotions", "Untagged", c.transform) };
+				c.character = Engine.Spawn<CharacterController>("Character", p => {
+					p.manualMode = true;
+					p.interactable = false;
+					p.characterAnimation = p.gameObject.AddComponent<Spine.Unity.SkeletonAnimation>();
+					p.characterAnimationController = p.gameObject.AddComponent<CharacterAnimationController>();
+				}, c.transform, false).gameObject;
+			});
+		};
+		Engine.scenes["ClothesShopScene"] = () => {
+			Engine.Spawn<CharacterController>("Character", p => {
+				p.characterAnimation = p.gameObject.AddComponent<Spine.Unity.SkeletonAnimation>();
+				p.characterAnimationController = p.gameObject.AddComponent<CharacterAnimationController>();
+			});
+			ClothesShopSelectorController selector = Engine.Spawn<ClothesShopSelectorController>("ClothesShopSelector", null, null, false);
+			Engine.Spawn<ClothesShopSceneController>("ClothesShopSceneController", c => {
+				foreach (string type in new[] { "hats", "glasses", "skins", "jackets", "others" }) {
+					c.slotControllers.Add(Engine.Spawn<ClothesSlotController>(type, s => {
+						s.type = type;
+						s.clothesShopSelector = selector;
+						foreach (string child in new[] { "Background", "Icon" }) Tagged(child, "Untagged", s.transform).AddComponent<UnityEngine.UI.Image>();
+					}, c.transform));
+				}
+			});
+		};
+		Engine.scenes["CashShopScene"] = () => {
+			Engine.Spawn<CashBarController>("CashBar");
+			RewardAnimator();
+			Engine.Spawn<CashShopSceneController>("CashShopSceneController", c => {
+				c.coinsProductButtonControllers = new CoinsProductButtonController[3];
+				c.diamondsProductButtonControllers = new DiamondsProductButtonController[3];
+				for (int i = 0; i < 3; i++) {
+					c.coinsProductButtonControllers[i] = Engine.Spawn<CoinsProductButtonController>("CoinsPack" + i, null, c.transform);
+					c.diamondsProductButtonControllers[i] = Engine.Spawn<DiamondsProductButtonController>("DiamondsPack" + i, null, c.transform);
+				}
+			});
+		};
+		Engine.scenes["BlogScene"] = () => {
+			Engine.Spawn<BlogSceneController>("BlogSceneController");
+		};
+		Engine.scenes["AlbumScene"] = () => {
+			GameObject canvas = new GameObject("Canvas");
+			canvas.SetActive(false);
+			Engine.Spawn<CashBarController>("CashBar", null, canvas.transform);
+			RewardAnimator();
+			AlbumPrizeButtonContoller prize = Engine.Spawn<AlbumPrizeButtonContoller>("ButtonPrize", b => {
+				b.gameObject.AddComponent<UnityEngine.UI.Image>();
+				b.gameObject.AddComponent<UnityEngine.UI.Button>();
+			}, canvas.transform);
+			var sheets = new System.Collections.Generic.List<StickersSheetElementController>();
+			StickersSheetSelectorController selector = Engine.Spawn<StickersSheetSelectorController>("StickersSheetSelector", s => {
+				s.buttonPrize = prize;
+				s.stickersSheetContainers = new GameObject[2];
+				for (int i = 0; i < 2; i++) {
+					sheets.Add(Engine.Spawn<StickersSheetElementController>("StickersSheet" + (i + 1), e => {
+						e.sheet = (STICKERS_SHEETS)(i + 1);
+						e.transform.localPosition = new Vector3(1080 * i, 0, 0);
+						for (int n = 1; n <= 6; n++) e.stickerElements.Add(Engine.Spawn<StickerElementController>("Sticker", x => x.idLabel.text = "#" + (6 * i + n), e.transform));
+					}, s.panel));
+					s.stickersSheetContainers[i] = sheets[i].gameObject;
+				}
+			}, canvas.transform);
+			Prefab("Prefabs/StickerPrizeElement", go => go.tag = "StickerPrizeElement");
+			StickersPacksStackController stack = Engine.Spawn<StickersPacksStackController>("StickersPacksStack", st => {
+				st.sheets = sheets;
+				for (int i = 0; i < 3; i++) st.stackOfStickersPacks.Add(Engine.Spawn<Spine.Unity.SkeletonGraphic>("StickersPack", g => g.gameObject.AddComponent<UnityEngine.UI.Button>(), st.transform));
+				for (int i = 0; i < 7; i++) {
+					if (i < 3) st.normalPackPositions.Add(new GameObject("NormalPackPosition"));
+					if (i < 5) st.specialPackPositions.Add(new GameObject("SpecialPackPosition"));
+					st.uniquePackPositions.Add(new GameObject("UniquePackPosition"));
+				}
+			}, canvas.transform);
+			UIPanelStickersPacksShop shop = Engine.Spawn<UIPanelStickersPacksShop>("UIPanelStickersPacksShop", p => {
+				p.gameObject.AddComponent<CanvasGroup>();
+				for (int i = 0; i < 3; i++) p.stickersPacks.Add(Engine.Spawn<StickersPackElement>("StickersPackElement", null, p.transform));
+			}, canvas.transform, false);
+			Engine.Spawn<AlbumSceneController>("AlbumSceneController", a => {
+				a.stickersSheetsSelector = selector;
+				a.StickersPacksShop = shop;
+				a.stickersPacksStackController = stack;
+			}, canvas.transform);
+			canvas.SetActive(true);
+		};
+		Engine.scenes["PlayerAccountScene"] = () => {
+			GameObject canvas = new GameObject("Canvas");
+			canvas.SetActive(false);
+			UIPanelLevelUp levelUp = Engine.Spawn<UIPanelLevelUp>("UIPanelLevelUp", p => {
+				p.gameObject.AddComponent<CanvasGroup>();
+				p.character = Engine.Spawn<CharacterController>("Character", c => {
+					c.manualMode = true;
+					c.interactable = false;
+					c.characterAnimation = c.gameObject.AddComponent<Spine.Unity.SkeletonAnimation>();
+					c.characterAnimationController = c.gameObject.AddComponent<CharacterAnimationController>();
+				}, p.transform);
+			}, canvas.transform, false);
+			LevelPathController path = Engine.Spawn<LevelPathController>("LevelPath", l => {
+				l.panelLevelUp = levelUp;
+				Transform line = new GameObject("LevelLine").transform;
+				line.SetParent(l.levelElementsContainer.transform, false);
+				for (int level = 1; level <= 60; level++) {
+					Engine.Spawn<LevelPathElementController>(level.ToString(), e => {
+						e.gameObject.AddComponent<UnityEngine.UI.Image>();
+						Engine.Spawn<UnityEngine.UI.Text>("LevelLabel", null, e.transform);
+						Engine.Spawn<UnityEngine.UI.Image>("StickerPackIcon", null, e.transform);
+					}, line);
+				}
+			}, canvas.transform);
+			Engine.Spawn<PlayerAccountSceneController>("PlayerAccountSceneController", p => {
+				p.levelPathController = path;
+				p.settingsPanel.SetActive(false);
+				UIPanelCredits credits = Engine.Spawn<UIPanelCredits>("UIPanelCredits", c => c.gameObject.AddComponent<CanvasGroup>(), p.settingsPanel.transform, false);
+				Engine.Spawn<UnityEngine.UI.Button>("ButtonCredits", null, p.settingsPanel.transform).onClick.AddListener(credits.OpenPanel);
+			}, canvas.transform);
+			canvas.SetActive(true);
+		};
+		Engine.scenes["DailyMissionScene"] = () => {
+			GameObject canvas = new GameObject("Canvas");
+			canvas.SetActive(false);
+			Engine.Spawn<CashBarController>("CashBar", null, canvas.transform);
+			RewardAnimator();
+			Engine.Spawn<DailyMissionSceneController>("DailyMissionSceneController", d => {
+				for (int day = 1; day <= 5; day++) d.dailyMissionDayControllers.Add(Engine.Spawn<DailyMissionDayController>("Day" + day, c => {
+					c.gameObject.AddComponent<UnityEngine.UI.Image>();
+					c.timerInfo = Engine.Spawn<TimerController>("TimerInfo", t => {
+						t.timerType = TimerController.TIMER_TYPE.DAILY_MISSION;
+						t.prefixText = t.readyText = "";
+					}, c.transform).gameObject;
+				}, d.transform));
+			}, canvas.transform);
+			canvas.SetActive(true);
+		};
+		Engine.scenes["CarMiniGameScene"] = () => {
+			Transform root = MinigameScene(), prefabs = Holder(root);
+			Camera.main.orthographicSize = 960;
+			Engine.Spawn<CarMiniGameManager>("CarMiniGameManager", null, root);
+			Engine.Spawn<CarBoardGameController>("CarBoardGame", b => {
+				b.roadBackground.AddComponent<SpriteRenderer>().sprite = new Sprite();
+				b.roadBackground.AddComponent<AdjustScreen>();
+			}, root);
+			Engine.Spawn<Transform>("Destroyer", t => t.position = new Vector3(0, -1100), root);
+			Engine.Spawn<PlayerCarMovement>("PlayerCar", p => {
+				p.horizontalSpeed = 400;
+				p.transform.position = new Vector3(0, -600);
+				p.gameObject.AddComponent<SpriteRenderer>();
+				p.gameObject.AddComponent<BoxCollider2D>();
+				p.gameObject.AddComponent<Depth>();
+			}, root);
+			Engine.Spawn<WaveGeneratorController>("WaveGenerator", w => {
+				w.currentDifficulty = 1;
+				w.maxDifficulty = 10;
+				w.wavesPerLevel = 3;
+				w.accelerationPerLevel = 0.1f;
+				for (int i = 0; i < 9; i++) Engine.Spawn<Transform>(i / 3 + "-" + i % 3, t => t.position = new Vector3(-130 + 130 * (i % 3), 1100 + 300 * (i / 3)), w.transform.GetChild(0));
+				Set(w, "obstacles", new[] {
+					Piece<Car>(prefabs, "Car", "minigame.car.enemycar", c => c.probability = 4).gameObject,
+					Piece<CarFargo>(prefabs, "CarFargo", "minigame.car.enemycar", c => c.probability = 1).gameObject,
+					Piece<CarCobra>(prefabs, "CarCobra", "minigame.car.enemycar", c => c.probability = 1).gameObject,
+					Piece<RoadObstacle>(prefabs, "Hole", "minigame.car.hole", o => o.probability = 2).gameObject,
+					Piece<RoadObstacle>(prefabs, "Oil", "minigame.car.oil", o => o.probability = 2).gameObject });
+				Set(w, "powerups", new[] { Piece<RoadObstacle>(prefabs, "Star", "minigame.car.star").gameObject });
+			}, root);
+			root.gameObject.SetActive(true);
+		};
+		Engine.scenes["RunMiniGameScene"] = () => {
+			Transform root = MinigameScene(), prefabs = Holder(root);
+			PlayerCharacterController player = Engine.Spawn<PlayerCharacterController>("PlayerCharacter", p => p.gameObject.AddComponent<BoxCollider2D>(), root);
+			Engine.Spawn<RunMiniGameManager>("RunMiniGameManager", m => {
+				m.gameObject.AddComponent<TimerMiniGameController>();
+				m.playerCharacterController = player;
+			}, root);
+			Platform(root, "Initial Platform", 5);
+			Engine.Spawn<RunBoardGameController>("RunBoardGame", b => {
+				b.platformsTypeA = new GameObject[5];
+				for (int i = 0; i < 5; i++) b.platformsTypeA[i] = Platform(prefabs, "Platform" + (i + 1), i + 1);
+				b.bushes = new[] { Piece<Transform>(prefabs, "Bush", "Untagged").gameObject };
+				b.runCoin = Piece<Transform>(prefabs, "Coin", "minigame.run.coin").gameObject;
+				b.rocket = Piece<Transform>(prefabs, "Rocket", "minigame.run.rocket").gameObject;
+				b.goPlayerCharacter = player.gameObject;
+				b.topLimitPoint = Engine.Spawn<Transform>("TopLimitPoint", t => t.position = new Vector3(0, 4), root).gameObject;
+				b.bottomLimitPoint = Engine.Spawn<Transform>("BottomLimitPoint", t => t.position = new Vector3(0, -4), root).gameObject;
+			}, root);
+			root.gameObject.SetActive(true);
+		};
+		Engine.scenes["TrainMiniGameScene"] = () => {
+			Transform root = MinigameScene(), prefabs = Holder(root);
+			Engine.Spawn<TrainMiniGameManager>("TrainMiniGameManager", null, root);
+			GameObject center = Engine.Spawn<Transform>("TrackCenter", null, root).gameObject;
+			Engine.Spawn<TrainBoardGameController>("TrainBoardGame", b => b.trainsPrefabs = new[] {
+				Piece<TrainEnemy>(prefabs, "TrainEnemy", "minigame.train.enemy", e => { e.center = center; e.lapDuration = 9; }).gameObject,
+				Piece<TrainEnemy>(prefabs, "TrainEnemyInverted", "minigame.train.enemy", e => { e.center = center; e.lapDuration = 9; e.invertDir = true; }).gameObject }, root);
+			for (int i = 0; i < 3; i++) Piece<Transform>(root, "Star" + i, "minigame.train.star");
+			Piece<Transform>(root, "Goal", "minigame.train.goal");
+			Piece<TrainPlayerController>(root, "PlayerTrain", "Player", p => { p.speed = 1; p.controlable = true; });
+			root.gameObject.SetActive(true);
+		};
+		Engine.scenes["TrafficMiniGameScene"] = () => {
+			Transform root = MinigameScene(), prefabs = Holder(root);
+			Engine.Spawn<TrafficMiniGameManager>("TrafficMiniGameManager", null, root);
+			Engine.Spawn<Transform>("TutorialPad", null, root);
+			Engine.Spawn<Transform>("TileDestroyer", t => t.position = new Vector3(0, -1200), root);
+			TrafficPlayerController player = Piece<TrafficPlayerController>(root, "PlayerCat", "Player", p => { p.gameObject.AddComponent<UnityEngine.UI.Image>(); p.gameObject.AddComponent<Canvas>(); });
+			GameObject[] cars = { Piece<TrafficCarBehavior>(prefabs, "Car", "minigame.traffic.car").gameObject, Piece<TrafficTruckBehavior>(prefabs, "Truck", "minigame.traffic.car").gameObject };
+			GameObject[] trains = { Piece<TrafficTrainBehavior>(prefabs, "Train", "minigame.traffic.car").gameObject };
+			GameObject[] trunks = { Piece<RectTransform>(prefabs, "Trunk", "minigame.traffic.branch", t => t.sizeDelta = new Vector2(285, 80)).gameObject };
+			GameObject[] stars = { Piece<Transform>(prefabs, "Star", "minigame.traffic.star").gameObject };
+			Engine.Spawn<TrafficBoardGameController>("TrafficBoardGame", b => {
+				b.player = player;
+				b.tilesParent.SetParent(b.boardParent, false);
+				Set(b, "initialBoardSpeed", 30f);
+				Set(b, "boardSpeedPerTile", 2f);
+				Set(b, "maxBoardSpeed", 120f);
+				Set(b, "initialGrassCount", 4);
+				GameObject[] tiles = new GameObject[12];
+				for (int i = 0; i < 12; i++) tiles[i] = Piece<TileDestroyer>(prefabs, "Tile" + i, "minigame.traffic.tile", t => {
+					t.gameObject.AddComponent<UnityEngine.UI.Image>();
+					if (i < 1 || i > 3) return;
+					TrafficSpawner s = t.gameObject.AddComponent<TrafficSpawner>();
+					s.minDuration = 4;
+					s.maxDuration = 6;
+					Set(s, "spawners", new[] { Engine.Spawn<Transform>("SpawnerLeft", p => p.localPosition = new Vector3(-600, 0), t.transform), Engine.Spawn<Transform>("SpawnerRight", p => p.localPosition = new Vector3(600, 0), t.transform) });
+					Set(s, "trafficVehiclesPrefabs", cars);
+					Set(s, "trafficTrainsPrefabs", trains);
+					Set(s, "trafficTrunksPrefabs", trunks);
+					Set(s, "starPrefabs", stars);
+				}).gameObject;
+				Set(b, "tilesTerrainPrefabs", tiles);
+			}, root);
+			root.gameObject.SetActive(true);
+		};
+		Engine.scenes["PianoMiniGameScene"] = () => {
+			Transform root = MinigameScene(), prefabs = Holder(root);
+			Engine.Spawn<PianoMiniGameManager>("PianoMiniGameManager", m => m.gameObject.AddComponent<TimerMiniGameController>(), root);
+			Engine.Spawn<TutorialController>("Tutorial", null, root);
+			Engine.Spawn<PianoBoardGameController>("PianoBoardGame", b => {
+				b.prefabTile = Piece<Transform>(prefabs, "Tile", "Untagged", t => {
+					t.GetComponent<SpriteRenderer>().sprite = new Sprite();
+					for (int i = 1; i < 5; i++) Engine.Spawn<SpriteRenderer>("Layer" + i, s => s.sprite = new Sprite(), t);
+				}).gameObject;
+				Set(b, "borderTilesSpriteGO", Engine.Spawn<SpriteRenderer>("BorderTiles", s => s.sprite = new Sprite(), root).gameObject);
+			}, root);
+			root.gameObject.SetActive(true);
+		};
+	}
+
+	// The intro's adopt popup: hidden and faded out until the intro ends; the error label and the black front are clear.
+	static void AdoptPopup(GameObject popup, Component animation, UnityEngine.UI.Graphic errorLabel, UnityEngine.UI.Graphic blackFront)
+	{
+		popup.SetActive(false);
+		popup.AddComponent<CanvasGroup>().alpha = 0;
+		animation.gameObject.SetActive(false);
+		errorLabel.color = new Color(1, 0, 0, 0);
+		blackFront.color = new Color(0, 0, 0, 0);
+	}
+
+	// A minigame scene's root, inactive until its objects are all there (as Unity wakes a scene's objects together), with the UI view.
+	static Transform MinigameScene()
+	{
+		GameObject scene = new GameObject("Scene");
+		scene.SetActive(false);
+		Engine.Spawn<MiniGameUIView>("MiniGameUIView", null, scene.transform);
+		return scene.transform;
+	}
+
+	// Prefabs: kept under an inactive holder, so only their copies wake.
+	static Transform Holder(Transform root)
+	{
+		return Engine.Spawn<Transform>("Prefabs", null, root, false);
+	}
+
+	static T Piece<T>(Transform parent, string name, string tag, System.Action<T> setup = null) where T : Component
+	{
+		return Engine.Spawn<T>(name, c => {
+			c.gameObject.tag = tag;
+			c.gameObject.AddComponent<SpriteRenderer>();
+			c.gameObject.AddComponent<BoxCollider2D>();
+			if (setup != null) setup(c);
+		}, parent);
+	}
+
+	// A Run platform: its sprite and two child sprites, the last one sized to the platform's blocks.
+	static GameObject Platform(Transform parent, string name, int blocks)
+	{
+		return Piece<Transform>(parent, name, "Untagged", t => {
+			Engine.Spawn<SpriteRenderer>("Left", null, t);
+			Engine.Spawn<SpriteRenderer>("Middle", s => s.size = new Vector2(blocks * 2, 1), t);
+		}).gameObject;
+	}
+
+	static void Set(object target, string field, object value)
+	{
+		target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public).SetValue(target, value);
+	}
+
+	static GameObject Tagged(string name, string tag, Transform parent)
+	{
+		GameObject go = new GameObject(name) { tag = tag };
+		go.transform.SetParent(parent, false);
+		return go;
+	}
+
+	// An object with Text children of those names (the last may be an Image).
+	static GameObject Labelled(string name, Transform parent, params string[] labels)
+	{
+		GameObject go = Tagged(name, "Untagged", parent);
+		foreach (string label in labels) {
+			GameObject child = Tagged(label, "Untagged", go.transform);
+			if (label.StartsWith("Label")) child.AddComponent<UnityEngine.UI.Text>(); else child.AddComponent<UnityEngine.UI.Image>();
+		}
+		return go;
+	}
+
+	// The row of a ranking list: the labels the ranking panels fill, and the avatar.
+	static GameObject RankingRow(Transform parent)
+	{
+		GameObject row = Labelled("RankingRow", parent, "LabelPosition", "LabelNick", "LabelLevel", "LabelScoreValue", "LabelTrophies", "LabelTrophiesPrize");
+		row.AddComponent<UnityEngine.UI.Image>();
+		row.AddComponent<UnityEngine.UI.Outline>();
+		Tagged("Avatar", "Untagged", row.transform).AddComponent<Spine.Unity.SkeletonGraphic>();
+		return row;
+	}
+
+	static readonly System.Collections.Generic.HashSet<Object> prefabs = new System.Collections.Generic.HashSet<Object>();
+
+	// A prefab (a Resources placeholder, not in the scene) given its components once.
+	static GameObject Prefab(string path, System.Action<GameObject> build)
+	{
+		GameObject go = (GameObject)Resources.Load(path);
+		if (prefabs.Add(go)) build(go);
+		return go;
+	}
+
+	// The reward animation, with its stacks of coin and diamond icons (prefab).
+	public static RewardAnimatorController RewardAnimator()
+	{
+		Prefab("Prefabs/CashStacks", go => {
+			foreach (string cash in new[] { "Coin", "Diamond" }) {
+				GameObject stack = Tagged(cash + "sStack", "Untagged", go.transform);
+				for (int i = 0; i < 30; i++) Tagged(cash + "Icon" + i, "Untagged", stack.transform).AddComponent<UnityEngine.UI.Image>();
+			}
+		});
+		return Engine.Spawn<RewardAnimatorController>("RewardAnimator");
+	}
+
+	// The roulette popup (a panel of MainScene, opened by its button): the wheel with a slice per prize of the catalogue.
+	public static PopupRouletteController RoulettePopup(Transform parent)
+	{
+		return Engine.Spawn<PopupRouletteController>("PopupRoulette", p => {
+			p.gameObject.AddComponent<CanvasGroup>();
+			Transform wheel = Tagged("RouletteBg", "Untagged", Tagged("RouletteContainer", "Untagged", Tagged("PopupContainer", "Untagged", p.transform).transform).transform).transform;
+			for (int id = 1; id <= 8; id++) Labelled("Prize" + id, wheel, "Label", "Icon").AddComponent<RoulettePrizeObject>();
+		}, parent, false);
 	}
 }

@@ -13,7 +13,7 @@ public class TrafficMiniGameManager : MiniGameManager
         trafficBoardGameController = FindObjectOfType<TrafficBoardGameController>();
         trafficPlayerController = FindObjectOfType<TrafficPlayerController>();
 
-        minigameStatus = PlayerController.I.minigamesStatus.Find(x => x.id == (int)MINIGAME_ID.TRAFFIC);
+        minigameStatus = PlayerController.I.minigamesStatus.Find(x => x.id == (int)MINIGAME.TRAFFIC);
         minigameStatus.ResetCurrentScore();
     }
 

@@ -39,7 +39,7 @@ public class PopupEnergyOptionsController : GenericPanelController {
 	}
 
 	public void OnPurchaseEnergy() {
-      	if (CashTransactionsController.I.BuyPotion(ProductController.I.productsPotions.Find(x => x.id == 1), true, false) == BUY_ANSWER.BOUGHT) {
+      	if (CashTransactionsController.I.BuyPotion(ProductController.I.productsPotions.Find(x => x.id == 1), true, false) == PURCHASE_RESULT.BOUGHT) {
 			SoundManager.I.PlaySound(AudioController.I.sfxUIBuyItem);
 			OnConfirmPurchase();
 		} else {

@@ -47,6 +47,7 @@ public class PopupInitialPackController : MonoBehaviour {
             EarnCoins();
         }, () => {
             // On Fail
+            buyButton.interactable = true;
             ModalPanel modalPanel = ModalPanel.CreateI(ModalPanel.ModalPanelCreateOptions.Default);
             ModalPanelDetails modalPanelDetails = new ModalPanelDetails {
                 title = GameObjectTranslator.i18n("Popup.FailedPurchasingInitialPack.Title"),

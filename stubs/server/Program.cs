@@ -5,6 +5,9 @@ using System.Text.Json.Nodes;
 using Microsoft.AspNetCore.WebUtilities;
 
 var app = WebApplication.Create(args);
+// Started by the tests: stop when their process ends and closes our standard input.
+if (Environment.GetEnvironmentVariable("MIMITOS_SERVER_STOP_ON_EOF") == "1")
+	new Thread(() => { Console.In.ReadToEnd(); Environment.Exit(0); }) { IsBackground = true }.Start();
 string catalogue = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "catalogue.json"));
 string stateDir = Environment.GetEnvironmentVariable("MIMITOS_SERVER_DATA") ?? DefaultStateDir();
 string stateFile = Path.Combine(stateDir, "players.json");

@@ -23,7 +23,7 @@ public abstract class GameTest : IDisposable
 	}
 
 	// Singleton<T> keeps static state per T: a new world starts without it.
-	static void ResetSingletons()
+	protected static void ResetSingletons()
 	{
 		foreach (Type t in typeof(Singleton<>).Assembly.GetTypes()) {
 			for (Type b = t.BaseType; b != null; b = b.BaseType) {

@@ -22,6 +22,11 @@ public class InitialPackButtonController : MonoBehaviour
     s.SetLoops(-1);
   }
 
+  public void OpenInitialPack()
+  {
+    PopupInitialPackController.Create();
+  }
+
   void HandleUpdate()
   {
     HandleDisponibility();

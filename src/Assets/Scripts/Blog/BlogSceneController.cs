@@ -125,7 +125,7 @@ public class BlogSceneController : GenericSceneController
     private void LoadEntry(int id)
     {
         this.currentEntry = BlogController.I.entries.Find(x => x.id == id);
-        GC.I().lastReadedBlogEntryId = this.currentEntry.id;
+        GC.I().lastReadedBlogEntryId = Mathf.Max(GC.I().lastReadedBlogEntryId, this.currentEntry.id);
         GC.I().Save();
 
         if (this.currentEntry.id == 1) //es el dl "mas info"

@@ -123,7 +123,7 @@ public class ClothesShopSelectorController : ProductShopSelectorController
         if (((ClothesObject)this.currentProducts[this.currIdx]).type == "skins") {
             this.character.GetComponent<SkeletonAnimation>().skeleton.SetSkin("normal");
         } else {
-            this.character.GetComponent<SkeletonAnimation>().skeleton.SetAttachment(this.currentType, ProductController.I.productsClothes.Find (x => x.type == this.currentType && x.byDefault == true).attachmentName);
+            this.character.GetComponent<SkeletonAnimation>().skeleton.SetAttachment(((ClothesObject)this.currentProducts[this.currIdx]).slotName, ProductController.I.productsClothes.Find (x => x.type == this.currentType && x.byDefault == true).attachmentName);
 
             if (((ClothesObject)this.currentProducts[this.currIdx]).type == "jackets") 
             {

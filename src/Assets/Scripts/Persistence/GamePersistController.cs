@@ -1,5 +1,11 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using SimpleJSON;
 
 [Serializable]
 public class GameStatusData{
@@ -206,3 +212,191 @@ public class GameStatusData{
 		public string lastCleaned;
 	}
 };
+
+// Keeps the player on disk as a GameStatusData JSON file and fills the game from the server's answers.
+public static class GamePersistController {
+	public const int REALSaveGameVersion = 1;
+	const string dateFormat = "yyyy-MM-dd HH:mm:ss";
+	// Where the player and the save data name one thing differently (both ways).
+	static readonly Dictionary<string, string> renamed = new Dictionary<string, string> {
+		{ "boughtIAP", "boughtIAPData" }, { "boughtIAPData", "boughtIAP" },
+		{ "roomsDirtData", "dirtRoomsData" }, { "dirtRoomsData", "roomsDirtData" },
+		{ "newProductsClothesChecked", "clothesProductsNewChecked" }, { "clothesProductsNewChecked", "newProductsClothesChecked" },
+		{ "newProductsDecorationChecked", "decorationProductsNewChecked" }, { "decorationProductsNewChecked", "newProductsDecorationChecked" },
+		{ "id", "idMinigame" }, { "idMinigame", "id" }
+	};
+
+	static string SaveFilePath() {
+		return Path.Combine(Application.persistentDataPath, "gameStatus.json");
+	}
+
+	public static void SaveGameToDisk() {
+		File.WriteAllText(SaveFilePath(), JsonUtility.ToJson(GetGameStatusData()));
+	}
+
+	public static void LoadGameFromDisk() {
+		Singleton<PlayerController>.I.InitializeProperties();
+		if (File.Exists(SaveFilePath())) {
+			GameStatusData data = JsonUtility.FromJson<GameStatusData>(File.ReadAllText(SaveFilePath()));
+			SetGameStatusData(data);
+			GC.I().remoteLogLevel = (LOG_TYPE)data.remoteLogLevel;
+			GC.I().saveDate = ToDate(data.saveDate);
+			Singleton<LifeCycleController>.I.ForwardFromSaveDate(GC.I().saveDate, true);
+		}
+		if (string.IsNullOrEmpty(Singleton<PlayerController>.I.uid)) {
+			Singleton<PlayerController>.I.GenerateUID();
+		}
+	}
+
+	public static void LoadGameStatusFromServer(JSONNode N) {
+		if (N.Count == 0) {
+			return;
+		}
+		SetGameStatusData(JsonUtility.FromJson<GameStatusData>(N.ToString()));
+	}
+
+	public static void LoadGameConfigFromServer(JSONNode N) {
+		GameConfigData config = JsonUtility.FromJson<GameConfigData>(N.ToString());
+		ProductController products = Singleton<ProductController>.I;
+		products.InitProducts();
+		products.productsClothes = Products<ClothesObject>(config.clothesData);
+		products.productsDecoration = Products<DecorationObject>(config.decorationData);
+		products.productsFarm = Products<FarmObject>(config.farmData);
+		products.productsFood = Products<FoodObject>(config.foodData);
+		products.productsPotions = Products<PotionObject>(config.potionsData);
+		products.productsIAP = Products<IAPObject>(config.iapData);
+		products.productsStickersPacks = Products<StickersPackObject>(config.stickersPacksData);
+		products.productsCoins = Products<CoinsObject>(config.coinsData);
+		products.productsCoins.ForEach(x => x.rewardCoins = new Price(config.coinsData.Find(c => c.id == x.id).rewardCoins, 0));
+		products.productsDiamonds = Products<DiamondsObject>(config.diamondsData);
+		products.productsDiamonds.ForEach(x => x.totalDiamonds = new Price(0, config.diamondsData.Find(d => d.id == x.id).totalDiamonds));
+		products.FillNewProducts();
+
+		MinigameDataController minigames = Singleton<MinigameDataController>.I;
+		minigames.ResetSingleton();
+		minigames.minigames = ListOf<MinigameObject>(config.minigamesData);
+		minigames.trophiesPrizes = ListOf<MinigameDataController.TrophiesPrize>(config.minigameTrophyPrizesData);
+		minigames.globalTrophiesPrizes = ListOf<MinigameDataController.GlobalTrophiesPrize>(config.minigameGlobalTrophyPrizesData);
+		minigames.LoadLevelData();
+
+		Singleton<RouletteController>.I.LoadFromJSON(N["roulettePrizesData"]);
+		Singleton<BlogController>.I.LoadFromJSON(N["blogEntries"]);
+		Singleton<AlbumController>.I.LoadFromConfig(config.stickersSheetData);
+	}
+
+	public static GameStatusData GetGameStatusData() {
+		PlayerController player = Singleton<PlayerController>.I;
+		GameStatusData data = new GameStatusData();
+		CopyFields(player, data);
+		data.nick = player.Nick;
+		data.coins = player.Coins;
+		data.diamonds = player.Diamonds;
+		data.exp = player.Exp;
+		data.status.hunger = player.status.Hunger;
+		data.status.happiness = player.status.Happiness;
+		data.status.energy = player.status.Energy;
+		data.status.hygiene = player.status.Hygiene;
+		data.remoteLogLevel = (int)GC.I().remoteLogLevel;
+		data.saveDate = DateTime.Now.ToString(dateFormat, CultureInfo.InvariantCulture);
+		for (int i = 0; i < player.roomsDirtData.Count; i++) {
+			for (int j = 0; j < player.roomsDirtData[i].dirtElements.Count; j++) {
+				data.dirtRoomsData[i].dirtElements[j].positionX = (int)player.roomsDirtData[i].dirtElements[j].position.x;
+				data.dirtRoomsData[i].dirtElements[j].positionY = (int)player.roomsDirtData[i].dirtElements[j].position.y;
+			}
+		}
+		data.dailyMissionData = (GameStatusData.DailyMissionData)Convert(Singleton<DailyMissionController>.I.currentMission, typeof(GameStatusData.DailyMissionData));
+		data.dailyMissionData.day = Singleton<DailyMissionController>.I.day;
+		return data;
+	}
+
+	static void SetGameStatusData(GameStatusData data) {
+		PlayerController player = Singleton<PlayerController>.I;
+		CopyFields(data, player);
+		player.Nick = data.nick;
+		player.Coins = data.coins;
+		player.Diamonds = data.diamonds;
+		player.Exp = data.exp;
+		if (data.status != null) {
+			player.status.Hunger = data.status.hunger;
+			player.status.Happiness = data.status.happiness;
+			player.status.Energy = data.status.energy;
+			player.status.Hygiene = data.status.hygiene;
+		}
+		for (int i = 0; data.dirtRoomsData != null && i < data.dirtRoomsData.Count; i++) {
+			for (int j = 0; j < data.dirtRoomsData[i].dirtElements.Count; j++) {
+				player.roomsDirtData[i].dirtElements[j].position = new Vector2(data.dirtRoomsData[i].dirtElements[j].positionX, data.dirtRoomsData[i].dirtElements[j].positionY);
+			}
+		}
+		if (data.dailyMissionData != null) {
+			Singleton<DailyMissionController>.I.currentMission = (DailyMissionObject)Convert(data.dailyMissionData, typeof(DailyMissionObject));
+			Singleton<DailyMissionController>.I.day = data.dailyMissionData.day;
+		}
+	}
+
+	static List<T> ListOf<T>(IList list) {
+		return (List<T>)Convert(list ?? new List<T>(), typeof(List<T>));
+	}
+
+	static List<T> Products<T>(IList list) where T : ProductObject {
+		List<T> products = ListOf<T>(list);
+		for (int i = 0; i < products.Count; i++) {
+			GameConfigData.ProductData data = (GameConfigData.ProductData)list[i];
+			products[i].price = new Price(data.coinsPrice, data.diamondsPrice);
+		}
+		return products;
+	}
+
+	// Copies the public fields of the same name (or renamed), converting dates, enums and lists of items on the way.
+	static void CopyFields(object from, object to) {
+		foreach (FieldInfo field in to.GetType().GetFields()) {
+			string otherName;
+			FieldInfo source = from.GetType().GetField(field.Name);
+			if (source == null && renamed.TryGetValue(field.Name, out otherName)) {
+				source = from.GetType().GetField(otherName);
+			}
+			object value = source == null || field.IsInitOnly ? null : Convert(source.GetValue(from), field.FieldType);
+			if (value != null) {
+				field.SetValue(to, value);
+			}
+		}
+	}
+
+	static object Convert(object value, Type type) {
+		if (value == null || type.IsInstanceOfType(value)) {
+			return value;
+		}
+		if (value is DateTime) {
+			return ((DateTime)value).ToString(dateFormat, CultureInfo.InvariantCulture);
+		}
+		if (type == typeof(DateTime)) {
+			return ToDate(value as string);
+		}
+		if (type.IsEnum) {
+			return Enum.ToObject(type, value);
+		}
+		if (value is Enum) {
+			return System.Convert.ToInt32(value);
+		}
+		if (type == typeof(bool) && value is int) {
+			return (int)value != 0;
+		}
+		if (value is IList) {
+			IList list = (IList)Activator.CreateInstance(type);
+			foreach (object item in (IList)value) {
+				list.Add(Convert(item, type.GetGenericArguments()[0]));
+			}
+			return list;
+		}
+		if (value.GetType().IsPrimitive || value is string || type.GetConstructor(Type.EmptyTypes) == null) {
+			return null;
+		}
+		object converted = Activator.CreateInstance(type);
+		CopyFields(value, converted);
+		return converted;
+	}
+
+	static DateTime ToDate(string date) {
+		DateTime result;
+		return DateTime.TryParseExact(date, dateFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out result) ? result : DateTime.Now;
+	}
+}

@@ -143,7 +143,7 @@ public class FoodShopSceneController : GenericSceneController
     public void BuyFood(FoodElementController foodElement)
     {
 
-        if (Singleton<CashTransactionsController>.I.BuyFood(foodElement.foodObject, true, false) == BUY_TRANSACTION_STATUS.APPROVED)
+        if (Singleton<CashTransactionsController>.I.BuyFood(foodElement.foodObject, true, false) == PURCHASE_RESULT.APPROVED)
         {
             Singleton<SoundManager>.I.PlaySound(Singleton<AudioController>.I.sfxUIBuyItem);
             this.ConfirmBuyFood(foodElement);

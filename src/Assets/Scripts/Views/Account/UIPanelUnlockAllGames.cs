@@ -66,7 +66,6 @@ public class UIPanelUnlockAllGames : GenericPanelController
 				{
 					buttonTitle = GameObjectTranslator.i18n("Word.Ok"),
 					action = () => { 
-						onPurchaseOk.Invoke();
 						HidePanel ();
 					}
 				};

@@ -24,11 +24,13 @@ public class CashShopSceneController: GenericSceneController
     {
         if (InAppPurchasing.IsInitialized() == true && Application.internetReachability != NetworkReachability.NotReachable)
         {
+            this.CancelInvoke();
             this.LoadCashPanel();
             LockWhileLoadController.Hide();
         }
         else if (Application.internetReachability == NetworkReachability.NotReachable)
         {
+            this.CancelInvoke();
             LockWhileLoadController.Hide();
 
             ModalPanel choice = ModalPanel.CreateI(ModalPanel.ModalPanelCreateOptions.Default);

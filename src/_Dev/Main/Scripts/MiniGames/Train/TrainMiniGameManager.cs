@@ -13,7 +13,7 @@ public class TrainMiniGameManager : MiniGameManager
 
     private void Start()
     {
-        minigameStatus = PlayerController.I.minigamesStatus.Find(x => x.id == MINIGAME_NAMES.TRAIN);
+        minigameStatus = PlayerController.I.minigamesStatus.Find(x => x.id == (int)MINIGAME.TRAIN);
         minigameStatus.ResetCurrentScore();
         trainPlayerController = FindObjectOfType<TrainPlayerController>();
         trainBoardGameController = FindObjectOfType<TrainBoardGameController>();

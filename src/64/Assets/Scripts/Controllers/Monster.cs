@@ -1,0 +1,7 @@
+public class Monster {
+	public int id;
+
+	public Monster(int id) {
+		this.id = id;
+	}
+}

@@ -1,0 +1,5 @@
+using System;
+
+[AttributeUsage(AttributeTargets.Field)]
+public class TranslatableFieldAttribute : Attribute {
+}

@@ -1,0 +1,3 @@
+public enum BUTTON_COLOR {
+	GREEN, BLUE, GOLD, RED
+}

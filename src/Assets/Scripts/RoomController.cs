@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+public class RoomController : MonoBehaviour {
+
+    public ROOM room;
+    public List<Image> decorationSlots;
+    public GameObject lightsOff;
+
+    public void LoadRoomWithDecoration() {
+        foreach (BoughtDecorationObject bought in PlayerController.I.boughtDecoration.FindAll(x => x.Equipped() && x.GetProductObject().locationRoom == room.ToString())) {
+            DecorationObject decoration = bought.GetProductObject();
+            Image slot = decorationSlots.Find(x => x.name == decoration.type);
+            if (slot != null) slot.sprite = Resources.Load<Sprite>("Sprites/Shop/ProductObjects/DecorationObjects/" + decoration.imageName);
+        }
+        lightsOff.SetActive(PlayerController.I.status.isSleeping);
+    }
+}

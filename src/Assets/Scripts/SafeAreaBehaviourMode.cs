@@ -1,0 +1,3 @@
+public enum SafeAreaBehaviourMode {
+	MOVE_POSITION, RESIZE
+}

@@ -1,0 +1,3 @@
+public enum BUBBLE_COLOR {
+	GREEN, BLUE, ORANGE, PURPLE, YELLOW, RED
+}

@@ -1,0 +1,6 @@
+public enum PlayerDirection
+{
+    UP,
+    LEFT,
+    RIGHT
+}

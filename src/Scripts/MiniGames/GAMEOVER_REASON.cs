@@ -1,0 +1,3 @@
+public enum GAMEOVER_REASON {
+	FAIL, TIMEOUT
+}

@@ -1,0 +1,3 @@
+public enum MiniGameState {
+	NotDefined, NotStarted, Tutorial, Playing, Failed, Paused, Continue
+}

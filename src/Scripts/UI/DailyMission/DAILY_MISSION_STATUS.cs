@@ -1,0 +1,8 @@
+public enum DAILY_MISSION_STATUS
+{
+    RUNNING,
+    PENDING_TO_CLAIM,
+    CLAIMED,
+    COMPLETED,
+    FUTURE
+}

@@ -1,0 +1,7 @@
+public enum TileType
+{
+    GRASS,
+    RIVER,
+    ROAD,
+    TRAIN
+}

@@ -1,0 +1,26 @@
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.UI;
+using SimpleJSON;
+
+// Translates the Text of its GameObject; i18n gives the English text of a key (the key itself when missing).
+public class GameObjectTranslator : MonoBehaviour {
+	static JSONNode texts;
+
+	void Start() {
+		Text label = GetComponent<Text>();
+		if (label != null) {
+			label.text = i18n(label.text);
+		}
+	}
+
+	public static string i18n(string key) {
+		if (texts == null) {
+			string path = Path.Combine(AppContext.BaseDirectory, "Resources/i18n/en.json");
+			texts = File.Exists(path) ? JSON.Parse(File.ReadAllText(path)) : new JSONObject();
+		}
+		string text = texts[key];
+		return string.IsNullOrEmpty(text) ? key : text;
+	}
+}

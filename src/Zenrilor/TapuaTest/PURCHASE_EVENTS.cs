@@ -1,0 +1,3 @@
+public enum PURCHASE_EVENTS {
+	CONFIRM_PURCHASE_ITEM
+}

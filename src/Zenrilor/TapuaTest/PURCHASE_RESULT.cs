@@ -1,0 +1,9 @@
+public enum PURCHASE_RESULT
+{
+    NULL,
+    OK,
+    SUCCESS = OK,
+    BOUGHT = OK,
+    APPROVED = OK,
+    NO_INTERNET_CONNECTION
+}

@@ -1,0 +1,5 @@
+public enum BranchType
+{
+    NONE,
+    BRANCH
+}

@@ -1,0 +1,3 @@
+public enum STICKER_QUALITY {
+	COMMON = 1, SPECIAL = 2, UNIQUE = 3
+}

@@ -1,0 +1,263 @@
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+// Car, Run, Train, Traffic and Piano: each played from its scene to its result.
+public class ArcadeGamesTests : GameTest
+{
+	static T Open<T>(string scene, MINIGAME game) where T : MiniGameManager
+	{
+		GamePersistController.LoadGameFromDisk();
+		PlayerController.I.id = 1;
+		MinigameDataController.I.LoadLevelData();
+		MinigameDataController.I.minigames = new List<MinigameObject>();
+		for (int id = 1; id <= 6; id++) {
+			PlayerController.I.minigamesStatus.Add(new MinigameStatus { id = id });
+			MinigameDataController.I.minigames.Add(new MinigameObject { id = id, nameKey = "Minigame" + id, coinsPrizes = new List<MinigameObject.CoinPrize>() });
+		}
+		MinigamesSceneController.currentMinigameObject = MinigameDataController.I.minigames[(int)game - 1];
+		SceneLoader.I.Load(scene);
+		Run(0.5f);
+		return Live<T>();
+	}
+
+	static void Send(Component c, string message, object arg)
+	{
+		c.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(c, new[] { arg });
+	}
+
+	static Collider2D Thing(string tag)
+	{
+		return new GameObject(tag) { tag = tag }.AddComponent<BoxCollider2D>();
+	}
+
+	// A finger on the screen: a tap, or a swipe dx pixels sideways.
+	static void Swipe(float dx)
+	{
+		Input.QueueTouch(new Vector2(500, 500), TouchPhase.Began);
+		Run(1f / 30f);
+		if (dx != 0) {
+			Input.QueueTouch(new Vector2(500 + dx, 500), TouchPhase.Moved);
+			Run(1f / 30f);
+		}
+		Input.QueueTouch(new Vector2(500 + dx, 500), TouchPhase.Ended);
+		Run(0.5f);
+	}
+
+	// The continue popup's game-over button: back to MinigamesScene with the game counted and its score kept.
+	static void QuitCounts(MiniGameManager m, int score)
+	{
+		Live<PopupContinueMiniGameController>().GameOver();
+		Run(1f);
+		Assert.Equal("MinigamesScene", SceneManager.GetActiveScene().name);
+		Assert.Equal(score.ToString(), Live<UIPanelMinigame>().scoreResult.text);
+		MinigameStatus status = PlayerController.I.minigamesStatus.Find(x => x.id == m.minigameStatus.id);
+		Assert.Equal(1, status.gamesPlayed);
+		Assert.Equal(score, status.dailyRecordScore);
+	}
+
+	[Fact]
+	public void CarStartsFromTutorialSteersScoresAndCrashesIntoAHole()
+	{
+		CarMiniGameManager m = Open<CarMiniGameManager>("CarMiniGameScene", MINIGAME.RACE);
+		PlayerCarMovement car = Live<PlayerCarMovement>();
+		Assert.Equal(MiniGameState.Tutorial, m.GetCurrentMiniGameState());
+		car.ButtonRightPressed();
+		Run(2.5f);
+		Assert.Equal(MiniGameState.Playing, m.GetCurrentMiniGameState());
+		Assert.NotEmpty(Live<WaveGeneratorController>().elementsInTheScreen);
+		Assert.Equal(195f, car.transform.position.x);
+		Send(car, "OnTriggerEnter2D", Thing("minigame.car.star"));
+		Assert.Equal(1, m.minigameStatus.GetCurrentScore());
+		Send(car, "OnTriggerEnter2D", Thing("minigame.car.hole"));
+		Run(1f);
+		Assert.Equal(MiniGameState.Continue, m.GetCurrentMiniGameState());
+		Assert.Empty(Object.FindObjectsOfType<RoadElement>());
+		QuitCounts(m, 1);
+	}
+
+	[Fact]
+	public void RunGeneratesPlatformsAheadScoresCoinsAndEndsOnTheTimer()
+	{
+		RunMiniGameManager m = Open<RunMiniGameManager>("RunMiniGameScene", MINIGAME.RUN);
+		RunBoardGameController board = Live<RunBoardGameController>();
+		Input.QueueKey(KeyCode.Space, true);
+		Run(5f);
+		Assert.Equal(MiniGameState.Playing, m.GetCurrentMiniGameState());
+		Assert.Equal(10, board.platformsOnGame.Count);
+		Assert.True(board.platformsOnGame[3].transform.position.x > board.goPlayerCharacter.transform.position.x);
+		Transform coin = GameObject.FindGameObjectWithTag("minigame.run.coin").transform;
+		Send(m.playerCharacterController, "OnTriggerEnter2D", coin.GetComponent<Collider2D>());
+		Assert.Equal(1, m.minigameStatus.GetCurrentScore());
+		Assert.Equal(Vector3.zero, coin.localScale);
+		Run(26f);
+		Assert.Equal(MiniGameState.Continue, m.GetCurrentMiniGameState());
+		QuitCounts(m, 1);
+	}
+
+	[Fact]
+	public void TrainStartsAcceleratesScoresSpawnsEnemiesAndCrashes()
+	{
+		TrainMiniGameManager m = Open<TrainMiniGameManager>("TrainMiniGameScene", MINIGAME.TRAIN);
+		TrainPlayerController train = Live<TrainPlayerController>();
+		train.ButtonGreenPressed();
+		Run(1f);
+		Assert.Equal(MiniGameState.Playing, m.GetCurrentMiniGameState());
+		Assert.Equal(3f, train.tweenRotation.timeScale, 1);
+		GameObject star = GameObject.FindGameObjectsWithTag("minigame.train.star")[0];
+		Send(train, "OnTriggerEnter2D", star.GetComponent<Collider2D>());
+		Assert.Equal(1, m.minigameStatus.GetCurrentScore());
+		Assert.False(star.GetComponent<SpriteRenderer>().enabled);
+		Send(train, "OnTriggerEnter2D", GameObject.FindGameObjectWithTag("minigame.train.goal").GetComponent<Collider2D>());
+		Assert.Single(Object.FindObjectsOfType<TrainEnemy>());
+		Send(train, "OnTriggerEnter2D", Thing("minigame.train.enemy"));
+		Run(1f);
+		Assert.Equal(MiniGameState.Continue, m.GetCurrentMiniGameState());
+		QuitCounts(m, 1);
+	}
+
+	[Fact]
+	public void TrafficStartsFromThePadHopsScoresAndIsRunOver()
+	{
+		TrafficMiniGameManager m = Open<TrafficMiniGameManager>("TrafficMiniGameScene", MINIGAME.TRAFFIC);
+		TrafficBoardGameController board = Live<TrafficBoardGameController>();
+		TrafficPlayerController cat = Live<TrafficPlayerController>();
+		for (int i = 0; i < 5; i++) board.logicalBoard[i] = TileType.GRASS;
+		cat.Tutorial();
+		Run(0.5f);
+		Assert.Equal(MiniGameState.Playing, m.GetCurrentMiniGameState());
+		Assert.Equal(2, cat.logicPos);
+		Input.QueueKey(KeyCode.UpArrow, true);
+		Run(0.5f);
+		Swipe(0);
+		Swipe(200);
+		Assert.Equal(4, cat.logicPos);
+		Assert.Equal(95f, cat.transform.localPosition.x, 1);
+		Send(cat, "OnTriggerEnter2D", Thing("minigame.traffic.star"));
+		Assert.Equal(1, m.minigameStatus.GetCurrentScore());
+		board.logicalBoard[4] = TileType.ROAD;
+		Send(cat, "OnTriggerEnter2D", Thing("minigame.traffic.car"));
+		Run(1.2f);
+		Assert.Equal(MiniGameState.Continue, m.GetCurrentMiniGameState());
+		QuitCounts(m, 1);
+	}
+
+	[Fact]
+	public void PianoRightKeyScoresAndScrollsWrongKeyEndsIt()
+	{
+		PianoMiniGameManager m = Open<PianoMiniGameManager>("PianoMiniGameScene", MINIGAME.PIANO);
+		PianoBoardGameController board = Live<PianoBoardGameController>();
+		int right = System.Array.FindIndex(new[] { 0, 1, 2, 3 }, c => board.CheckClick(c));
+		Input.QueueTouch(new Vector2(right * 270 + 135, 300), TouchPhase.Began);
+		Run(0.5f);
+		Assert.Equal(MiniGameState.Playing, m.GetCurrentMiniGameState());
+		Assert.NotEqual(Vector3.zero, Live<TutorialController>().tutorialHand1.transform.position);
+		Assert.Equal(1, m.minigameStatus.GetCurrentScore());
+		Assert.True(board.parentBoardgameTiles.transform.position.y < 0);
+		Assert.True(GameObject.Find("rowTiles10").activeInHierarchy);
+		int next = System.Array.FindIndex(new[] { 0, 1, 2, 3 }, c => board.CheckClick(c));
+		m.PressKey((next + 1) % 4);
+		Assert.Equal(MiniGameState.Continue, m.GetCurrentMiniGameState());
+		QuitCounts(m, 1);
+	}
+
+	[Fact]
+	public void CarOilTakesTheWheelForAMomentWavesSpeedUpAndAnEnemyCarEndsTheRun()
+	{
+		CarMiniGameManager m = Open<CarMiniGameManager>("CarMiniGameScene", MINIGAME.RACE);
+		PlayerCarMovement car = Live<PlayerCarMovement>();
+		WaveGeneratorController waves = Live<WaveGeneratorController>();
+		car.ButtonLeftPressed();
+		Run(0.1f);
+		Send(car, "OnTriggerEnter2D", Thing("minigame.car.oil"));
+		float x = car.transform.position.x;
+		Run(0.5f);
+		Assert.Equal(x, car.transform.position.x);
+		Run(0.5f);
+		Assert.True(car.transform.position.x < x);
+		Run(12f);
+		Assert.Equal(2, waves.currentDifficulty);
+		Assert.True(Live<CarBoardGameController>().backgroundMovement.timeScale > 1.05f);
+		Car enemy = Object.FindObjectOfType<Car>();
+		Send(car, "OnCollisionEnter2D", new Collision2D(enemy.gameObject));
+		Assert.True(enemy.crashed);
+		Run(1f);
+		Assert.Equal(MiniGameState.Continue, m.GetCurrentMiniGameState());
+		m.ContinueMiniGame();
+		Run(0.5f);
+		Assert.Equal(MiniGameState.Playing, m.GetCurrentMiniGameState());
+		Assert.NotEmpty(waves.elementsInTheScreen);
+	}
+
+	[Fact]
+	public void TrainBrakesAndAfterAContinueDrivesAgain()
+	{
+		TrainMiniGameManager m = Open<TrainMiniGameManager>("TrainMiniGameScene", MINIGAME.TRAIN);
+		TrainPlayerController train = Live<TrainPlayerController>();
+		train.ButtonRedPressed();
+		Run(1f);
+		Assert.Equal(1f / 3f, train.tweenRotation.timeScale, 2);
+		train.ButtonRedReleased();
+		m.EndMiniGame(GAMEOVER_REASON.FAIL);
+		train.ButtonGreenPressed();
+		Run(1f);
+		Assert.Equal(1f, train.tweenRotation.timeScale, 2);
+		m.ContinueMiniGame();
+		Input.QueueKey(KeyCode.RightArrow, true);
+		Run(1f);
+		Assert.Equal(MiniGameState.Playing, m.GetCurrentMiniGameState());
+		Assert.Equal(3f, train.tweenRotation.timeScale, 1);
+	}
+
+	[Fact]
+	public void TrafficWaterDrownsATrunkCarriesTheScreenEdgeEndsAtOnceAndRowsRecycle()
+	{
+		TrafficMiniGameManager m = Open<TrafficMiniGameManager>("TrafficMiniGameScene", MINIGAME.TRAFFIC);
+		TrafficBoardGameController board = Live<TrafficBoardGameController>();
+		TrafficPlayerController cat = Live<TrafficPlayerController>();
+		for (int i = 0; i < 8; i++) board.logicalBoard[i] = i < 2 ? TileType.GRASS : TileType.RIVER;
+		cat.Tutorial();
+		Run(1f / 30f);
+		Collider2D trunk = Thing("minigame.traffic.branch");
+		Send(cat, "OnTriggerEnter2D", trunk);
+		Run(2.5f);
+		Assert.Equal(MiniGameState.Playing, m.GetCurrentMiniGameState());
+		Assert.Same(trunk.transform, cat.transform.parent);
+		cat.MoveUp();
+		Run(2.5f);
+		Assert.Equal(MiniGameState.Continue, m.GetCurrentMiniGameState());
+		board.logicalBoard[9] = TileType.GRASS;
+		m.ContinueMiniGame();
+		Assert.Equal(9, cat.logicPos);
+		Assert.Equal(MiniGameState.Playing, m.GetCurrentMiniGameState());
+		Send(cat, "OnTriggerEnter2D", Thing("minigame.traffic.deadlybound"));
+		Assert.Equal(MiniGameState.Continue, m.GetCurrentMiniGameState());
+		int rows = board.logicalBoard.Count;
+		board.boardParent.position = new Vector3(0, -1300);
+		Run(0.1f);
+		Assert.True(board.logicalBoard.Count > rows);
+	}
+
+	[Fact]
+	public void PianoTimerEndsTheGameAndAContinueClearsTheWrongKey()
+	{
+		PianoMiniGameManager m = Open<PianoMiniGameManager>("PianoMiniGameScene", MINIGAME.PIANO);
+		PianoBoardGameController board = Live<PianoBoardGameController>();
+		int right = System.Array.FindIndex(new[] { 0, 1, 2, 3 }, c => board.CheckClick(c));
+		m.PressKey((right + 1) % 4);
+		Assert.Equal(MiniGameState.Tutorial, m.GetCurrentMiniGameState());
+		m.PressKey(right);
+		Run(31f);
+		Assert.Equal(MiniGameState.Continue, m.GetCurrentMiniGameState());
+		m.ContinueMiniGame();
+		int next = System.Array.FindIndex(new[] { 0, 1, 2, 3 }, c => board.CheckClick(c));
+		m.PressKey((next + 1) % 4);
+		SpriteRenderer wrong = GameObject.Find("2-" + (next + 1) % 4).GetComponentsInChildren<SpriteRenderer>()[4];
+		Assert.True(wrong.enabled);
+		m.ContinueMiniGame();
+		Assert.False(wrong.enabled);
+		Assert.Equal(MiniGameState.Playing, m.GetCurrentMiniGameState());
+	}
+}
