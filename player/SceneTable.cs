@@ -454,8 +454,7 @@ public static class SceneTable
 		popup.SetActive(false);
 		popup.AddComponent<CanvasGroup>().alpha = 0;
 		animation.gameObject.SetActive(false);
-		errorLabel.color = new Color(1, 0, 0, 0);
-		blackFront.color = new Color(0, 0, 0, 0);
+		errorLabel.color = blackFront.color = new Color(0, 0, 0, 0);
 	}
 
 	// A minigame scene's root, inactive until its objects are all there (as Unity wakes a scene's objects together), with the UI view.
