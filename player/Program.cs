@@ -61,7 +61,9 @@ public static class Program
 	{
 		Type type = typeof(SceneTable).Assembly.GetType(typeName) ?? typeof(Singleton<>).Assembly.GetType(typeName);
 		if (type == null) throw new Exception("no type " + typeName);
+		// A live behaviour, or else an inactive panel of the scene, as the button that opens it would reach it.
 		UnityEngine.Object live = UnityEngine.Object.FindObjectOfType(type);
+		if (live == null) live = Array.Find(UnityEngine.Object.FindObjectsOfType(type, true), o => o != null);
 		if (live == null) throw new Exception("no live " + typeName);
 		return live;
 	}

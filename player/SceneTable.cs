@@ -82,6 +82,8 @@ public static class SceneTable
 			Engine.Spawn<ExpBarController>("ExpBar", null, canvas);
 			Engine.Spawn<CashBarController>("CashBar", null, canvas);
 			Engine.Spawn<ButtonShopController>("ButtonShop", null, canvas);
+			RewardAnimator();
+			RoulettePopup(canvas);
 
 			// The scene controller, and the room dirt (one DirtController; its images sit under it, always active,
 			// each dirt image named by DIRT_ELEMENT, with a Canvas and a Button that picks it up); the two reference each other.

@@ -291,11 +291,11 @@ namespace UnityEngine
 			return go != null ? go.transform : c != null ? c.transform : null;
 		}
 
-		internal static List<Object> FindAll(Type type)
+		internal static List<Object> FindAll(Type type, bool includeInactive = false)
 		{
 			List<Object> found = new List<Object>();
 			foreach (GameObject go in objects) {
-				if (!go.activeInHierarchy) continue;
+				if (!go.activeInHierarchy && !includeInactive) continue;
 				if (type.IsInstanceOfType(go)) found.Add(go);
 				foreach (Component c in go.components) if (!c.destroyed && type.IsInstanceOfType(c)) found.Add(c);
 			}

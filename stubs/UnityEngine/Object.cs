@@ -43,6 +43,7 @@ namespace UnityEngine
 		public static T[] FindObjectsOfType<T>() where T : Object { return Engine.FindAll(typeof(T)).Cast<T>().ToArray(); }
 		public static Object FindObjectOfType(Type type) { return Engine.FindAll(type).FirstOrDefault(); }
 		public static Object[] FindObjectsOfType(Type type) { return Engine.FindAll(type).ToArray(); }
+		public static Object[] FindObjectsOfType(Type type, bool includeInactive) { return Engine.FindAll(type, includeInactive).ToArray(); }
 
 		public static void DontDestroyOnLoad(Object target)
 		{

@@ -1,5 +1,4 @@
 using System;
-using Spine.Unity;
 using UnityEngine;
 using Xunit;
 
@@ -10,18 +9,21 @@ public class DailyMissionTests : GameTest
 	[Fact]
 	public void TheFirstMissionIsCompletedByEatingAndItsRewardClaimed()
 	{
-		LoggedIn.Enter(null);
-		Assert.Equal(DAILY_MISSION_TYPE.EAT_FOOD, Mission.type);
-		CharacterController pet = Engine.Spawn<CharacterController>("Pet", c => {
-			c.manualMode = true;
-			c.interactable = false;
-			c.gameObject.AddComponent<SkeletonAnimation>();
-			c.gameObject.AddComponent<CharacterAnimationController>();
+		LoggedIn.Enter("MainScene", before: () => {
+			PlayerController.I.status.currentRoom = ROOM.KITCHEN;
+			PlayerController.I.status.Hunger = 0;
+			PlayerController.I.boughtFood.Add(new BoughtFoodObject { id = Mission.idFood, currentQuantity = 5 });
 		});
-		Run(0.1f);
-		PlayerController.I.status.Hunger = 0;
-		BoughtFoodObject food = new BoughtFoodObject { id = Mission.idFood, currentQuantity = 5 };
-		for (int i = 0; i < Mission.valueToReach; i++) pet.Eat(food);
+		Run(0.5f);
+		Assert.Equal(DAILY_MISSION_TYPE.EAT_FOOD, Mission.type);
+		for (int i = 0; i < Mission.valueToReach; i++) {
+			Input.QueueTouch(new Vector2(165, 350), TouchPhase.Began);
+			Run(0.1f);
+			Input.QueueTouch(new Vector2(540, 1000), TouchPhase.Moved);
+			Run(0.1f);
+			Input.QueueTouch(new Vector2(540, 1000), TouchPhase.Ended);
+			Run(1.5f);
+		}
 		Assert.Equal(DAILY_MISSION_STATUS.PENDING_TO_CLAIM, Mission.status);
 
 		SceneLoader.I.Load("DailyMissionScene");

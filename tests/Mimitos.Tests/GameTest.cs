@@ -1,6 +1,9 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Reflection;
+using System.Threading;
+using SimpleJSON;
 using UnityEngine;
 using Xunit;
 
@@ -17,6 +20,7 @@ public abstract class GameTest : IDisposable
 		Directory.CreateDirectory(dataPath);
 		Environment.SetEnvironmentVariable("MIMITOS_DATA", dataPath);
 		Environment.SetEnvironmentVariable("MIMITOS_OFFLINE", null);
+		Environment.SetEnvironmentVariable("MIMITOS_SERVER", null);
 		Engine.Reset();
 		ResetSingletons();
 		SceneTable.Register();
@@ -38,6 +42,33 @@ public abstract class GameTest : IDisposable
 	}
 
 	protected static void Run(float seconds) => Engine.Run(seconds, 30f);
+
+	// Runs frames until done, giving the server stand-in real time to answer.
+	protected static void Until(Func<bool> done)
+	{
+		Stopwatch clock = Stopwatch.StartNew();
+		while (!done()) {
+			Assert.True(clock.ElapsedMilliseconds < 10000, "timed out");
+			Engine.Step(1f / 30f);
+			Thread.Sleep(2);
+		}
+	}
+
+	// A player logged in on the server stand-in with its catalogue, as LoadingScene leaves it.
+	protected static void Login(string nick = "Mimitos")
+	{
+		ServerStandIn.Start();
+		GamePersistController.LoadGameFromDisk();
+		PlayerController.I.uid = Guid.NewGuid().ToString("N");
+		PlayerController.I.Nick = nick;
+		string answer = null;
+		ServerController.I.Login(ok => answer = ok, null);
+		Until(() => answer != null);
+		JSONNode n = JSON.Parse(answer);
+		GamePersistController.LoadGameConfigFromServer(n);
+		PlayerController.I.id = n["player"]["id"].AsInt;
+		UnityEngine.Advertisements.Advertisement.Initialize("mimitos");
+	}
 
 	protected static T Live<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
 

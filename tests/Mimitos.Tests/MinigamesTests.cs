@@ -1,8 +1,6 @@
 using System;
-using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using SimpleJSON;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -12,33 +10,6 @@ using Xunit;
 // Issues 12 and 13: the minigames scene, the flow every minigame shares, and Basket, Bubbles and Find.
 public class MinigamesTests : GameTest
 {
-	// Runs frames until done, giving the server stand-in real time to answer.
-	static void Until(Func<bool> done)
-	{
-		Stopwatch clock = Stopwatch.StartNew();
-		while (!done()) {
-			Assert.True(clock.ElapsedMilliseconds < 10000, "timed out");
-			Engine.Step(1f / 30f);
-			Thread.Sleep(2);
-		}
-	}
-
-	// A player logged in on the server stand-in with its catalogue, as LoadingScene leaves it.
-	static void Login(string nick = "Mimitos")
-	{
-		ServerStandIn.Start();
-		GamePersistController.LoadGameFromDisk();
-		PlayerController.I.uid = Guid.NewGuid().ToString("N");
-		PlayerController.I.Nick = nick;
-		string answer = null;
-		ServerController.I.Login(ok => answer = ok, null);
-		Until(() => answer != null);
-		JSONNode n = JSON.Parse(answer);
-		GamePersistController.LoadGameConfigFromServer(n);
-		PlayerController.I.id = n["player"]["id"].AsInt;
-		UnityEngine.Advertisements.Advertisement.Initialize("mimitos");
-	}
-
 	static MinigameIconObjectController[] Icons()
 	{
 		SceneLoader.I.Load("MinigamesScene");

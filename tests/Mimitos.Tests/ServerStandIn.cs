@@ -9,7 +9,7 @@ using System.Threading;
 // Starts the built server stand-in once per test run on a free port and points the game at it (MIMITOS_SERVER).
 public static class ServerStandIn
 {
-	static readonly Lazy<string> url = new Lazy<string>(Launch);
+	static readonly Lazy<string> url = new Lazy<string>(() => Launch());
 
 	public static string Start()
 	{
@@ -17,7 +17,8 @@ public static class ServerStandIn
 		return url.Value;
 	}
 
-	static string Launch()
+	// Another stand-in on its own data folder (players written there before it starts).
+	internal static string Launch(string data = null)
 	{
 		DirectoryInfo root = new DirectoryInfo(AppContext.BaseDirectory);
 		string configuration = root.Parent.Name;
@@ -32,7 +33,7 @@ public static class ServerStandIn
 		string baseUrl = "http://127.0.0.1:" + port + "/";
 
 		ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + dll + "\" --urls " + baseUrl.TrimEnd('/')) { UseShellExecute = false, RedirectStandardInput = true };
-		string data = Path.Combine(Path.GetTempPath(), "mimitos-server-" + Guid.NewGuid().ToString("N"));
+		data = data ?? Path.Combine(Path.GetTempPath(), "mimitos-server-" + Guid.NewGuid().ToString("N"));
 		info.Environment["MIMITOS_SERVER_DATA"] = data;
 		info.Environment["Logging__LogLevel__Default"] = "Warning";
 		info.Environment["MIMITOS_SERVER_STOP_ON_EOF"] = "1";

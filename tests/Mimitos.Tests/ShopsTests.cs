@@ -1,8 +1,6 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using SimpleJSON;
 using Spine.Unity;
 using UnityEngine;
@@ -14,28 +12,9 @@ public class ShopsTests : GameTest
 	// A player logged in on the server stand-in with its catalogue and default clothes, as LoadingScene leaves it.
 	internal static void Login()
 	{
-		ServerStandIn.Start();
-		UnityEngine.Advertisements.Advertisement.Initialize("");
-		GamePersistController.LoadGameFromDisk();
-		PlayerController.I.uid = Guid.NewGuid().ToString("N");
-		string answer = null;
-		ServerController.I.Login(ok => answer = ok, null);
-		Until(() => answer != null);
-		JSONNode n = JSON.Parse(answer);
-		GamePersistController.LoadGameConfigFromServer(n);
-		PlayerController.I.id = n["player"]["id"].AsInt;
+		GameTest.Login();
 		PlayerController.I.BuyDefaultProducts();
 		PlayerController.I.Coins = 1000; // a new player's coins: BuyDefaultProducts charges the default decorations
-	}
-
-	internal static void Until(Func<bool> done)
-	{
-		Stopwatch clock = Stopwatch.StartNew();
-		while (!done()) {
-			Assert.True(clock.ElapsedMilliseconds < 10000, "timed out");
-			Engine.Step(1f / 30f);
-			Thread.Sleep(2);
-		}
 	}
 
 	// From MainScene, through its shop menu where it has the button.

@@ -125,6 +125,7 @@ public class MiniGameManager : GenericSceneController
                         Singleton<DailyMissionController>.I.RefreshMissionMinigameGamesPlayedStatus(1);
                     }                    
 				}
+				Singleton<DailyMissionController>.I.RefreshMissionMinigameScore(this.minigameStatus.id, this.minigameStatus.GetCurrentScore());
 				
 				Singleton<GameController>.I.Save();
 				
