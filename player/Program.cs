@@ -59,7 +59,7 @@ public static class Program
 
 	static UnityEngine.Object Live(string typeName)
 	{
-		Type type = typeof(SceneTable).Assembly.GetType(typeName) ?? typeof(Singleton<>).Assembly.GetType(typeName);
+		Type type = typeof(Singleton<>).Assembly.GetType(typeName);
 		if (type == null) throw new Exception("no type " + typeName);
 		// A live behaviour, or else an inactive panel of the scene, as the button that opens it would reach it.
 		UnityEngine.Object live = UnityEngine.Object.FindObjectOfType(type);
@@ -81,9 +81,12 @@ public static class Program
 			object[] values = Array.ConvertAll(ps, p => p.DefaultValue);
 			if (arg != null) {
 				Type t = ps[0].ParameterType;
+				int n;
 				if (t == typeof(int)) values[0] = int.Parse(arg, CultureInfo.InvariantCulture);
 				else if (t == typeof(string)) values[0] = arg;
-				else if (t.IsEnum) values[0] = Enum.Parse(t, arg);
+				// A button that hands on its own object: the one of that name, or the Nth live element of that type.
+				else if (t == typeof(GameObject)) values[0] = GameObject.Find(arg);
+				else if (typeof(Component).IsAssignableFrom(t) && int.TryParse(arg, out n)) values[0] = UnityEngine.Object.FindObjectsOfType(t)[n];
 				else continue;
 			}
 			m.Invoke(live, values);

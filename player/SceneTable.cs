@@ -67,22 +67,19 @@ public static class SceneTable
 				}, canvas));
 			}
 
-			// The pet: Spine skeleton + its two behaviours, and the touch zones CharacterController raycasts by name.
-			CharacterController character = Engine.Spawn<Spine.Unity.SkeletonAnimation>("Character", s => {
-				s.transform.position = new Vector3(540, 900);
-				var cc = s.gameObject.AddComponent<CharacterController>();
-				cc.characterAnimation = s;
-				cc.characterAnimationController = s.gameObject.AddComponent<CharacterAnimationController>();
+			// The pet, with the touch zones CharacterController raycasts by name.
+			CharacterController character = Pet(canvas, false, true, cc => {
+				cc.transform.position = new Vector3(540, 900);
 				foreach (var z in new[] { ("FullBodyZone", 0f, 0f, 400f, 500f), ("FaceZone", 0f, 140f, 300f, 180f),
 						("MouthZone", 0f, 100f, 120f, 80f), ("BodyZone", 0f, -110f, 300f, 250f), ("TailZone", 260f, -180f, 120f, 120f) })
-					Engine.Spawn<BoxCollider2D>(z.Item1, c => { c.offset = new Vector2(z.Item2, z.Item3); c.size = new Vector2(z.Item4, z.Item5); }, s.transform);
-			}, canvas).GetComponent<CharacterController>();
+					Engine.Spawn<BoxCollider2D>(z.Item1, c => { c.offset = new Vector2(z.Item2, z.Item3); c.size = new Vector2(z.Item4, z.Item5); }, cc.transform);
+			});
 
 			Engine.Spawn<StatusBarsController>("StatusBars", null, canvas);
 			Engine.Spawn<ExpBarController>("ExpBar", null, canvas);
-			Engine.Spawn<CashBarController>("CashBar", null, canvas);
+			CashBar(canvas);
 			Engine.Spawn<ButtonShopController>("ButtonShop", null, canvas);
-			RewardAnimator();
+			Engine.Spawn<InitialPackButtonController>("InitialPackButton", null, canvas);
 			RoulettePopup(canvas);
 
 			// The scene controller, and the room dirt (one DirtController; its images sit under it, always active,
@@ -100,32 +97,28 @@ public static class SceneTable
 			});
 		};
 		Engine.scenes["MinigamesScene"] = () => {
-			GameObject canvas = new GameObject("Canvas");
-			canvas.SetActive(false);
-			T Panel<T>(string name, System.Action<T> setup = null) where T : GenericPanelController {
-				return Engine.Spawn<T>(name, p => { p.gameObject.AddComponent<CanvasGroup>(); if (setup != null) setup(p); }, canvas.transform, false);
-			}
-			UIPanelMinigameDailyRanking daily = Panel<UIPanelMinigameDailyRanking>("UIPanelMinigameDailyRanking", p => p.rankingListElement = RankingRow(p.transform));
-			UIPanelMinigameGlobalRanking global = Panel<UIPanelMinigameGlobalRanking>("UIPanelMinigameGlobalRanking", p => p.rankingListElement = RankingRow(p.transform));
-			PopupEnergyOptionsController energy = Panel<PopupEnergyOptionsController>("PopupEnergyOptions");
-			UIPanelMinigame panel = Panel<UIPanelMinigame>("UIPanelMinigame", p => {
+			Transform canvas = Inactive("Canvas");
+			UIPanelMinigameDailyRanking daily = Panel<UIPanelMinigameDailyRanking>("UIPanelMinigameDailyRanking", canvas, p => p.rankingListElement = RankingRow(p.transform));
+			UIPanelMinigameGlobalRanking global = Panel<UIPanelMinigameGlobalRanking>("UIPanelMinigameGlobalRanking", canvas, p => p.rankingListElement = RankingRow(p.transform));
+			PopupEnergyOptionsController energy = Panel<PopupEnergyOptionsController>("PopupEnergyOptions", canvas);
+			UIPanelMinigame panel = Panel<UIPanelMinigame>("UIPanelMinigame", canvas, p => {
 				p.UIPanelMinigameDailyRanking = daily;
 				p.UIPanelMinigameGlobalRanking = global;
 				p.popupEnergyOptions = energy;
 			});
-			UIPanelGlobalRanking trophies = Panel<UIPanelGlobalRanking>("UIPanelGlobalRanking", p => {
+			UIPanelGlobalRanking trophies = Panel<UIPanelGlobalRanking>("UIPanelGlobalRanking", canvas, p => {
 				p.rankingListElement = RankingRow(p.transform);
 				for (int i = 0; i < 3; i++) p.globalPrizesElements.Add(Labelled("GlobalPrize", p.transform, "LabelTrophiesQuantity", "LabelStickersPacksQuantity", "StickersPackIcon"));
 			});
-			UIPanelUnlockAllGames unlock = Panel<UIPanelUnlockAllGames>("UIPanelUnlockAllGames");
-			MinigameIconObjectController icon = Engine.Spawn<MinigameIconObjectController>("MinigameIcon", null, canvas.transform);
+			UIPanelUnlockAllGames unlock = Panel<UIPanelUnlockAllGames>("UIPanelUnlockAllGames", canvas);
+			MinigameIconObjectController icon = Engine.Spawn<MinigameIconObjectController>("MinigameIcon", null, canvas);
 			Engine.Spawn<MinigamesSceneController>("MinigamesSceneController", c => {
 				c.refMinigameIconObject = icon.gameObject;
 				c.UIPanelMinigame = panel;
 				c.UIPanelGlobalRanking = trophies;
 				c.UIPanelUnlockAllMinigames = unlock;
-			}, canvas.transform);
-			canvas.SetActive(true);
+			}, canvas);
+			canvas.gameObject.SetActive(true);
 		};
 		Engine.scenes["BasketMiniGameScene"] = () => {
 			Transform scene = MinigameScene();
@@ -207,19 +200,11 @@ public static class SceneTable
 					}, c.transform));
 				}
 				c.elementsToHideInTutorial = new[] { Tagged("ButtonBack", "Untagged", c.transform), Tagged("ButtonPotions", "Untagged", c.transform) };
-				c.character = Engine.Spawn<CharacterController>("Character", p => {
-					p.manualMode = true;
-					p.interactable = false;
-					p.characterAnimation = p.gameObject.AddComponent<Spine.Unity.SkeletonAnimation>();
-					p.characterAnimationController = p.gameObject.AddComponent<CharacterAnimationController>();
-				}, c.transform, false).gameObject;
+				c.character = Pet(c.transform, true, false).gameObject;
 			});
 		};
 		Engine.scenes["ClothesShopScene"] = () => {
-			Engine.Spawn<CharacterController>("Character", p => {
-				p.characterAnimation = p.gameObject.AddComponent<Spine.Unity.SkeletonAnimation>();
-				p.characterAnimationController = p.gameObject.AddComponent<CharacterAnimationController>();
-			});
+			Pet(null, false);
 			ClothesShopSelectorController selector = Engine.Spawn<ClothesShopSelectorController>("ClothesShopSelector", null, null, false);
 			Engine.Spawn<ClothesShopSceneController>("ClothesShopSceneController", c => {
 				foreach (string type in new[] { "hats", "glasses", "skins", "jackets", "others" }) {
@@ -232,8 +217,7 @@ public static class SceneTable
 			});
 		};
 		Engine.scenes["CashShopScene"] = () => {
-			Engine.Spawn<CashBarController>("CashBar");
-			RewardAnimator();
+			CashBar(null);
 			Engine.Spawn<CashShopSceneController>("CashShopSceneController", c => {
 				c.coinsProductButtonControllers = new CoinsProductButtonController[3];
 				c.diamondsProductButtonControllers = new DiamondsProductButtonController[3];
@@ -247,14 +231,12 @@ public static class SceneTable
 			Engine.Spawn<BlogSceneController>("BlogSceneController");
 		};
 		Engine.scenes["AlbumScene"] = () => {
-			GameObject canvas = new GameObject("Canvas");
-			canvas.SetActive(false);
-			Engine.Spawn<CashBarController>("CashBar", null, canvas.transform);
-			RewardAnimator();
+			Transform canvas = Inactive("Canvas");
+			CashBar(canvas);
 			AlbumPrizeButtonContoller prize = Engine.Spawn<AlbumPrizeButtonContoller>("ButtonPrize", b => {
 				b.gameObject.AddComponent<UnityEngine.UI.Image>();
 				b.gameObject.AddComponent<UnityEngine.UI.Button>();
-			}, canvas.transform);
+			}, canvas);
 			var sheets = new System.Collections.Generic.List<StickersSheetElementController>();
 			StickersSheetSelectorController selector = Engine.Spawn<StickersSheetSelectorController>("StickersSheetSelector", s => {
 				s.buttonPrize = prize;
@@ -267,7 +249,7 @@ public static class SceneTable
 					}, s.panel));
 					s.stickersSheetContainers[i] = sheets[i].gameObject;
 				}
-			}, canvas.transform);
+			}, canvas);
 			Prefab("Prefabs/StickerPrizeElement", go => go.tag = "StickerPrizeElement");
 			StickersPacksStackController stack = Engine.Spawn<StickersPacksStackController>("StickersPacksStack", st => {
 				st.sheets = sheets;
@@ -277,30 +259,20 @@ public static class SceneTable
 					if (i < 5) st.specialPackPositions.Add(new GameObject("SpecialPackPosition"));
 					st.uniquePackPositions.Add(new GameObject("UniquePackPosition"));
 				}
-			}, canvas.transform);
-			UIPanelStickersPacksShop shop = Engine.Spawn<UIPanelStickersPacksShop>("UIPanelStickersPacksShop", p => {
-				p.gameObject.AddComponent<CanvasGroup>();
+			}, canvas);
+			UIPanelStickersPacksShop shop = Panel<UIPanelStickersPacksShop>("UIPanelStickersPacksShop", canvas, p => {
 				for (int i = 0; i < 3; i++) p.stickersPacks.Add(Engine.Spawn<StickersPackElement>("StickersPackElement", null, p.transform));
-			}, canvas.transform, false);
+			});
 			Engine.Spawn<AlbumSceneController>("AlbumSceneController", a => {
 				a.stickersSheetsSelector = selector;
 				a.StickersPacksShop = shop;
 				a.stickersPacksStackController = stack;
-			}, canvas.transform);
-			canvas.SetActive(true);
+			}, canvas);
+			canvas.gameObject.SetActive(true);
 		};
 		Engine.scenes["PlayerAccountScene"] = () => {
-			GameObject canvas = new GameObject("Canvas");
-			canvas.SetActive(false);
-			UIPanelLevelUp levelUp = Engine.Spawn<UIPanelLevelUp>("UIPanelLevelUp", p => {
-				p.gameObject.AddComponent<CanvasGroup>();
-				p.character = Engine.Spawn<CharacterController>("Character", c => {
-					c.manualMode = true;
-					c.interactable = false;
-					c.characterAnimation = c.gameObject.AddComponent<Spine.Unity.SkeletonAnimation>();
-					c.characterAnimationController = c.gameObject.AddComponent<CharacterAnimationController>();
-				}, p.transform);
-			}, canvas.transform, false);
+			Transform canvas = Inactive("Canvas");
+			UIPanelLevelUp levelUp = Panel<UIPanelLevelUp>("UIPanelLevelUp", canvas, p => p.character = Pet(p.transform, true));
 			LevelPathController path = Engine.Spawn<LevelPathController>("LevelPath", l => {
 				l.panelLevelUp = levelUp;
 				Transform line = new GameObject("LevelLine").transform;
@@ -312,20 +284,18 @@ public static class SceneTable
 						Engine.Spawn<UnityEngine.UI.Image>("StickerPackIcon", null, e.transform);
 					}, line);
 				}
-			}, canvas.transform);
+			}, canvas);
 			Engine.Spawn<PlayerAccountSceneController>("PlayerAccountSceneController", p => {
 				p.levelPathController = path;
 				p.settingsPanel.SetActive(false);
-				UIPanelCredits credits = Engine.Spawn<UIPanelCredits>("UIPanelCredits", c => c.gameObject.AddComponent<CanvasGroup>(), p.settingsPanel.transform, false);
+				UIPanelCredits credits = Panel<UIPanelCredits>("UIPanelCredits", p.settingsPanel.transform);
 				Engine.Spawn<UnityEngine.UI.Button>("ButtonCredits", null, p.settingsPanel.transform).onClick.AddListener(credits.OpenPanel);
-			}, canvas.transform);
-			canvas.SetActive(true);
+			}, canvas);
+			canvas.gameObject.SetActive(true);
 		};
 		Engine.scenes["DailyMissionScene"] = () => {
-			GameObject canvas = new GameObject("Canvas");
-			canvas.SetActive(false);
-			Engine.Spawn<CashBarController>("CashBar", null, canvas.transform);
-			RewardAnimator();
+			Transform canvas = Inactive("Canvas");
+			CashBar(canvas);
 			Engine.Spawn<DailyMissionSceneController>("DailyMissionSceneController", d => {
 				for (int day = 1; day <= 5; day++) d.dailyMissionDayControllers.Add(Engine.Spawn<DailyMissionDayController>("Day" + day, c => {
 					c.gameObject.AddComponent<UnityEngine.UI.Image>();
@@ -334,8 +304,8 @@ public static class SceneTable
 						t.prefixText = t.readyText = "";
 					}, c.transform).gameObject;
 				}, d.transform));
-			}, canvas.transform);
-			canvas.SetActive(true);
+			}, canvas);
+			canvas.gameObject.SetActive(true);
 		};
 		Engine.scenes["CarMiniGameScene"] = () => {
 			Transform root = MinigameScene(), prefabs = Holder(root);
@@ -459,13 +429,12 @@ public static class SceneTable
 		errorLabel.color = blackFront.color = new Color(0, 0, 0, 0);
 	}
 
-	// A minigame scene's root, inactive until its objects are all there (as Unity wakes a scene's objects together), with the UI view.
+	// A minigame scene's root, with the UI view.
 	static Transform MinigameScene()
 	{
-		GameObject scene = new GameObject("Scene");
-		scene.SetActive(false);
-		Engine.Spawn<MiniGameUIView>("MiniGameUIView", null, scene.transform);
-		return scene.transform;
+		Transform scene = Inactive("Scene");
+		Engine.Spawn<MiniGameUIView>("MiniGameUIView", null, scene);
+		return scene;
 	}
 
 	// Prefabs: kept under an inactive holder, so only their copies wake.
@@ -508,7 +477,11 @@ public static class SceneTable
 	// An object with Text children of those names (the last may be an Image).
 	static GameObject Labelled(string name, Transform parent, params string[] labels)
 	{
-		GameObject go = Tagged(name, "Untagged", parent);
+		return Labels(Tagged(name, "Untagged", parent), labels);
+	}
+
+	internal static GameObject Labels(GameObject go, params string[] labels)
+	{
 		foreach (string label in labels) {
 			GameObject child = Tagged(label, "Untagged", go.transform);
 			if (label.StartsWith("Label")) child.AddComponent<UnityEngine.UI.Text>(); else child.AddComponent<UnityEngine.UI.Image>();
@@ -536,25 +509,57 @@ public static class SceneTable
 		return go;
 	}
 
-	// The reward animation, with its stacks of coin and diamond icons (prefab).
-	public static RewardAnimatorController RewardAnimator()
+	// The roulette popup (a panel of MainScene, opened by its button): the wheel with a slice per prize of the catalogue.
+	public static PopupRouletteController RoulettePopup(Transform parent)
 	{
+		return Panel<PopupRouletteController>("PopupRoulette", parent, p => {
+			Transform wheel = Tagged("RouletteBg", "Untagged", Tagged("RouletteContainer", "Untagged", Tagged("PopupContainer", "Untagged", p.transform).transform).transform).transform;
+			for (int id = 1; id <= 8; id++) Labelled("Prize" + id, wheel, "Label", "Icon").AddComponent<RoulettePrizeObject>();
+		});
+	}
+
+	// An object the scene holds inactive until everything under it is there (as Unity wakes a scene's objects together).
+	static Transform Inactive(string name)
+	{
+		GameObject go = new GameObject(name);
+		go.SetActive(false);
+		return go.transform;
+	}
+
+	// A panel (hidden until opened, faded by its CanvasGroup).
+	internal static T Panel<T>(string name, Transform parent, System.Action<T> setup = null) where T : Component
+	{
+		return Engine.Spawn<T>(name, p => {
+			p.gameObject.AddComponent<CanvasGroup>();
+			if (setup != null) setup(p);
+		}, parent, false);
+	}
+
+	// The pet: its Spine skeleton and the two behaviours that drive it; shown only (manual, not touchable) where it is not played with.
+	static CharacterController Pet(Transform parent, bool shown, bool active = true, System.Action<CharacterController> setup = null)
+	{
+		return Engine.Spawn<CharacterController>("Character", c => {
+			if (shown) {
+				c.manualMode = true;
+				c.interactable = false;
+			}
+			c.characterAnimation = c.gameObject.AddComponent<Spine.Unity.SkeletonAnimation>();
+			c.characterAnimationController = c.gameObject.AddComponent<CharacterAnimationController>();
+			if (setup != null) setup(c);
+		}, parent, active);
+	}
+
+	// The coins and diamonds bar, with the reward animation that counts it up and its stacks of coin and diamond icons (prefab).
+	public static CashBarController CashBar(Transform parent)
+	{
+		CashBarController bar = Engine.Spawn<CashBarController>("CashBar", null, parent);
 		Prefab("Prefabs/CashStacks", go => {
 			foreach (string cash in new[] { "Coin", "Diamond" }) {
 				GameObject stack = Tagged(cash + "sStack", "Untagged", go.transform);
 				for (int i = 0; i < 30; i++) Tagged(cash + "Icon" + i, "Untagged", stack.transform).AddComponent<UnityEngine.UI.Image>();
 			}
 		});
-		return Engine.Spawn<RewardAnimatorController>("RewardAnimator");
-	}
-
-	// The roulette popup (a panel of MainScene, opened by its button): the wheel with a slice per prize of the catalogue.
-	public static PopupRouletteController RoulettePopup(Transform parent)
-	{
-		return Engine.Spawn<PopupRouletteController>("PopupRoulette", p => {
-			p.gameObject.AddComponent<CanvasGroup>();
-			Transform wheel = Tagged("RouletteBg", "Untagged", Tagged("RouletteContainer", "Untagged", Tagged("PopupContainer", "Untagged", p.transform).transform).transform).transform;
-			for (int id = 1; id <= 8; id++) Labelled("Prize" + id, wheel, "Label", "Icon").AddComponent<RoulettePrizeObject>();
-		}, parent, false);
+		Engine.Spawn<RewardAnimatorController>("RewardAnimator");
+		return bar;
 	}
 }

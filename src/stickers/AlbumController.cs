@@ -9,9 +9,8 @@ public class AlbumController : Singleton<AlbumController> {
 		stickersSheets = (sheetsData ?? new List<GameConfigData.StickersSheetData>()).OrderBy(x => x.id).Select(x => new StickersSheet {
 			id = x.id,
 			rewardClothesId = x.rewardClothesId,
-			imageName = x.imageName,
 			reward = new Price(x.rewardCoins, x.rewardDiamonds),
-			stickers = x.stickers.Select(s => new Sticker { id = s.id, idSheet = s.idSheet, quality = (STICKER_QUALITY)s.quality, nameKey = s.nameKey, imageName = s.imageName }).ToList()
+			stickers = x.stickers.Select(s => new Sticker { id = s.id, quality = (STICKER_QUALITY)s.quality, imageName = s.imageName }).ToList()
 		}).ToList();
 	}
 

@@ -37,10 +37,10 @@ namespace DG.Tweening
 			return Tweener.Make(null, getter, setter, endValue, duration, (a, b, x) => a + (b - a) * x);
 		}
 
-		public static int Kill(object targetOrId, bool complete = false) { return Each(targetOrId, t => t.Kill(complete)); }
+		public static int Kill(object targetOrId) { return Each(targetOrId, t => t.Kill()); }
 		public static int KillAll() { return Each(null, t => t.Kill(), true); }
-		public static int Complete(object targetOrId, bool withCallbacks = false) { return Each(targetOrId, t => t.Complete(withCallbacks)); }
-		public static int CompleteAll(bool withCallbacks = false) { return Each(null, t => t.Complete(withCallbacks), true); }
+		public static int Complete(object targetOrId, bool withCallbacks) { return Each(targetOrId, t => t.Complete(withCallbacks)); }
+		public static int CompleteAll() { return Each(null, t => t.Complete(false), true); }
 		public static int Play(object targetOrId) { return Each(targetOrId, t => t.Play()); }
 		public static int Pause(object targetOrId) { return Each(targetOrId, t => t.Pause()); }
 		public static bool IsTweening(object targetOrId) { return Each(targetOrId, t => { }) > 0; }

@@ -44,7 +44,7 @@ namespace DG.Tweening
 		public static Tweener DOPitch(this AudioSource s, float end, float duration) { return Tweener.Make(s, () => s.pitch, p => s.pitch = p, end, duration, F); }
 		public static Tweener DOTimeScale(this Tween t, float end, float duration) { return Tweener.Make(t, () => t.timeScale, x => t.timeScale = x, end, duration, F); }
 
-		public static int DOKill(this Component c, bool complete = false) { return DOTween.Kill(c, complete); }
+		public static int DOKill(this Component c) { return DOTween.Kill(c); }
 
 		static Tweener Fade(object target, DOGetter<Color> getter, DOSetter<Color> setter, float end, float duration)
 		{

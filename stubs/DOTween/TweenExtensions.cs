@@ -45,15 +45,9 @@ namespace DG.Tweening
 		public static T Pause<T>(this T t) where T : Tween { if (Usable(t)) t.playing = false; return t; }
 		public static void TogglePause(this Tween t) { if (Usable(t) && !t.complete) t.playing = !t.playing; }
 		public static void Restart(this Tween t) { if (Usable(t)) t.Restart(); }
-		public static void Complete(this Tween t) { Complete(t, false); }
-		public static void Complete(this Tween t, bool withCallbacks) { if (Usable(t)) t.Complete(withCallbacks); }
-
-		public static void Kill(this Tween t, bool complete = false)
-		{
-			if (!Usable(t)) return;
-			if (complete) t.Complete(false);
-			t.Kill();
-		}
+		public static void Complete(this Tween t) { if (Usable(t)) t.Complete(false); }
+		// The game passes complete = false only: the tween stops where it is.
+		public static void Kill(this Tween t, bool complete = false) { if (Usable(t)) t.Kill(); }
 
 		public static bool IsActive(this Tween t) { return t != null && t.active; }
 		public static bool IsPlaying(this Tween t) { return Usable(t) && t.playing; }

@@ -1,5 +1,4 @@
 // Stand-in for SimpleJSON's JSONNode and JSON: a JSON value tree; reading and writing are handed on to System.Text.Json.
-using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
@@ -11,28 +10,19 @@ namespace SimpleJSON
 {
 	public abstract class JSONNode : IEnumerable<JSONNode>
 	{
-		public virtual JSONNode this[string key] { get { return new JSONNull(); } set { } }
-		public virtual JSONNode this[int index] { get { return new JSONNull(); } set { } }
-		public virtual string Value { get { return ""; } set { } }
+		public virtual JSONNode this[string key] { get { return new JSONNull(); } }
+		public virtual string Value { get { return ""; } }
 		public virtual int Count { get { return 0; } }
 		public virtual IEnumerable<JSONNode> Children { get { yield break; } }
-		public virtual IEnumerable<string> Keys { get { yield break; } }
-		public virtual void Add(string key, JSONNode item) { }
-		public void Add(JSONNode item) { Add(null, item); }
 
 		public virtual double AsDouble {
 			get { double v; return double.TryParse(Value, NumberStyles.Float, CultureInfo.InvariantCulture, out v) ? v : 0d; }
 		}
-		public virtual long AsLong {
-			get { long v; return long.TryParse(Value, NumberStyles.Integer, CultureInfo.InvariantCulture, out v) ? v : (long)AsDouble; }
-		}
 		public int AsInt { get { return (int)AsDouble; } }
-		public float AsFloat { get { return (float)AsDouble; } }
-		public virtual bool AsBool {
+		public bool AsBool {
 			get { bool v; return bool.TryParse(Value, out v) ? v : !string.IsNullOrEmpty(Value); }
 		}
 		public virtual JSONArray AsArray { get { return this as JSONArray; } }
-		public virtual JSONObject AsObject { get { return this as JSONObject; } }
 
 		public IEnumerator<JSONNode> GetEnumerator() { return Children.GetEnumerator(); }
 		IEnumerator IEnumerable.GetEnumerator() { return GetEnumerator(); }
@@ -88,18 +78,8 @@ namespace SimpleJSON
 		public override bool Equals(object obj) { return ReferenceEquals(this, obj); }
 		public override int GetHashCode() { return base.GetHashCode(); }
 
-		public static implicit operator JSONNode(string s) { return s == null ? (JSONNode)new JSONNull() : new JSONString(s); }
 		public static implicit operator string(JSONNode d) { return d == null ? null : d.Value; }
-		public static implicit operator JSONNode(double n) { return new JSONNumber(n); }
-		public static implicit operator double(JSONNode d) { return d == null ? 0 : d.AsDouble; }
-		public static implicit operator JSONNode(float n) { return new JSONNumber(n); }
-		public static implicit operator float(JSONNode d) { return d == null ? 0 : d.AsFloat; }
-		public static implicit operator JSONNode(int n) { return new JSONNumber(n); }
 		public static implicit operator int(JSONNode d) { return d == null ? 0 : d.AsInt; }
-		public static implicit operator JSONNode(long n) { return new JSONNumber(n); }
-		public static implicit operator long(JSONNode d) { return d == null ? 0 : d.AsLong; }
-		public static implicit operator JSONNode(bool b) { return new JSONBool(b); }
-		public static implicit operator bool(JSONNode d) { return d != null && d.AsBool; }
 	}
 
 	public static class JSON

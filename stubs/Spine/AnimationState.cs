@@ -16,30 +16,23 @@ namespace Spine
 	public class TrackEntry
 	{
 		public readonly Animation animation;
-		internal float startAt;
+		internal readonly bool loop;
+		internal float startAt, trackTime;
 		internal int completions;
 
 		internal TrackEntry(string animationName, bool loop)
 		{
 			animation = new Animation(animationName);
-			Loop = loop;
+			this.loop = loop;
 		}
 
 		public Animation Animation { get { return animation; } }
-		public bool Loop { get; set; }
-		public float TimeScale { get; set; } = 1f;
-		public float TrackTime { get; set; }
-
-		public event AnimationState.TrackEntryDelegate Complete;
-
-		internal void OnComplete() { if (Complete != null) Complete(this); }
 	}
 
+	// Mixes are not kept: an entry ends at once when the next one starts.
 	public class AnimationStateData
 	{
-		readonly Dictionary<string, float> mixes = new Dictionary<string, float>();
-
-		public void SetMix(string fromName, string toName, float duration) { mixes[fromName + "\n" + toName] = duration; }
+		public void SetMix(string fromName, string toName, float duration) { }
 	}
 
 	public class AnimationState
@@ -68,7 +61,7 @@ namespace Spine
 			TrackEntry entry = new TrackEntry(animationName, loop);
 			if (track.Count > 0) {
 				TrackEntry last = track[track.Count - 1];
-				entry.startAt = delay > 0 ? delay : last.Loop ? (float)Math.Floor(last.TrackTime) + 1f : Math.Max(1f, last.TrackTime);
+				entry.startAt = delay > 0 ? delay : last.loop ? (float)Math.Floor(last.trackTime) + 1f : Math.Max(1f, last.trackTime);
 			}
 			track.Add(entry);
 			return entry;
@@ -83,21 +76,20 @@ namespace Spine
 				List<TrackEntry> track = tracks[i];
 				if (track.Count == 0) continue;
 				TrackEntry entry = track[0];
-				entry.TrackTime += delta * entry.TimeScale;
+				entry.trackTime += delta;
 				while (true) {
 					TrackEntry next = track.Count > 1 ? track[1] : null;
-					float upto = Math.Min(entry.TrackTime, next != null ? next.startAt : float.MaxValue) + 1e-4f;
-					int due = entry.Loop ? (int)Math.Floor(upto) : upto >= 1f ? 1 : 0;
+					float upto = Math.Min(entry.trackTime, next != null ? next.startAt : float.MaxValue) + 1e-4f;
+					int due = entry.loop ? (int)Math.Floor(upto) : upto >= 1f ? 1 : 0;
 					while (entry.completions < due) {
 						entry.completions++;
-						entry.OnComplete();
 						if (Complete != null) Complete(entry);
 						if (track.Count == 0 || track[0] != entry) break;
 					}
 					bool unchanged = next != null && track.Count > 1 && track[0] == entry && track[1] == next;
-					if (!unchanged || entry.TrackTime + 1e-4f < next.startAt) break;
+					if (!unchanged || entry.trackTime + 1e-4f < next.startAt) break;
 					track.RemoveAt(0);
-					next.TrackTime = Math.Max(0f, entry.TrackTime - next.startAt);
+					next.trackTime = Math.Max(0f, entry.trackTime - next.startAt);
 					entry = next;
 				}
 			}

@@ -6,7 +6,6 @@ namespace Spine
 	public class Skeleton
 	{
 		readonly Dictionary<string, Slot> slots = new Dictionary<string, Slot>();
-		readonly Dictionary<string, Bone> bones = new Dictionary<string, Bone>();
 
 		public Skin Skin { get; private set; }
 
@@ -17,15 +16,11 @@ namespace Spine
 		// Without skeleton data every slot and bone name is found.
 		public Slot FindSlot(string slotName)
 		{
-			if (!slots.ContainsKey(slotName)) slots[slotName] = new Slot(slotName);
+			if (!slots.ContainsKey(slotName)) slots[slotName] = new Slot();
 			return slots[slotName];
 		}
 
-		public Bone FindBone(string boneName)
-		{
-			if (!bones.ContainsKey(boneName)) bones[boneName] = new Bone(boneName);
-			return bones[boneName];
-		}
+		public Bone FindBone(string boneName) { return new Bone(); }
 	}
 
 	public class Skin
@@ -37,9 +32,6 @@ namespace Spine
 
 	public class Slot
 	{
-		public Slot(string name) { Name = name; }
-
-		public string Name { get; private set; }
 		public Attachment Attachment { get; set; }
 	}
 
@@ -52,8 +44,5 @@ namespace Spine
 
 	public class Bone
 	{
-		public Bone(string name) { Name = name; }
-
-		public string Name { get; private set; }
 	}
 }

@@ -6,27 +6,12 @@ namespace Spine.Unity
 {
 	public class SkeletonAnimation : MonoBehaviour
 	{
-		[NonSerialized] public Spine.AnimationState state;
-		[NonSerialized] public Skeleton skeleton;
+		[NonSerialized] public Spine.AnimationState state = new Spine.AnimationState();
+		[NonSerialized] public Skeleton skeleton = new Skeleton();
 
-		// The inspector's starting animation on track 0.
-		public string AnimationName;
-		public bool loop;
-		public float timeScale = 1f;
+		public Spine.AnimationState AnimationState { get { return state; } }
+		public Skeleton Skeleton { get { return skeleton; } }
 
-		public Spine.AnimationState AnimationState { get { Initialize(false); return state; } }
-		public Skeleton Skeleton { get { Initialize(false); return skeleton; } }
-
-		public void Initialize(bool overwrite)
-		{
-			if (state != null && !overwrite) return;
-			skeleton = new Skeleton();
-			state = new Spine.AnimationState();
-			if (!string.IsNullOrEmpty(AnimationName)) state.SetAnimation(0, AnimationName, loop);
-		}
-
-		void Awake() { Initialize(false); }
-
-		void Update() { AnimationState.Update(Time.deltaTime * timeScale); }
+		void Update() { state.Update(Time.deltaTime); }
 	}
 }

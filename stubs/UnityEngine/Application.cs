@@ -5,8 +5,8 @@ using System.IO;
 namespace UnityEngine
 {
 	public enum RuntimePlatform { Android, IPhonePlayer }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-	public enum ThreadPriority { Low, BelowNormal, Normal, High }
+	public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
+	public enum ThreadPriority { Low, Normal }
 
 	public static class Application
 	{

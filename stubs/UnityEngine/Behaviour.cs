@@ -13,7 +13,5 @@ namespace UnityEngine
 				Engine.EnabledChanged(this);
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return on && go.activeInHierarchy; } }
 	}
 }

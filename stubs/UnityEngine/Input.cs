@@ -4,9 +4,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Ended }
 
-	public enum KeyCode { None = 0, Escape = 27, Space = 32, UpArrow = 273, RightArrow = 275, LeftArrow = 276, Mouse0 = 323 }
+	public enum KeyCode { Escape = 27, Space = 32, UpArrow = 273, RightArrow = 275, LeftArrow = 276, Mouse0 = 323 }
 
 	public struct Touch
 	{
@@ -59,7 +59,7 @@ namespace UnityEngine
 			// As on the phone, the first touch also drives mouse button 0.
 			if (current.Length == 0) return;
 			mousePosition = current[0].position;
-			if (current[0].phase == TouchPhase.Ended || current[0].phase == TouchPhase.Canceled) held.Remove(KeyCode.Mouse0);
+			if (current[0].phase == TouchPhase.Ended) held.Remove(KeyCode.Mouse0);
 			else held.Add(KeyCode.Mouse0);
 		}
 

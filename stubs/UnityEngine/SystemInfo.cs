@@ -1,7 +1,7 @@
 // Stand-in for Unity's UnityEngine.SystemInfo: a fixed made-up phone.
 namespace UnityEngine
 {
-	public enum DeviceType { Unknown, Handheld, Console, Desktop }
+	public enum DeviceType { Handheld }
 
 	public static class SystemInfo
 	{

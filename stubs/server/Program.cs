@@ -4,6 +4,7 @@ using System.Text.Json;
 using System.Text.Json.Nodes;
 using Microsoft.AspNetCore.WebUtilities;
 
+const string DateFormat = "yyyy-MM-dd HH:mm:ss";
 var app = WebApplication.Create(args);
 // Started by the tests: stop when their process ends and closes our standard input.
 if (Environment.GetEnvironmentVariable("MIMITOS_SERVER_STOP_ON_EOF") == "1")
@@ -36,10 +37,10 @@ Post("login", r => {
 	N["settings"]["NEXT_SUBSCRIPTION_PRIZES"] = Unix(DateTime.UtcNow.Date.AddDays(7 - ((int)DateTime.UtcNow.DayOfWeek + 6) % 7));
 	N["serverTime"] = Unix(DateTime.UtcNow);
 	N["currentDailyEvent"] = new JsonObject { ["id"] = Today() };
-	DateTime created = DateTime.ParseExact(p.created, "yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+	DateTime created = DateTime.ParseExact(p.created, DateFormat, CultureInfo.InvariantCulture);
 	N["player"] = new JsonObject {
 		["id"] = p.id, ["remoteLogLevel"] = p.remoteLogLevel, ["lastConnection"] = p.lastConnection ?? "",
-		["initialPackDateFrom"] = p.created, ["initialPackDateTo"] = created.AddDays(3).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture),
+		["initialPackDateFrom"] = p.created, ["initialPackDateTo"] = created.AddDays(3).ToString(DateFormat, CultureInfo.InvariantCulture),
 		["forceSyncronizeGame"] = p.save != null && r.F("id") == "0" ? 1 : 0
 	};
 	foreach (JsonNode e in N["blogEntries"].AsArray()) {
@@ -137,10 +138,13 @@ void Keep(Req r) {
 	r.p.idsProductClothes = r.F("idsProductClothes") ?? r.p.idsProductClothes;
 }
 string Json(object o) => JsonSerializer.Serialize(o);
-string Now() => DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
+string Now() => DateTime.Now.ToString(DateFormat, CultureInfo.InvariantCulture);
 int Unix(DateTime utc) => (int)new DateTimeOffset(utc, TimeSpan.Zero).ToUnixTimeSeconds();
 int Today() => (int)(DateTime.UtcNow.Date - DateTime.UnixEpoch).TotalDays;
-(int ev, int mg) Key(string k) => (int.Parse(k.Split(':')[0]), int.Parse(k.Split(':')[1]));
+(int ev, int mg) Key(string k) {
+	string[] parts = k.Split(':');
+	return (int.Parse(parts[0]), int.Parse(parts[1]));
+}
 int Position(Player p, int ev, int mg) {
 	string key = ev + ":" + mg;
 	return 1 + players.Count(x => x.daily.TryGetValue(key, out int s) && (s > p.daily[key] || s == p.daily[key] && x.id < p.id));

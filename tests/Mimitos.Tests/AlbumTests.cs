@@ -1,44 +1,20 @@
-using System;
-using System.IO;
 using System.Linq;
-using SimpleJSON;
 using UnityEngine;
 using Xunit;
 
-// A player logged in with the server stand-in's catalogue, as LoadingScene leaves the game, then a scene entered.
-public static class LoggedIn
+// AlbumScene: the sheets, the sticker packs and the sheet prizes.
+public class AlbumTests : GameTest
 {
-	public static void Enter(string scene, string key = null, string value = null, Action before = null)
-	{
-		DirectoryInfo root = new DirectoryInfo(AppContext.BaseDirectory);
-		while (!File.Exists(Path.Combine(root.FullName, "Mimitos.sln"))) root = root.Parent;
-		GamePersistController.LoadGameFromDisk();
-		GamePersistController.LoadGameConfigFromServer(JSON.Parse(File.ReadAllText(Path.Combine(root.FullName, "stubs", "server", "data", "catalogue.json"))));
-		DailyMissionController.I.ManageDailyMission();
-		PlayerController.I.id = 1;
-		if (before != null) before();
-		if (scene != null) SceneLoader.I.Load(scene, key, value);
-		Engine.Run(0.1f);
-	}
-
-	public static GameStatusData Saved(string dataPath)
-	{
-		return JsonUtility.FromJson<GameStatusData>(File.ReadAllText(Path.Combine(dataPath, "gameStatus.json")));
-	}
-
-	public static void Stickers(int quantity, params int[] ids)
+	static void Stickers(int quantity, params int[] ids)
 	{
 		foreach (int id in ids) PlayerController.I.stickersStatus.Add(new PlayerController.StickerStatus { idSticker = id, quantity = quantity });
 	}
 
-	public static StickersPackObject Pack(int id)
+	static StickersPackObject Pack(int id)
 	{
 		return ProductController.I.productsStickersPacks.Find(x => x.id == id);
 	}
-}
 
-public class AlbumTests : GameTest
-{
 	static StickerElementController Sticker(int id)
 	{
 		return UnityEngine.Object.FindObjectsOfType<StickerElementController>().First(x => x.sticker.id == id);
@@ -47,7 +23,9 @@ public class AlbumTests : GameTest
 	[Fact]
 	public void EntersOnTheNamedSheetShowsItsStickersAndSwipesToTheNearest()
 	{
-		LoggedIn.Enter("AlbumScene", "sheet", "1", () => LoggedIn.Stickers(2, 7));
+		Login();
+		Stickers(2, 7);
+		Enter("AlbumScene", "sheet", "1");
 		StickersSheetSelectorController selector = Live<StickersSheetSelectorController>();
 		Assert.Equal("2/2", selector.paginator.text);
 		Assert.Equal(-1080f, selector.panel.anchoredPosition.x);
@@ -68,7 +46,8 @@ public class AlbumTests : GameTest
 	[Fact]
 	public void BuyingAPackSpendsDiamondsAndAddsItUntilTheyRunOut()
 	{
-		LoggedIn.Enter("AlbumScene");
+		Login();
+		Enter("AlbumScene");
 		Live<AlbumSceneController>().ShowStickersPacksShop();
 		UIPanelStickersPacksShop shop = Live<UIPanelStickersPacksShop>();
 		StickersPackElement special = shop.stickersPacks[1];
@@ -78,7 +57,7 @@ public class AlbumTests : GameTest
 		Assert.Equal(0, PlayerController.I.Diamonds);
 		Assert.Equal(2, PlayerController.I.boughtStickersPacks.Single(x => x.id == 2).currentQuantity);
 		Assert.Equal("2", special.quantityLabel.text);
-		Assert.Equal(2, LoggedIn.Saved(dataPath).boughtStickersPacks.Single(x => x.id == 2).currentQuantity);
+		Assert.Equal(2, Saved().boughtStickersPacks.Single(x => x.id == 2).currentQuantity);
 		shop.HidePanel();
 		Run(0.5f);
 		Assert.Equal(2, Live<StickersPacksStackController>().stackOfStickersPacks.Count(x => x.gameObject.activeSelf));
@@ -87,7 +66,9 @@ public class AlbumTests : GameTest
 	[Fact]
 	public void OpeningAPackAddsStickersOfItsQualitiesSavesAndShowsThemNewOnlyUntilDone()
 	{
-		LoggedIn.Enter("AlbumScene", before: () => CashTransactionsController.I.BuyStickersPack(LoggedIn.Pack(3), false, true));
+		Login();
+		CashTransactionsController.I.BuyStickersPack(Pack(3), false, true);
+		Enter("AlbumScene");
 		StickersPacksStackController stack = Live<StickersPacksStackController>();
 		stack.OpenStickersPack(null);
 		Run(4);
@@ -95,7 +76,7 @@ public class AlbumTests : GameTest
 		Assert.Equal(0, PlayerController.I.boughtStickersPacks.Single().currentQuantity);
 		var qualities = PlayerController.I.stickersStatus.SelectMany(s => Enumerable.Repeat(AlbumController.I.stickersSheets.SelectMany(x => x.stickers).Single(x => x.id == s.idSticker).quality, s.quantity));
 		Assert.Equal(new[] { 4, 2, 1 }, new[] { STICKER_QUALITY.COMMON, STICKER_QUALITY.SPECIAL, STICKER_QUALITY.UNIQUE }.Select(q => qualities.Count(x => x == q)));
-		Assert.Equal(7, LoggedIn.Saved(dataPath).stickersStatus.Sum(x => x.quantity));
+		Assert.Equal(7, Saved().stickersStatus.Sum(x => x.quantity));
 		Assert.True(stack.buttonDone.gameObject.activeSelf);
 		int first = PlayerController.I.stickersStatus[0].idSticker;
 		stack.Done();
@@ -110,7 +91,9 @@ public class AlbumTests : GameTest
 	[Fact]
 	public void ACompleteSheetGivesItsClothesThenItsCoinsOnTheNextBurn()
 	{
-		LoggedIn.Enter("AlbumScene", before: () => LoggedIn.Stickers(2, 1, 2, 3, 4, 5, 6));
+		Login();
+		Stickers(2, 1, 2, 3, 4, 5, 6);
+		Enter("AlbumScene");
 		int coins = PlayerController.I.Coins;
 		AlbumPrizeButtonContoller prize = Live<AlbumPrizeButtonContoller>();
 		prize.ButtonPressed();
@@ -124,14 +107,16 @@ public class AlbumTests : GameTest
 		Live<PopupRewardController>().ClaimReward();
 		Run(3);
 		Assert.Equal(coins + 300, PlayerController.I.Coins);
-		Assert.Equal(2, LoggedIn.Saved(dataPath).albumSheetsStatus.Single().timesBurned);
+		Assert.Equal(2, Saved().albumSheetsStatus.Single().timesBurned);
 		Assert.All(PlayerController.I.stickersStatus, x => Assert.Equal(0, x.quantity));
 	}
 
 	[Fact]
 	public void AnIncompleteSheetShowsItsInfoAndGivesNothing()
 	{
-		LoggedIn.Enter("AlbumScene", before: () => LoggedIn.Stickers(1, 1, 2, 3, 4, 5));
+		Login();
+		Stickers(1, 1, 2, 3, 4, 5);
+		Enter("AlbumScene");
 		Live<AlbumPrizeButtonContoller>().ButtonPressed();
 		Run(1);
 		Assert.Equal("Album complete", Live<ModalPanel>().title.text);
@@ -143,9 +128,10 @@ public class AlbumTests : GameTest
 	[Fact]
 	public void TheStickersPackRewardPopupGivesItsPacks()
 	{
-		LoggedIn.Enter("AlbumScene");
+		Login();
+		Enter("AlbumScene");
 		bool called = false;
-		PopupStickersPackRewardController.CreateWithReward(LoggedIn.Pack(1), 2, "Reward", () => called = true).ClaimReward();
+		PopupStickersPackRewardController.CreateWithReward(Pack(1), 2, "Reward", () => called = true).ClaimReward();
 		Run(0.5f);
 		Assert.True(called);
 		Assert.Equal(2, PlayerController.I.boughtStickersPacks.Single(x => x.id == 1).currentQuantity);

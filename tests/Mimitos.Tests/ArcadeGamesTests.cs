@@ -1,31 +1,13 @@
-using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 // Car, Run, Train, Traffic and Piano: each played from its scene to its result.
 public class ArcadeGamesTests : GameTest
 {
-	static T Open<T>(string scene, MINIGAME game) where T : MiniGameManager
+	static T Open<T>(MINIGAME game) where T : MiniGameManager
 	{
-		GamePersistController.LoadGameFromDisk();
-		PlayerController.I.id = 1;
-		MinigameDataController.I.LoadLevelData();
-		MinigameDataController.I.minigames = new List<MinigameObject>();
-		for (int id = 1; id <= 6; id++) {
-			PlayerController.I.minigamesStatus.Add(new MinigameStatus { id = id });
-			MinigameDataController.I.minigames.Add(new MinigameObject { id = id, nameKey = "Minigame" + id, coinsPrizes = new List<MinigameObject.CoinPrize>() });
-		}
-		MinigamesSceneController.currentMinigameObject = MinigameDataController.I.minigames[(int)game - 1];
-		SceneLoader.I.Load(scene);
-		Run(0.5f);
-		return Live<T>();
-	}
-
-	static void Send(Component c, string message, object arg)
-	{
-		c.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(c, new[] { arg });
+		Login();
+		return MinigamesTests.Play<T>(game);
 	}
 
 	static Collider2D Thing(string tag)
@@ -50,18 +32,14 @@ public class ArcadeGamesTests : GameTest
 	static void QuitCounts(MiniGameManager m, int score)
 	{
 		Live<PopupContinueMiniGameController>().GameOver();
-		Run(1f);
-		Assert.Equal("MinigamesScene", SceneManager.GetActiveScene().name);
-		Assert.Equal(score.ToString(), Live<UIPanelMinigame>().scoreResult.text);
-		MinigameStatus status = PlayerController.I.minigamesStatus.Find(x => x.id == m.minigameStatus.id);
-		Assert.Equal(1, status.gamesPlayed);
-		Assert.Equal(score, status.dailyRecordScore);
+		MinigamesTests.AssertReturnedWithScore((MINIGAME)m.minigameStatus.id, score);
+		Assert.Equal(score, PlayerController.I.minigamesStatus.Find(x => x.id == m.minigameStatus.id).dailyRecordScore);
 	}
 
 	[Fact]
 	public void CarStartsFromTutorialSteersScoresAndCrashesIntoAHole()
 	{
-		CarMiniGameManager m = Open<CarMiniGameManager>("CarMiniGameScene", MINIGAME.RACE);
+		CarMiniGameManager m = Open<CarMiniGameManager>(MINIGAME.RACE);
 		PlayerCarMovement car = Live<PlayerCarMovement>();
 		Assert.Equal(MiniGameState.Tutorial, m.GetCurrentMiniGameState());
 		car.ButtonRightPressed();
@@ -81,7 +59,7 @@ public class ArcadeGamesTests : GameTest
 	[Fact]
 	public void RunGeneratesPlatformsAheadScoresCoinsAndEndsOnTheTimer()
 	{
-		RunMiniGameManager m = Open<RunMiniGameManager>("RunMiniGameScene", MINIGAME.RUN);
+		RunMiniGameManager m = Open<RunMiniGameManager>(MINIGAME.RUN);
 		RunBoardGameController board = Live<RunBoardGameController>();
 		Input.QueueKey(KeyCode.Space, true);
 		Run(5f);
@@ -100,7 +78,7 @@ public class ArcadeGamesTests : GameTest
 	[Fact]
 	public void TrainStartsAcceleratesScoresSpawnsEnemiesAndCrashes()
 	{
-		TrainMiniGameManager m = Open<TrainMiniGameManager>("TrainMiniGameScene", MINIGAME.TRAIN);
+		TrainMiniGameManager m = Open<TrainMiniGameManager>(MINIGAME.TRAIN);
 		TrainPlayerController train = Live<TrainPlayerController>();
 		train.ButtonGreenPressed();
 		Run(1f);
@@ -121,7 +99,7 @@ public class ArcadeGamesTests : GameTest
 	[Fact]
 	public void TrafficStartsFromThePadHopsScoresAndIsRunOver()
 	{
-		TrafficMiniGameManager m = Open<TrafficMiniGameManager>("TrafficMiniGameScene", MINIGAME.TRAFFIC);
+		TrafficMiniGameManager m = Open<TrafficMiniGameManager>(MINIGAME.TRAFFIC);
 		TrafficBoardGameController board = Live<TrafficBoardGameController>();
 		TrafficPlayerController cat = Live<TrafficPlayerController>();
 		for (int i = 0; i < 5; i++) board.logicalBoard[i] = TileType.GRASS;
@@ -147,7 +125,7 @@ public class ArcadeGamesTests : GameTest
 	[Fact]
 	public void PianoRightKeyScoresAndScrollsWrongKeyEndsIt()
 	{
-		PianoMiniGameManager m = Open<PianoMiniGameManager>("PianoMiniGameScene", MINIGAME.PIANO);
+		PianoMiniGameManager m = Open<PianoMiniGameManager>(MINIGAME.PIANO);
 		PianoBoardGameController board = Live<PianoBoardGameController>();
 		int right = System.Array.FindIndex(new[] { 0, 1, 2, 3 }, c => board.CheckClick(c));
 		Input.QueueTouch(new Vector2(right * 270 + 135, 300), TouchPhase.Began);
@@ -166,7 +144,7 @@ public class ArcadeGamesTests : GameTest
 	[Fact]
 	public void CarOilTakesTheWheelForAMomentWavesSpeedUpAndAnEnemyCarEndsTheRun()
 	{
-		CarMiniGameManager m = Open<CarMiniGameManager>("CarMiniGameScene", MINIGAME.RACE);
+		CarMiniGameManager m = Open<CarMiniGameManager>(MINIGAME.RACE);
 		PlayerCarMovement car = Live<PlayerCarMovement>();
 		WaveGeneratorController waves = Live<WaveGeneratorController>();
 		car.ButtonLeftPressed();
@@ -194,7 +172,7 @@ public class ArcadeGamesTests : GameTest
 	[Fact]
 	public void TrainBrakesAndAfterAContinueDrivesAgain()
 	{
-		TrainMiniGameManager m = Open<TrainMiniGameManager>("TrainMiniGameScene", MINIGAME.TRAIN);
+		TrainMiniGameManager m = Open<TrainMiniGameManager>(MINIGAME.TRAIN);
 		TrainPlayerController train = Live<TrainPlayerController>();
 		train.ButtonRedPressed();
 		Run(1f);
@@ -214,7 +192,7 @@ public class ArcadeGamesTests : GameTest
 	[Fact]
 	public void TrafficWaterDrownsATrunkCarriesTheScreenEdgeEndsAtOnceAndRowsRecycle()
 	{
-		TrafficMiniGameManager m = Open<TrafficMiniGameManager>("TrafficMiniGameScene", MINIGAME.TRAFFIC);
+		TrafficMiniGameManager m = Open<TrafficMiniGameManager>(MINIGAME.TRAFFIC);
 		TrafficBoardGameController board = Live<TrafficBoardGameController>();
 		TrafficPlayerController cat = Live<TrafficPlayerController>();
 		for (int i = 0; i < 8; i++) board.logicalBoard[i] = i < 2 ? TileType.GRASS : TileType.RIVER;
@@ -243,7 +221,7 @@ public class ArcadeGamesTests : GameTest
 	[Fact]
 	public void PianoTimerEndsTheGameAndAContinueClearsTheWrongKey()
 	{
-		PianoMiniGameManager m = Open<PianoMiniGameManager>("PianoMiniGameScene", MINIGAME.PIANO);
+		PianoMiniGameManager m = Open<PianoMiniGameManager>(MINIGAME.PIANO);
 		PianoBoardGameController board = Live<PianoBoardGameController>();
 		int right = System.Array.FindIndex(new[] { 0, 1, 2, 3 }, c => board.CheckClick(c));
 		m.PressKey((right + 1) % 4);

@@ -1,26 +1,25 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using SimpleJSON;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// The blog, the roulette, the unlock-all offer and the prize popups (second half of issue 11).
+// The blog, the roulette, the unlock-all offer and the prize popups.
 public class BlogRouletteTests : GameTest
 {
 	static JSONNode ServerEntry(int id)
 	{
 		string answer = null;
 		ServerController.I.Login(ok => answer = ok, null);
-		ShopsTests.Until(() => answer != null);
+		Until(() => answer != null);
 		return JSON.Parse(answer)["blogEntries"].AsArray.Children.First(e => e["id"].AsInt == id);
 	}
 
 	[Fact]
 	public void BlogMovesBetweenEntriesAndALikeReachesTheServer()
 	{
-		ShopsTests.Login();
+		Login();
 		BlogSceneController blog = ShopsTests.Open<BlogSceneController>("BlogScene");
 		Assert.Equal(3, blog.currentEntry.id);
 		blog.NextEntry();
@@ -30,7 +29,7 @@ public class BlogRouletteTests : GameTest
 		Assert.Equal(3, blog.currentEntry.id);
 		blog.SetLike();
 		Assert.Equal("6", blog.likesCountLabel.text);
-		ShopsTests.Until(() => blog.likeButton.interactable);
+		Until(() => blog.likeButton.interactable);
 		Assert.Equal(1, ServerEntry(3)["liked"].AsInt);
 		Assert.Equal(6, ServerEntry(3)["likes"].AsInt);
 	}
@@ -38,7 +37,7 @@ public class BlogRouletteTests : GameTest
 	[Fact]
 	public void ReadingOlderEntriesKeepsTheNewestReadAndTheRefusedSubscriptionShowsItsFailure()
 	{
-		ShopsTests.Login();
+		Login();
 		BlogSceneController blog = ShopsTests.Open<BlogSceneController>("BlogScene");
 		ModalPanel advert = Live<ModalPanel>();
 		Assert.Equal(GameObjectTranslator.i18n("Popup.SubscriptionAdvert.Title"), advert.title.text);
@@ -56,9 +55,8 @@ public class BlogRouletteTests : GameTest
 	[Fact]
 	public void RouletteSpinsAfterTheVideoAndGivesThePrize()
 	{
-		ShopsTests.Login();
-		Engine.Spawn<CashBarController>("CashBar");
-		SceneTable.RewardAnimator();
+		Login();
+		SceneTable.CashBar(null);
 		PopupRouletteController roulette = SceneTable.RoulettePopup(null);
 		roulette.OpenPanel();
 		Run(0.5f);
@@ -80,23 +78,23 @@ public class BlogRouletteTests : GameTest
 	[Fact]
 	public void FeedbackAnswerToTheRatingIsSentToTheServerAndRewarded()
 	{
-		ShopsTests.Login();
+		Login();
 		PopupRouletteController roulette = SceneTable.RoulettePopup(null);
-		typeof(PopupRouletteController).GetMethod("RatingCallback", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(roulette, new object[] { EasyMobile.StoreReview.UserAction.Feedback });
+		Send(roulette, "RatingCallback", EasyMobile.StoreReview.UserAction.Feedback);
 		ModalPanel modal = Live<ModalPanel>();
 		string text = "feedback " + System.Guid.NewGuid();
 		modal.inputField.text = text;
 		modal.button1.onClick.Invoke();
 		Assert.Equal("20", Live<PopupRewardController>().priceLabel.text);
-		ShopsTests.Until(() => Directory.GetDirectories(Path.GetTempPath(), "mimitos-server-*")
+		Until(() => Directory.GetDirectories(Path.GetTempPath(), "mimitos-server-*")
 			.Select(d => Path.Combine(d, "feedback.log")).Any(f => File.Exists(f) && File.ReadAllText(f).Contains(text)));
 	}
 
 	[Fact]
 	public void UnlockAllOfferIsRefusedByBillingWithNothingUnlocked()
 	{
-		ShopsTests.Login();
-		UIPanelUnlockAllGames panel = Engine.Spawn<UIPanelUnlockAllGames>("UIPanelUnlockAllGames", p => p.gameObject.AddComponent<CanvasGroup>(), null, false);
+		Login();
+		UIPanelUnlockAllGames panel = SceneTable.Panel<UIPanelUnlockAllGames>("UIPanelUnlockAllGames", null);
 		bool unlockedCalled = false;
 		panel.OpenPanel(() => unlockedCalled = true);
 		Run(0.5f);
@@ -114,14 +112,14 @@ public class BlogRouletteTests : GameTest
 	[Fact]
 	public void GlobalTrophiesPrizeTheServerRefusesGivesNothingAndStaysPending()
 	{
-		ShopsTests.Login();
+		Login();
 		PlayerController.I.status.globalTrophies = 20;
 		PlayerController.PendingPrize prize = new PlayerController.PendingPrize { id = 1, stickersPackId = 1, stickersPackAmount = 2, type = "GLOBAL_TROPHIES_PRIZE" };
 		PlayerController.I.pendingPrizes.Add(prize);
 		PopupGlobalTrophiesRewardController popup = PopupGlobalTrophiesRewardController.Create(prize);
 		Assert.Equal(new[] { "2", "10" }, new[] { popup.stickersPacksAmount.text, popup.trophiesLabel.text });
 		popup.ClaimReward();
-		ShopsTests.Until(() => Live<ModalPanel>() != null);
+		Until(() => Live<ModalPanel>() != null);
 		Assert.Equal(GameObjectTranslator.i18n("Popup.InternetRequired.Title"), Live<ModalPanel>().title.text);
 		Assert.Empty(PlayerController.I.boughtStickersPacks);
 		Assert.Single(PlayerController.I.pendingPrizes);
@@ -130,13 +128,9 @@ public class BlogRouletteTests : GameTest
 	[Fact]
 	public void DailyRankingResultsAreListedByPositionAndMarkedNotified()
 	{
-		ShopsTests.Login();
-		GameObject row = ((GameObject)Resources.Load("Prefabs/PopupDailyRankingsResults")).AddComponent<PopupDailyRankingResultsController>().resultElement;
-		foreach (string label in new[] { "LabelScoreValue", "LabelTrophiesValue", "LabelPosition", "MinigameIcon" }) {
-			GameObject child = new GameObject(label);
-			child.transform.SetParent(row.transform, false);
-			if (label.StartsWith("Label")) child.AddComponent<Text>(); else child.AddComponent<Image>();
-		}
+		Login();
+		SceneTable.Labels(((GameObject)Resources.Load("Prefabs/PopupDailyRankingsResults")).AddComponent<PopupDailyRankingResultsController>().resultElement,
+			"LabelScoreValue", "LabelTrophiesValue", "LabelPosition", "MinigameIcon");
 		int game = MinigameDataController.I.minigames[0].id;
 		MinigameDataController.I.dailyRankingResults.Add(new MinigameDataController.DailyRankingResult { idMinigame = game, position = 4, trophies = 2, dailyRecordScore = 1500 });
 		MinigameDataController.I.dailyRankingResults.Add(new MinigameDataController.DailyRankingResult { idMinigame = game, position = 1, trophies = 10, dailyRecordScore = 3200 });

@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 using Xunit;
 
 public class DailyMissionTests : GameTest
@@ -9,20 +8,16 @@ public class DailyMissionTests : GameTest
 	[Fact]
 	public void TheFirstMissionIsCompletedByEatingAndItsRewardClaimed()
 	{
-		LoggedIn.Enter("MainScene", before: () => {
-			PlayerController.I.status.currentRoom = ROOM.KITCHEN;
-			PlayerController.I.status.Hunger = 0;
-			PlayerController.I.boughtFood.Add(new BoughtFoodObject { id = Mission.idFood, currentQuantity = 5 });
-		});
+		Login();
+		PlayerController.I.status.currentRoom = ROOM.KITCHEN;
+		PlayerController.I.status.Hunger = 0;
+		PlayerController.I.boughtFood.Add(new BoughtFoodObject { id = Mission.idFood, currentQuantity = 5 });
+		Enter("MainScene");
 		Run(0.5f);
 		Assert.Equal(DAILY_MISSION_TYPE.EAT_FOOD, Mission.type);
 		for (int i = 0; i < Mission.valueToReach; i++) {
-			Input.QueueTouch(new Vector2(165, 350), TouchPhase.Began);
-			Run(0.1f);
-			Input.QueueTouch(new Vector2(540, 1000), TouchPhase.Moved);
-			Run(0.1f);
-			Input.QueueTouch(new Vector2(540, 1000), TouchPhase.Ended);
-			Run(1.5f);
+			MainSceneTests.Feed();
+			Run(1f);
 		}
 		Assert.Equal(DAILY_MISSION_STATUS.PENDING_TO_CLAIM, Mission.status);
 
@@ -38,13 +33,13 @@ public class DailyMissionTests : GameTest
 		Run(3);
 		Assert.Equal(diamonds + 5, PlayerController.I.Diamonds);
 		Assert.False(scene.dailyMissionDayControllers[0].claimButton.gameObject.activeSelf);
-		Assert.Equal((int)DAILY_MISSION_STATUS.CLAIMED, LoggedIn.Saved(dataPath).dailyMissionData.status);
+		Assert.Equal((int)DAILY_MISSION_STATUS.CLAIMED, Saved().dailyMissionData.status);
 	}
 
 	[Fact]
 	public void AfterADayAClaimedMissionGivesTheNextDayAMissedOneIsRetriedAndAPendingOneWaits()
 	{
-		LoggedIn.Enter(null);
+		Login();
 		DailyMissionController missions = DailyMissionController.I;
 		Mission.status = DAILY_MISSION_STATUS.CLAIMED;
 		Mission.startDate = DateTime.Now.AddHours(-25);
@@ -78,7 +73,7 @@ public class DailyMissionTests : GameTest
 	[Fact]
 	public void AScoreMissionIsReachedByTheScoreAndTheFifthDayStartsANewCycle()
 	{
-		LoggedIn.Enter(null);
+		Login();
 		DailyMissionController missions = DailyMissionController.I;
 		missions.day = 2;
 		Mission.status = DAILY_MISSION_STATUS.CLAIMED;

@@ -5,6 +5,7 @@ using System.Reflection;
 using System.Threading;
 using SimpleJSON;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -21,13 +22,19 @@ public abstract class GameTest : IDisposable
 		Environment.SetEnvironmentVariable("MIMITOS_DATA", dataPath);
 		Environment.SetEnvironmentVariable("MIMITOS_OFFLINE", null);
 		Environment.SetEnvironmentVariable("MIMITOS_SERVER", null);
+		NewWorld();
+	}
+
+	// A new app start on the same data folder.
+	protected static void NewWorld()
+	{
 		Engine.Reset();
 		ResetSingletons();
 		SceneTable.Register();
 	}
 
 	// Singleton<T> keeps static state per T: a new world starts without it.
-	protected static void ResetSingletons()
+	static void ResetSingletons()
 	{
 		foreach (Type t in typeof(Singleton<>).Assembly.GetTypes()) {
 			for (Type b = t.BaseType; b != null; b = b.BaseType) {
@@ -43,6 +50,16 @@ public abstract class GameTest : IDisposable
 
 	protected static void Run(float seconds) => Engine.Run(seconds, 30f);
 
+	protected static string Scene => SceneManager.GetActiveScene().name;
+
+	protected GameStatusData Saved() => JsonUtility.FromJson<GameStatusData>(File.ReadAllText(Path.Combine(dataPath, "gameStatus.json")));
+
+	// A message as the engine or a library sends it (a trigger, a collision, a click on a collider, a callback).
+	protected static void Send(Component target, string message, params object[] args)
+	{
+		target.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, args);
+	}
+
 	// Runs frames until done, giving the server stand-in real time to answer.
 	protected static void Until(Func<bool> done)
 	{
@@ -54,11 +71,11 @@ public abstract class GameTest : IDisposable
 		}
 	}
 
-	// A player logged in on the server stand-in with its catalogue, as LoadingScene leaves it.
+	// A player logged in on the server stand-in with its catalogue, daily mission and default products, as LoadingScene leaves it.
 	protected static void Login(string nick = "Mimitos")
 	{
 		ServerStandIn.Start();
-		GamePersistController.LoadGameFromDisk();
+		GC.I().Load();
 		PlayerController.I.uid = Guid.NewGuid().ToString("N");
 		PlayerController.I.Nick = nick;
 		string answer = null;
@@ -68,6 +85,25 @@ public abstract class GameTest : IDisposable
 		GamePersistController.LoadGameConfigFromServer(n);
 		PlayerController.I.id = n["player"]["id"].AsInt;
 		UnityEngine.Advertisements.Advertisement.Initialize("mimitos");
+		DailyMissionController.I.ManageDailyMission();
+		PlayerController.I.BuyDefaultProducts();
+	}
+
+	protected static void Enter(string scene, string key = null, string value = null)
+	{
+		SceneLoader.I.Load(scene, key, value);
+		Run(0.1f);
+	}
+
+	// A game saved with the intro viewed and the tutorial over, then the app started again.
+	protected static void SavedGame(Action<PlayerController> setup)
+	{
+		GC.I().Load();
+		setup(PlayerController.I);
+		GC.I().introViewed = true;
+		GC.I().currentTutorialStep = GameController.TUTORIAL_STEP.NONE;
+		GC.I().Save();
+		NewWorld();
 	}
 
 	protected static T Live<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();

@@ -1,27 +1,21 @@
 using System;
 using System.IO;
 using System.Linq;
-using SimpleJSON;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 using STEP = GameController.TUTORIAL_STEP;
 
-// Issue 7: MainScene: feeding, potions, sleep, room cleaning, the shop menu and the first-run tutorial.
+// MainScene: feeding, potions, sleep, room cleaning, the shop menu and the first-run tutorial.
 public class MainSceneTests : GameTest
 {
 	static readonly Vector2 mouth = new Vector2(540, 1000);
 
-	// A player with the catalogue of the server stand-in, as the login leaves it, in MainScene.
+	// A logged-in player in MainScene.
 	static MainSceneController Open(ROOM room = ROOM.KITCHEN, STEP step = STEP.NONE, Action<PlayerController> setup = null)
 	{
-		GC.I().Load();
-		DirectoryInfo root = new DirectoryInfo(AppContext.BaseDirectory);
-		while (!File.Exists(Path.Combine(root.FullName, "Mimitos.sln"))) root = root.Parent;
-		GamePersistController.LoadGameConfigFromServer(JSON.Parse(File.ReadAllText(Path.Combine(root.FullName, "stubs/server/data/catalogue.json"))));
-		PlayerController.I.id = 1;
-		PlayerController.I.BuyDefaultProducts();
+		Login();
 		LifeCycleController.I.ForwardFromSaveDate(GC.I().saveDate, true);
 		PlayerController.I.status.currentRoom = room;
 		GC.I().currentTutorialStep = step;
@@ -32,7 +26,7 @@ public class MainSceneTests : GameTest
 	}
 
 	// A finger from the first plate of the kitchen table to the mouth.
-	static void Feed()
+	internal static void Feed()
 	{
 		Input.QueueTouch(new Vector2(165, 350), TouchPhase.Began);
 		Run(0.1f);
@@ -121,7 +115,7 @@ public class MainSceneTests : GameTest
 		Assert.Equal(exp + 1, PlayerController.I.Exp);
 		Assert.False(dirt[0].gameObject.activeSelf);
 
-		PersistenceTests.NewWorld();
+		NewWorld();
 		scene = Open();
 		Image left = scene.dirtController.dirtKitchenElements.Single(x => x.gameObject.activeSelf);
 		Assert.Equal(dirt[1].name, left.name);
@@ -129,7 +123,7 @@ public class MainSceneTests : GameTest
 
 		scene.dirtController.dirtBg.GetComponent<Button>().onClick.Invoke();
 		left.GetComponent<Button>().onClick.Invoke();
-		PersistenceTests.NewWorld();
+		NewWorld();
 		scene = Open();
 		Assert.DoesNotContain(scene.dirtController.dirtKitchenElements, x => x.gameObject.activeSelf);
 		Assert.False(scene.dirtController.dirtBg.gameObject.activeSelf);
@@ -160,7 +154,7 @@ public class MainSceneTests : GameTest
 		Assert.True(menu.buttonBedroom.activeSelf && !menu.buttonFood.activeSelf);
 		menu.PressFoodShopButton();
 		Run(1f);
-		Assert.Equal("FoodShopScene", SceneManager.GetActiveScene().name);
+		Assert.Equal("FoodShopScene", Scene);
 	}
 
 	[Fact]
@@ -180,12 +174,16 @@ public class MainSceneTests : GameTest
 		Live<ButtonShopController>().PressShopButton();
 		Live<ButtonShopController>().PressFoodShopButton();
 		Run(1f);
-		Bubble();
-		Bubble();
 		FoodShopSceneController shop = Live<FoodShopSceneController>();
+		Assert.True(shop.character.activeSelf);
+		Assert.False(shop.elementsToHideInTutorial[0].activeSelf);
+		Bubble();
+		Assert.Equal(STEP.STEP_006_MIMITOS_SAYS_B, TUT.Current());
+		Bubble();
 		Assert.Equal(STEP.STEP_006_MIMITOS_SAYS_C, TUT.Current());
 		for (int i = 0; i < 5; i++) shop.BuyFood(shop.food.First(x => x.foodObject.id == 2));
 		Assert.Equal(875, PlayerController.I.Coins);
+		Assert.Equal(5, PlayerController.I.boughtFood.Single(x => x.id == 2).currentQuantity);
 		Bubble();
 		Run(1f);
 		Assert.Equal(STEP.STEP_007_MIMITOS_SAYS, TUT.Current());
@@ -206,8 +204,7 @@ public class MainSceneTests : GameTest
 
 		Assert.Equal(STEP.NONE, TUT.Current());
 		Assert.True(PlayerController.I.boughtDecoration.Find(x => x.id == 7).Equipped());
-		GameStatusData saved = JsonUtility.FromJson<GameStatusData>(File.ReadAllText(Path.Combine(dataPath, "gameStatus.json")));
-		Assert.Equal(1000 - 5 * 25 - 400, saved.coins);
+		Assert.Equal(1000 - 5 * 25 - 400, Saved().coins);
 		Assert.Equal(0, PlayerPrefs.GetInt("currentTutorialStep"));
 	}
 

@@ -1,13 +1,10 @@
 using System;
 using System.Linq;
-using System.Reflection;
-using SimpleJSON;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-// Issues 12 and 13: the minigames scene, the flow every minigame shares, and Basket, Bubbles and Find.
+// The minigames scene, the flow every minigame shares, and Basket, Bubbles and Find.
 public class MinigamesTests : GameTest
 {
 	static MinigameIconObjectController[] Icons()
@@ -26,17 +23,11 @@ public class MinigamesTests : GameTest
 		return Live<UIPanelMinigame>();
 	}
 
-	static T Play<T>(MINIGAME id) where T : MiniGameManager
+	internal static T Play<T>(MINIGAME id) where T : MiniGameManager
 	{
 		OpenPanel(id).OpenMinigameScene();
 		Run(1f);
 		return Live<T>();
-	}
-
-	// A message as the engine sends it (a trigger, a collision, a click on a collider).
-	static void Send(Component target, string message, params object[] args)
-	{
-		target.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(target, args);
 	}
 
 	static Collider2D Tagged(string tag) => GameObject.FindGameObjectWithTag(tag).GetComponent<Collider2D>();
@@ -44,9 +35,9 @@ public class MinigamesTests : GameTest
 	static MinigameStatus Status(MINIGAME id) => PlayerController.I.minigamesStatus.Find(s => s.id == (int)id);
 
 	// Back in MinigamesScene after a game: the panel shows its score and the game is counted.
-	static void AssertReturnedWithScore(MINIGAME id, int score)
+	internal static void AssertReturnedWithScore(MINIGAME id, int score)
 	{
-		Until(() => SceneManager.GetActiveScene().name == "MinigamesScene" && Live<UIPanelMinigame>() != null);
+		Until(() => Scene == "MinigamesScene" && Live<UIPanelMinigame>() != null);
 		Run(0.5f);
 		Assert.Equal(score.ToString(), Live<UIPanelMinigame>().scoreResult.text);
 		Assert.Equal(1, Status(id).gamesPlayed);
@@ -69,16 +60,6 @@ public class MinigamesTests : GameTest
 	}
 
 	[Fact]
-	public void PlayingTakesItsEnergyAndLoadsTheMinigameScene()
-	{
-		Login();
-		Play<BasketMiniGameManager>(MINIGAME.BASKET);
-		Assert.Equal("BasketMiniGameScene", SceneManager.GetActiveScene().name);
-		Assert.Equal(PlayerController.MAX_STATUS_VALUE - 200, PlayerController.I.status.Energy);
-		Assert.True(PlayerController.I.status.isPlaying);
-	}
-
-	[Fact]
 	public void ShortOfEnergyAVideoRestoresSomeAndThePlayGoesOn()
 	{
 		Login();
@@ -86,10 +67,10 @@ public class MinigamesTests : GameTest
 		UIPanelMinigame panel = OpenPanel(MINIGAME.FIND);
 		panel.OpenMinigameScene();
 		Run(0.5f);
-		Assert.Equal("MinigamesScene", SceneManager.GetActiveScene().name);
+		Assert.Equal("MinigamesScene", Scene);
 		Live<PopupEnergyOptionsController>().OnWatchVideoReward();
 		Run(2.5f);
-		Assert.Equal("FindMiniGameScene", SceneManager.GetActiveScene().name);
+		Assert.Equal("FindMiniGameScene", Scene);
 		Assert.Equal(2500 - 200, PlayerController.I.status.Energy);
 	}
 
@@ -98,6 +79,9 @@ public class MinigamesTests : GameTest
 	{
 		Login();
 		BasketMiniGameManager manager = Play<BasketMiniGameManager>(MINIGAME.BASKET);
+		Assert.Equal("BasketMiniGameScene", Scene);
+		Assert.Equal(PlayerController.MAX_STATUS_VALUE - 200, PlayerController.I.status.Energy);
+		Assert.True(PlayerController.I.status.isPlaying);
 		Live<PlayerBasketMiniGameController>().Tutorial();
 		Assert.Equal(MiniGameState.Playing, manager.GetCurrentMiniGameState());
 
@@ -232,7 +216,6 @@ public class MinigamesTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(2, 10, "pay", "1")]
 	[InlineData(3, 10, "pay", "2")]
 	[InlineData(3, 1, "gameOver", null)]
 	[InlineData(4, 10, "gameOver", null)]

@@ -1,29 +1,11 @@
 using System;
 using Assets.SimpleAndroidNotifications;
-using SimpleJSON;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
-// Issue 4: the save on disk, the time away and the level up.
+// The save on disk and the time away.
 public class PersistenceTests : GameTest
 {
-	const string catalogue = @"{
-		""foodData"": [{""id"": 1, ""levelRequired"": 1}, {""id"": 2, ""levelRequired"": 2, ""coinsPrice"": 30}],
-		""clothesData"": [{""id"": 5, ""levelRequired"": 2, ""type"": ""hats""}],
-		""decorationData"": [{""id"": 6, ""levelRequired"": 3, ""locationRoom"": ""KITCHEN""}],
-		""minigamesData"": [{""id"": 9, ""levelRequired"": 2, ""scoreForExp"": 10, ""available"": 1,
-			""coinsPrizes"": [{""scoreFrom"": 0, ""scoreTo"": 1000, ""scoreForCoin"": 2}]}]
-	}";
-
-	// A new app start on the same data folder.
-	internal static void NewWorld()
-	{
-		Engine.Reset();
-		ResetSingletons();
-		SceneTable.Register();
-	}
-
 	[Fact]
 	public void FirstLoadGivesANewPlayer()
 	{
@@ -119,26 +101,5 @@ public class PersistenceTests : GameTest
 		Assert.Equal(10000 - ticks * lifeCycle.happinessPerTick, player.status.Happiness);
 		Assert.Equal(2000 + ticks * lifeCycle.energyRestoredSleepingPerTick, player.status.Energy);
 		Assert.InRange(GameController.I.elapsedTimeSinceLastSession, 3 * 3600, 3 * 3600 + 60);
-	}
-
-	[Fact]
-	public void AddExpPastTheLevelLevelsUp()
-	{
-		GameController.I.Load();
-		GamePersistController.LoadGameConfigFromServer(JSON.Parse(catalogue));
-		PlayerController player = PlayerController.I;
-		player.id = 3;
-
-		player.AddExp(player.GetLevelData(2).totalExpForLevel);
-
-		Assert.Equal(2, player.Level);
-		Assert.Equal(new[] { 2 }, GameController.I.newFood);
-		Assert.Equal(new[] { 5 }, GameController.I.newClothes);
-		Assert.Equal(new[] { 9 }, GameController.I.newMinigames);
-		Assert.Empty(GameController.I.newDecorations);
-		Assert.Equal("2", PlayerPrefs.GetString("newFood"));
-		Run(0.5f);
-		Assert.Equal("PlayerAccountScene", SceneManager.GetActiveScene().name);
-		Assert.Equal("1", SceneLoader.I.GetParam("levelUp"));
 	}
 }

@@ -1,7 +1,6 @@
 using System.Linq;
 using Spine.Unity;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using Xunit;
 
 public class PlayerAccountTests : GameTest
@@ -9,10 +8,17 @@ public class PlayerAccountTests : GameTest
 	[Fact]
 	public void ALevelUpAnimatesToTheNewLevelGivesItsPackAndListsWhatItUnlocked()
 	{
-		LoggedIn.Enter(null);
+		Login();
 		PlayerController.I.AddExp(PlayerController.I.GetLevelData(2).totalExpForLevel, false);
+		Assert.Equal(2, PlayerController.I.Level);
+		Assert.Equal(new[] { 3, 6 }, GC.I().newFood);
+		Assert.Equal(new[] { 2, 7, 9 }, GC.I().newClothes); // 2 is new in the catalogue
+		Assert.Equal(new[] { 6, 7, 19, 39 }, GC.I().newDecorations); // 6, 7 and 19 are new in the catalogue
+		Assert.Equal(new[] { 3 }, GC.I().newMinigames);
+		Assert.Equal("3|6", PlayerPrefs.GetString("newFood"));
 		Run(0.5f);
-		Assert.Equal("PlayerAccountScene", SceneManager.GetActiveScene().name);
+		Assert.Equal("PlayerAccountScene", Scene);
+		Assert.Equal("1", SceneLoader.I.GetParam("levelUp"));
 		Assert.False(Live<PlayerAccountSceneController>().closeButton.interactable);
 		Run(5.5f);
 
@@ -38,10 +44,11 @@ public class PlayerAccountTests : GameTest
 	[Fact]
 	public void AValidNickIsShownAndKeptAnInvalidOneIsRefused()
 	{
-		LoggedIn.Enter("PlayerAccountScene");
+		Login();
+		Enter("PlayerAccountScene");
 		TypeNick("Rex");
 		Assert.Equal("Rex", Live<PlayerAccountSceneController>().nick.text);
-		Assert.Equal("Rex", LoggedIn.Saved(dataPath).nick);
+		Assert.Equal("Rex", Saved().nick);
 
 		foreach (string bad in new[] { "Re", "Rex@home", "a;--drop", "SixteenLetters16" }) {
 			TypeNick(bad);
@@ -55,7 +62,8 @@ public class PlayerAccountTests : GameTest
 	[Fact]
 	public void SettingsOpenTheCreditsScrollAndBackGoesHome()
 	{
-		LoggedIn.Enter("PlayerAccountScene");
+		Login();
+		Enter("PlayerAccountScene");
 		PlayerAccountSceneController account = Live<PlayerAccountSceneController>();
 		account.OpenSettings();
 		Assert.True(account.settingsPanel.activeSelf);
@@ -66,6 +74,6 @@ public class PlayerAccountTests : GameTest
 		Assert.True(credits.scrollRect.content.localPosition.y > 0);
 		account.GoBack();
 		Run(0.1f);
-		Assert.Equal("MainScene", SceneManager.GetActiveScene().name);
+		Assert.Equal("MainScene", Scene);
 	}
 }

@@ -5,7 +5,7 @@ using EasyMobile;
 using UnityEngine.Advertisements;
 using Xunit;
 
-// Purchases, rewards and the shared popups (issue 8).
+// Purchases, rewards and the shared popups.
 public class PurchasesTests : GameTest
 {
 	static PlayerController P => PlayerController.I;
@@ -17,9 +17,8 @@ public class PurchasesTests : GameTest
 	[Fact]
 	public void RewardPopupAddsCoinsThenDiamondsAndTheCashBarCountsUpToThem()
 	{
-		ShopsTests.Login();
-		CashBarController bar = Engine.Spawn<CashBarController>("CashBar");
-		SceneTable.RewardAnimator();
+		Login();
+		CashBarController bar = SceneTable.CashBar(null);
 		Run(0.1f);
 		Assert.Equal("1,000", bar.coinsText.text);
 		PopupRewardController.CreateWithReward(new Price(500, 0), TRANSACTION_TYPE.GENERIC_REWARD, "Reward").ClaimReward();
@@ -39,7 +38,7 @@ public class PurchasesTests : GameTest
 	[Fact]
 	public void ClothesTooDearArePaidWithDiamondsInThePopupAndTheWaitingSelectorShowsThemWorn()
 	{
-		ShopsTests.Login();
+		Login();
 		ShopsTests.Open<ClothesShopSceneController>("ClothesShopScene").slotControllers.Find(s => s.type == "hats").SelectForEdit();
 		ClothesShopSelectorController selector = Live<ClothesShopSelectorController>();
 		P.Coins = 5;
@@ -59,7 +58,7 @@ public class PurchasesTests : GameTest
 	[Fact]
 	public void StarterPackCountsDownAndItsRefusedPurchaseShowsTheFailureWithNothingGranted()
 	{
-		ShopsTests.Login();
+		Login();
 		GC.I().initialPackDateFrom = DateTime.Now.AddHours(-1);
 		GC.I().initialPackDateTo = DateTime.Now.AddHours(2).AddSeconds(30);
 		InitialPackButtonController button = Engine.Spawn<InitialPackButtonController>("InitialPackButton");
@@ -86,9 +85,8 @@ public class PurchasesTests : GameTest
 	[Fact]
 	public void APaidStarterPackGivesItsCoinsDiamondsAndPacksOneAfterAnotherAndItsButtonGoes()
 	{
-		ShopsTests.Login();
-		Engine.Spawn<CashBarController>("CashBar");
-		SceneTable.RewardAnimator();
+		Login();
+		SceneTable.CashBar(null);
 		GC.I().initialPackDateFrom = DateTime.Now.AddHours(-1);
 		GC.I().initialPackDateTo = DateTime.Now.AddHours(2);
 		InitialPackButtonController button = Engine.Spawn<InitialPackButtonController>("InitialPackButton");
@@ -110,9 +108,9 @@ public class PurchasesTests : GameTest
 	}
 
 	[Fact]
-	public void BadgesCountWhatIsNewAndHideAtZeroAndTheToastRunsItsTap()
+	public void BadgesCountWhatIsNewAndHideAtZero()
 	{
-		ShopsTests.Login();
+		Login();
 		NotificationBadgeController Badge(NotificationBadgeController.VALUE_TYPE type) =>
 			Engine.Spawn<NotificationBadgeController>(type.ToString(), b => b.valueType = type);
 		var food = Badge(NotificationBadgeController.VALUE_TYPE.NEW_FOOD_BADGE);
@@ -131,6 +129,18 @@ public class PurchasesTests : GameTest
 		GC.I().lastReadedBlogEntryId = 3;
 		Run(0.3f);
 		Assert.All(new[] { food, games, blog }, b => Assert.False(b.gameObject.activeSelf));
+	}
+
+	[Fact]
+	public void TheToastHidesItselfAfterItsTimeOrRunsItsTap()
+	{
+		NotificationLayerController n = NotificationLayerController.CreateI("icon", "Title", "Text", null, 2);
+		Assert.Equal("Title", n.notificationTitle.text);
+		Run(1.9f);
+		Assert.True(n);
+		Assert.Equal(1f, n.GetComponent<CanvasGroup>().alpha, 2);
+		Run(0.2f + 0.6f + 0.1f);
+		Assert.False(n);
 
 		int taps = 0;
 		NotificationLayerController toast = NotificationLayerController.CreateI("icon", "New food", "Apples", () => taps++);
@@ -182,7 +192,7 @@ public class PurchasesTests : GameTest
 	[Fact]
 	public void ALevelLockComesBeforeMissingCoinsAndNothingIsChargedWithoutPaying()
 	{
-		ShopsTests.Login();
+		Login();
 		P.Coins = 10;
 		CashTransactionsController cash = CashTransactionsController.I;
 		Assert.Equal(PURCHASE_RESULT.NULL, cash.BuyClothes(Product<ClothesObject>(2), true));
@@ -204,7 +214,7 @@ public class PurchasesTests : GameTest
 	[Fact]
 	public void ConsumablesCountUpClothesAreChargedOnceAndDiamondPricesTakeDiamonds()
 	{
-		ShopsTests.Login();
+		Login();
 		CashTransactionsController cash = CashTransactionsController.I;
 		cash.BuyPotion(Product<PotionObject>(1), true, false);
 		cash.BuyPotion(Product<PotionObject>(1), true, false);

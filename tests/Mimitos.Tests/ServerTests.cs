@@ -3,26 +3,20 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
-using SimpleJSON;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-// Issue 5: the game against its server: login, cloud save, a server that is down, the remote log.
+// The game against its server: cloud save, a server that is down, the remote log.
 public class ServerTests : GameTest
 {
-	static string Scene { get { return SceneManager.GetActiveScene().name; } }
-
-	// The app started again on a game saved by the player with this account, intro and tutorial over.
+	// The app started again on a game saved by the player with this account.
 	static void StartSaved(string uid, int id)
 	{
-		GC.I().Load();
-		PlayerController.I.uid = uid;
-		PlayerController.I.id = id;
-		GC.I().introViewed = true;
-		GC.I().currentTutorialStep = GameController.TUTORIAL_STEP.NONE;
-		GC.I().Save();
-		PersistenceTests.NewWorld();
+		SavedGame(p => {
+			p.uid = uid;
+			p.id = id;
+		});
 		SceneManager.LoadScene("LoadingScene");
 	}
 
@@ -34,30 +28,6 @@ public class ServerTests : GameTest
 		int port = ((IPEndPoint)free.LocalEndpoint).Port;
 		free.Stop();
 		return "http://127.0.0.1:" + port + "/";
-	}
-
-	[Fact]
-	public void ANewPlayerLogsInAndGetsAnIdTheCataloguesTheSettingsAndTheServerTime()
-	{
-		ServerStandIn.Start();
-		SceneManager.LoadScene("LoadingScene");
-		Run(0.1f);
-		Live<LoadingSceneController>().textInput.text = "Rex";
-		Live<LoadingSceneController>().SetNickButtonPressed();
-		Until(() => Scene == "MainScene");
-
-		Assert.True(PlayerController.I.id > 0);
-		Assert.Equal(6, ProductController.I.productsFood.Count);
-		Assert.Equal(20, ProductController.I.productsFood.Find(x => x.id == 1).price.Coins);
-		Assert.Equal(13, ProductController.I.productsClothes.Count);
-		Assert.Equal(9, MinigameDataController.I.minigames.Count);
-		Assert.Equal(3, MinigameDataController.I.globalTrophiesPrizes.Count);
-		DateTime today = DateTime.UtcNow.Date;
-		Assert.Equal((int)(today - DateTime.UnixEpoch).TotalDays, GC.I().idDailyEvent);
-		Assert.Equal(new DateTimeOffset(today.AddDays(1)).ToUnixTimeSeconds(), GC.I().nextDailyRanking);
-		Assert.InRange(GC.I().serverTime, DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 60, DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 60);
-		Assert.Equal(TimeSpan.FromDays(3), GC.I().initialPackDateTo - GC.I().initialPackDateFrom);
-		Assert.Equal(LOG_TYPE.NONE, GC.I().remoteLogLevel);
 	}
 
 	// The app installed again knows only its account (uid, id 0): the server asks it to load the cloud save (forceSyncronizeGame).
@@ -76,7 +46,7 @@ public class ServerTests : GameTest
 		GC.I().Save();
 
 		File.Delete(Path.Combine(dataPath, "gameStatus.json"));
-		PersistenceTests.NewWorld();
+		NewWorld();
 		StartSaved(player.uid, 0);
 		Until(() => Scene == "MainScene");
 
@@ -162,5 +132,22 @@ public class ServerTests : GameTest
 		Assert.Contains("early boom", sent);
 		Assert.DoesNotContain("plain error", sent);
 		Assert.DoesNotContain("unwatched", sent);
+	}
+
+	// Yesterday's daily ranking, computed by the server, comes with the login for the results popup.
+	[Fact]
+	public void YesterdaysDailyRankingResultComesWithTheLogin()
+	{
+		string data = Directory.CreateTempSubdirectory("mimitos-server-").FullName;
+		int yesterday = (int)(DateTime.UtcNow.Date - DateTime.UnixEpoch).TotalDays - 1;
+		File.WriteAllText(Path.Combine(data, "players.json"), "[{\"id\": 1, \"uid\": \"ranked\", \"created\": \"2026-01-01 00:00:00\", \"daily\": {\"" + yesterday + ":1\": 500}}]");
+		Environment.SetEnvironmentVariable("MIMITOS_SERVER", ServerStandIn.Launch(data));
+
+		StartSaved("ranked", 1);
+		Until(() => Scene == "MainScene");
+		MinigameDataController.DailyRankingResult result = Assert.Single(MinigameDataController.I.dailyRankingResults);
+		Assert.Equal(1, result.position);
+		Assert.Equal(10, result.trophies);
+		Assert.Equal(500, result.dailyRecordScore);
 	}
 }

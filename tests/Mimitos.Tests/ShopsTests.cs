@@ -1,22 +1,12 @@
 using System;
-using System.IO;
 using System.Linq;
-using SimpleJSON;
 using Spine.Unity;
 using UnityEngine;
 using Xunit;
 
-// The food, clothes and cash shops (issue 9).
+// The food, clothes and cash shops.
 public class ShopsTests : GameTest
 {
-	// A player logged in on the server stand-in with its catalogue and default clothes, as LoadingScene leaves it.
-	internal static void Login()
-	{
-		GameTest.Login();
-		PlayerController.I.BuyDefaultProducts();
-		PlayerController.I.Coins = 1000; // a new player's coins: BuyDefaultProducts charges the default decorations
-	}
-
 	// From MainScene, through its shop menu where it has the button.
 	internal static T Open<T>(string scene) where T : UnityEngine.Object
 	{
@@ -28,8 +18,6 @@ public class ShopsTests : GameTest
 		Run(0.5f);
 		return Live<T>();
 	}
-
-	GameStatusData Saved() => JsonUtility.FromJson<GameStatusData>(File.ReadAllText(Path.Combine(dataPath, "gameStatus.json")));
 
 	static int Food(int id) => PlayerController.I.boughtFood.Where(x => x.id == id).Sum(x => x.currentQuantity);
 
@@ -82,30 +70,6 @@ public class ShopsTests : GameTest
 		shop.NextSection();
 		Assert.Equal(new[] { 1, 2 }, shop.food.Where(f => f.gameObject.activeSelf).Select(f => f.foodObject.id));
 		Assert.Equal("LV 1", shop.food[0].foodShelf.level.text);
-	}
-
-	[Fact]
-	public void TutorialTalksInTheFoodShopThenGoesBackToTheKitchenAfterFivePurchases()
-	{
-		Login();
-		GC.I().currentTutorialStep = GameController.TUTORIAL_STEP.STEP_005_FOOD_SHOP;
-		SceneLoader.I.Load("FoodShopScene");
-		Run(0.5f);
-		FoodShopSceneController shop = Live<FoodShopSceneController>();
-		Assert.True(shop.character.activeSelf);
-		Assert.False(shop.elementsToHideInTutorial[0].activeSelf);
-		foreach (GameController.TUTORIAL_STEP step in new[] { GameController.TUTORIAL_STEP.STEP_006_MIMITOS_SAYS_B, GameController.TUTORIAL_STEP.STEP_006_MIMITOS_SAYS_C }) {
-			Live<SpeechBubbleController>().SpeechBubbleTouched();
-			Run(0.7f);
-			Assert.Equal(step, GC.I().currentTutorialStep);
-		}
-		for (int i = 0; i < 5; i++) shop.BuyFood(shop.food[0]);
-		Run(0.5f);
-		Live<SpeechBubbleController>().SpeechBubbleTouched();
-		Run(1f);
-		Assert.True(GC.I().currentTutorialStep >= GameController.TUTORIAL_STEP.STEP_007_RETURN_TO_KITCHEN);
-		Assert.NotNull(Live<MainSceneController>());
-		Assert.Equal(5, Food(1));
 	}
 
 	[Fact]

@@ -7,8 +7,6 @@ using Xunit;
 // The start: LoadingScene (and the older IntroScene) from a first run or a saved game to MainScene.
 public class StartTests : GameTest
 {
-	static string Scene { get { return SceneManager.GetActiveScene().name; } }
-
 	static LoadingSceneController Open(float seconds)
 	{
 		SceneManager.LoadScene("LoadingScene");
@@ -22,21 +20,15 @@ public class StartTests : GameTest
 		loading.SetNickButtonPressed();
 	}
 
-	// A game saved after a login, with the intro viewed and the tutorial over, then the app started again.
-	static void SavedGame(string nick, int coins, int saveVersion)
+	// Tom's game (1234 coins), saved by a game of that save version.
+	static void SavedGame(int saveVersion)
 	{
-		GC.I().Load();
-		PlayerController.I.id = 7;
-		PlayerController.I.Nick = nick;
-		PlayerController.I.Coins = coins;
-		GC.I().introViewed = true;
-		GC.I().currentTutorialStep = GameController.TUTORIAL_STEP.NONE;
-		GC.I().Save();
-		PlayerPrefs.SetInt("REALSaveGameVersion", saveVersion);
-		PlayerPrefs.Save();
-		Engine.Reset();
-		ResetSingletons();
-		SceneTable.Register();
+		SavedGame(p => {
+			p.id = 7;
+			p.Nick = "Tom";
+			p.Coins = 1234;
+			PlayerPrefs.SetInt("REALSaveGameVersion", saveVersion);
+		});
 	}
 
 	static ModalPanel Modal(string title)
@@ -47,6 +39,7 @@ public class StartTests : GameTest
 		return modal;
 	}
 
+	// The server gives the new player an id, the catalogues, the settings and its time.
 	[Fact]
 	public void AFirstRunPlaysTheIntroAndTheNamedPetEntersMainSceneWithItsSaveOnTheServer()
 	{
@@ -69,13 +62,47 @@ public class StartTests : GameTest
 		Run(0.5f);
 		Assert.Equal("Rex", JSON.Parse(saved)["nick"].Value);
 		Assert.Equal(PlayerController.I.boughtClothes.Count, JSON.Parse(saved)["boughtClothes"].Count);
+
+		Assert.True(PlayerController.I.id > 0);
+		Assert.Equal(6, ProductController.I.productsFood.Count);
+		Assert.Equal(20, ProductController.I.productsFood.Find(x => x.id == 1).price.Coins);
+		Assert.Equal(13, ProductController.I.productsClothes.Count);
+		Assert.Equal(9, MinigameDataController.I.minigames.Count);
+		Assert.Equal(3, MinigameDataController.I.globalTrophiesPrizes.Count);
+		DateTime today = DateTime.UtcNow.Date;
+		Assert.Equal((int)(today - DateTime.UnixEpoch).TotalDays, GC.I().idDailyEvent);
+		Assert.Equal(new DateTimeOffset(today.AddDays(1)).ToUnixTimeSeconds(), GC.I().nextDailyRanking);
+		Assert.InRange(GC.I().serverTime, DateTimeOffset.UtcNow.ToUnixTimeSeconds() - 60, DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 60);
+		Assert.Equal(TimeSpan.FromDays(3), GC.I().initialPackDateTo - GC.I().initialPackDateFrom);
+		Assert.Equal(LOG_TYPE.NONE, GC.I().remoteLogLevel);
+	}
+
+	// intro4's Spine Complete starts a DOTween sequence: the adopt popup after its 0.5 s interval (fading in 0.4 s),
+	// then, 1.4 s later, the pet's popup animation.
+	[Fact]
+	public void TheIntrosCompleteEventStartsTheAdoptSequenceAtItsTimes()
+	{
+		LoadingSceneController loading = Open(3.9f);
+		Assert.Equal("intro4", loading.popupIntro.AnimationState.GetCurrent(0).Animation.Name);
+		Run(0.5f);
+		Assert.False(loading.popupAdopt.activeSelf);
+		Run(0.25f);
+		Assert.True(loading.popupAdopt.activeSelf);
+		Assert.InRange(loading.popupAdopt.GetComponent<CanvasGroup>().alpha, 0.1f, 0.9f);
+		Run(1.1f);
+		Assert.Equal(1f, loading.popupAdopt.GetComponent<CanvasGroup>().alpha);
+		Assert.False(loading.popupAnimation.gameObject.activeSelf);
+		Run(0.2f);
+		Assert.Equal("popup", loading.popupAnimation.AnimationState.GetCurrent(0).Animation.Name);
+		Run(1f);
+		Assert.Equal("popup_idle", loading.popupAnimation.AnimationState.GetCurrent(0).Animation.Name);
 	}
 
 	[Fact]
 	public void ALaterRunOnASavedGameGoesStraightToMainSceneWithThatSave()
 	{
 		ServerStandIn.Start();
-		SavedGame("Tom", 1234, GamePersistController.REALSaveGameVersion);
+		SavedGame(GamePersistController.REALSaveGameVersion);
 		LoadingSceneController loading = Open(0.1f);
 		Assert.False(loading.introCanvas.activeSelf);
 		Assert.True(loading.loadingCanvas.activeSelf);
@@ -98,10 +125,10 @@ public class StartTests : GameTest
 		Assert.NotSame(loading, Live<LoadingSceneController>());
 		Assert.Null(Live<ModalPanel>());
 
-		SavedGame("Tom", 1234, 0);
+		SavedGame(0);
 		Open(3);
 		Modal("No connection");
-		SavedGame("Tom", 1234, GamePersistController.REALSaveGameVersion);
+		SavedGame(GamePersistController.REALSaveGameVersion);
 		Open(3);
 		Assert.Equal("MainScene", Scene);
 		Assert.Equal("Tom", PlayerController.I.Nick);
@@ -159,7 +186,7 @@ public class StartTests : GameTest
 		Assert.Equal("Rex", PlayerController.I.Nick);
 		Assert.True(GC.I().introViewed);
 
-		SavedGame("Tom", 1234, GamePersistController.REALSaveGameVersion);
+		SavedGame(GamePersistController.REALSaveGameVersion);
 		SceneManager.LoadScene("IntroScene");
 		Assert.Equal("LoadingScene", Scene);
 		Assert.True(Live<LoadingSceneController>() != null);

@@ -24,15 +24,13 @@ public class CharacterAnimationController : MonoBehaviour {
         string currentAnimation = GetCurrentAnimationName();
         if (currentAnimation != string.Empty) Anim.AnimationState.Data.SetMix(currentAnimation, animationName, mix);
 
-        currentEntry = null;
-        TrackEntry entry = Anim.AnimationState.SetAnimation(0, animationName, !backToCurrentState);
         this.backToCurrentState = backToCurrentState;
         this.onComplete = onComplete;
-        currentEntry = entry;
+        currentEntry = Anim.AnimationState.SetAnimation(0, animationName, !backToCurrentState);
     }
 
     private void OnAnimationComplete(TrackEntry entry) {
-        if (entry != currentEntry || (!backToCurrentState && onComplete == null)) return;
+        if (entry != currentEntry) return;
 
         UnityAction callback = onComplete;
         onComplete = null;

@@ -96,8 +96,7 @@ public class MainSceneController : GenericSceneController {
     }
 
     private void OnItemRepaired() {
-        BoughtDecorationObject bought = PlayerController.I.boughtDecoration.Find(x => x.id == repairDecoration.id);
-        if (bought != null) bought.Equip();
+        PlayerController.I.boughtDecoration.Find(x => x.id == repairDecoration.id).Equip();
         ExitEditMode();
         NextStep(GameController.TUTORIAL_STEP.STEP_010_ITEM_REPAIRED);
     }

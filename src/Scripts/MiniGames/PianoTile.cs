@@ -2,8 +2,6 @@ using UnityEngine;
 
 public class PianoTile
 {
-	public string id;
-	public Color color;
 	public bool correctTile;
 	public bool addTimeTile;
 	public Vector2 positionInLogicalBoardTile;
@@ -11,8 +9,6 @@ public class PianoTile
 
 	public PianoTile(string id, Color color, bool correctTile, bool addTimeTile, Vector2 positionInLogicalBoardTile, GameObject goTile)
 	{
-		this.id = id;
-		this.color = color;
 		this.correctTile = correctTile;
 		this.addTimeTile = addTimeTile;
 		this.positionInLogicalBoardTile = positionInLogicalBoardTile;

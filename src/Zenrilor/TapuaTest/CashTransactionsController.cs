@@ -39,7 +39,7 @@ public class CashTransactionsController : Singleton<CashTransactionsController>
     {
         BoughtClothesObject bought = BuyOwned(Singleton<PlayerController>.I.boughtClothes, clothes, clothes.levelRequired, openPopups, free);
         if (bought == null) return PURCHASE_RESULT.NULL;
-        if (equip || clothes.byDefault) bought.Equip();
+        if (equip) bought.Equip();
         GC.I().Save();
         return PURCHASE_RESULT.OK;
     }
@@ -70,12 +70,12 @@ public class CashTransactionsController : Singleton<CashTransactionsController>
     //real money, through the store
     public void BuyDiamonds(DiamondsObject diamondsObject, UnityAction onPurchased, UnityAction onFailed)
     {
-        BuyInStore(diamondsObject, diamondsObject == null ? null : diamondsObject.providerName, onPurchased, onFailed);
+        BuyInStore(diamondsObject, diamondsObject.providerName, onPurchased, onFailed);
     }
 
     public void BuyIAP(IAPObject iapObject, UnityAction onPurchased, UnityAction onFailed)
     {
-        BuyInStore(iapObject, iapObject == null ? null : iapObject.providerName, onPurchased, onFailed);
+        BuyInStore(iapObject, iapObject.providerName, onPurchased, onFailed);
     }
 
     public void MakeBuyTransaction(TRANSACTION_TYPE type, Price price)
@@ -152,11 +152,6 @@ public class CashTransactionsController : Singleton<CashTransactionsController>
         storeProduct = product;
         onStorePurchased = onPurchased;
         onStoreFailed = onFailed;
-        if (product == null)
-        {
-            OnPurchaseFailed(null, "Unknown product");
-            return;
-        }
         InAppPurchasing.PurchaseCompleted += OnPurchaseCompleted;
         InAppPurchasing.PurchaseFailed += OnPurchaseFailed;
         InAppPurchasing.Purchase(productName);

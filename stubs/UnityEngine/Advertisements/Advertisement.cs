@@ -14,8 +14,7 @@ namespace UnityEngine.Advertisements
 	{
 		const float adSeconds = 1f;
 
-		public static bool isInitialized { get; private set; }
-		public static bool isShowing { get; private set; }
+		static bool isInitialized, isShowing;
 
 		static Advertisement()
 		{
@@ -24,14 +23,12 @@ namespace UnityEngine.Advertisements
 
 		public static void Initialize(string gameId) { isInitialized = true; }
 
-		public static bool IsReady(string placementId = null)
+		public static bool IsReady(string placementId)
 		{
 			return isInitialized && !isShowing && Application.internetReachability != NetworkReachability.NotReachable;
 		}
 
-		public static void Show(ShowOptions showOptions) { Show(null, showOptions); }
-
-		public static void Show(string placementId = null, ShowOptions showOptions = null)
+		public static void Show(string placementId, ShowOptions showOptions)
 		{
 			Action<ShowResult> callback = showOptions != null ? showOptions.resultCallback : null;
 			if (!IsReady(placementId)) {

@@ -7,18 +7,13 @@ namespace UnityEngine
 	public struct RaycastHit2D
 	{
 		public Collider2D collider { get; }
-		public Vector2 point { get; }
-		public float distance { get; }
-		public Transform transform => collider != null ? collider.transform : null;
+		internal float distance { get; }
 
-		internal RaycastHit2D(Collider2D collider, Vector2 point, float distance)
+		internal RaycastHit2D(Collider2D collider, float distance)
 		{
 			this.collider = collider;
-			this.point = point;
 			this.distance = distance;
 		}
-
-		public static implicit operator bool(RaycastHit2D hit) => hit.collider != null;
 	}
 
 	public static class Physics2D
@@ -34,7 +29,7 @@ namespace UnityEngine
 				c.Box(out Vector2 min, out Vector2 max);
 				float near = 0f, far = float.PositiveInfinity;
 				if (Slab(origin.x, d.x, min.x, max.x, ref near, ref far) && Slab(origin.y, d.y, min.y, max.y, ref near, ref far) && near <= distance)
-					hits.Add(new RaycastHit2D(c, new Vector2(origin.x + d.x * near, origin.y + d.y * near), near));
+					hits.Add(new RaycastHit2D(c, near));
 			}
 			hits.Sort((a, b) => a.distance.CompareTo(b.distance));
 			return hits.ToArray();

@@ -44,16 +44,9 @@ namespace UnityEngine
 	{
 	}
 
+	// Its points are not kept: nothing draws or reads them.
 	public class LineRenderer : Renderer
 	{
-		Vector3[] positions = new Vector3[2];
-
-		public void SetPosition(int index, Vector3 position)
-		{
-			if (index >= positions.Length) System.Array.Resize(ref positions, index + 1);
-			positions[index] = position;
-		}
-
-		public Vector3 GetPosition(int index) => positions[index];
+		public void SetPosition(int index, Vector3 position) { }
 	}
 }

@@ -16,15 +16,7 @@ namespace UnityEngine
 
 	public class Texture2D : Object
 	{
-		public int width { get; private set; }
-		public int height { get; private set; }
-
-		public Texture2D() { }
-
-		public Texture2D(int width, int height)
-		{
-			this.width = width;
-			this.height = height;
-		}
+		public int width { get; }
+		public int height { get; }
 	}
 }

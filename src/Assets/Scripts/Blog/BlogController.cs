@@ -11,8 +11,4 @@ public class BlogController : Singleton<BlogController> {
 			entries.Add(JsonUtility.FromJson<BlogEntry>(item.ToString()));
 		}
 	}
-
-	public override void ResetSingleton() {
-		entries.Clear();
-	}
 }

@@ -278,6 +278,9 @@ public static class GamePersistController {
 		minigames.trophiesPrizes = ListOf<MinigameDataController.TrophiesPrize>(config.minigameTrophyPrizesData);
 		minigames.globalTrophiesPrizes = ListOf<MinigameDataController.GlobalTrophiesPrize>(config.minigameGlobalTrophyPrizesData);
 		minigames.LoadLevelData();
+		foreach (JSONNode result in N["dailyRankingResults"].AsArray) {
+			minigames.dailyRankingResults.Add(JsonUtility.FromJson<MinigameDataController.DailyRankingResult>(result.ToString()));
+		}
 
 		Singleton<RouletteController>.I.LoadFromJSON(N["roulettePrizesData"]);
 		Singleton<BlogController>.I.LoadFromJSON(N["blogEntries"]);

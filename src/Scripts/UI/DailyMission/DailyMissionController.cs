@@ -43,7 +43,7 @@ public class DailyMissionController : Singleton<DailyMissionController>
     {
         if (this.currentMission.type == DAILY_MISSION_TYPE.MINIGAME_SCORE_ACHIEVEMENT && idMinigame == this.currentMission.idMinigame && score > this.currentMission.currentValue)
         {
-            this.AddProgress(Math.Min(score, this.currentMission.valueToReach) - this.currentMission.currentValue);
+            this.AddProgress(score - this.currentMission.currentValue);
         }
     }
 

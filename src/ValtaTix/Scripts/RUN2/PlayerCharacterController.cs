@@ -44,7 +44,7 @@ public class PlayerCharacterController : MonoBehaviour
 
     void Jump(float height, float duration)
     {
-        if (jump != null && jump.IsActive())
+        if (jump.IsActive())
         {
             return;
         }

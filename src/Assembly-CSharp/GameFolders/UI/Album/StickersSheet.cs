@@ -3,7 +3,6 @@ using System.Collections.Generic;
 public class StickersSheet {
 	public int id;
 	public int rewardClothesId;
-	public string imageName;
 	public Price reward;
 	public List<Sticker> stickers = new List<Sticker>();
 }

@@ -28,8 +28,7 @@ public static class Util {
 	}
 
 	public static float RemapBy0_100(float outA, float outB, float inA, float inB, float value) {
-		float percentage = (value - inA) / (inB - inA) * 100f;
-		return outA + (outB - outA) * percentage / 100f;
+		return outA + (outB - outA) * (value - inA) / (inB - inA);
 	}
 
 	public static void SecondsToCountdown(double seconds, Text label, string expiredText) {
