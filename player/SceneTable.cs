@@ -96,6 +96,13 @@ public static class SceneTable
 				}, canvas);
 			});
 		};
+		// The developers' viewer of the pet's animations.
+		Engine.scenes["DevAnimationsScene"] = () => {
+			Engine.Spawn<DevAnimationsController>("DevAnimations", d => {
+				d.characterAnimation = d.gameObject.AddComponent<Spine.Unity.SkeletonAnimation>();
+				d.characterAnimationController = d.gameObject.AddComponent<CharacterAnimationController>();
+			});
+		};
 		Engine.scenes["MinigamesScene"] = () => {
 			Transform canvas = Inactive("Canvas");
 			UIPanelMinigameDailyRanking daily = Panel<UIPanelMinigameDailyRanking>("UIPanelMinigameDailyRanking", canvas, p => p.rankingListElement = RankingRow(p.transform));

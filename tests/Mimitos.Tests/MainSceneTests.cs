@@ -277,4 +277,16 @@ public class MainSceneTests : GameTest
 		Assert.Equal(webs, PlayerController.I.roomsDirtData.Find(x => x.room == ROOM.DINNINGROOM).spiderwebElements.Count);
 		Assert.Equal(background, scene.dirtController.dirtBg.gameObject.activeSelf);
 	}
+
+	[Fact]
+	public void TheAnimationsViewerLoopsTheNextAnimation()
+	{
+		Enter("DevAnimationsScene");
+		DevAnimationsController dev = Live<DevAnimationsController>();
+		dev.NextAnimation();
+		Run(2.5f);
+		Assert.Equal(dev.animations[1], dev.characterAnimationController.GetCurrentAnimationName());
+		Assert.Equal(dev.animations[1], dev.currentAnimationText.text);
+		Assert.True(dev.previousAnimationButton.enabled);
+	}
 }
