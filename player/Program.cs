@@ -92,7 +92,11 @@ public static class Program
 			m.Invoke(live, values);
 			return;
 		}
-		throw new Exception("no method " + target + (arg == null ? "()" : "(" + arg + ")"));
+		// Else a Button of that behaviour, pressed.
+		FieldInfo field = live.GetType().GetField(name, BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+		Button button = arg == null && field != null ? field.GetValue(live) as Button : null;
+		if (button == null) throw new Exception("no method " + target + (arg == null ? "()" : "(" + arg + ")"));
+		button.onClick.Invoke();
 	}
 
 	static void TypeText(string target, string text)
