@@ -76,12 +76,17 @@ public static class Program
 		foreach (MethodInfo m in live.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance)) {
 			if (m.Name != name) continue;
 			ParameterInfo[] ps = m.GetParameters();
+			int n;
+			if (ps.Length == 0 && arg != null && int.TryParse(arg, out n)) {
+				// The Nth of several alike buttons, each on its own behaviour (e.g. the minigame icons).
+				m.Invoke(UnityEngine.Object.FindObjectsOfType(live.GetType())[n], null);
+				return;
+			}
 			int given = arg == null ? 0 : 1;
 			if (ps.Length < given || Array.Exists(ps, p => p.Position >= given && !p.IsOptional)) continue;
 			object[] values = Array.ConvertAll(ps, p => p.DefaultValue);
 			if (arg != null) {
 				Type t = ps[0].ParameterType;
-				int n;
 				if (t == typeof(int)) values[0] = int.Parse(arg, CultureInfo.InvariantCulture);
 				else if (t == typeof(string)) values[0] = arg;
 				// A button that hands on its own object: the one of that name, or the Nth live element of that type.
