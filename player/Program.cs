@@ -1,7 +1,10 @@
 // The start: does what the Unity player would do. It loads LoadingScene from the scene table and
 // runs frames; each line read from standard input is a thing the person playing does.
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.Globalization;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -21,14 +24,16 @@ public static class Program
 		while ((line = Console.ReadLine()) != null) {
 			line = line.Trim();
 			if (line.Length == 0 || line.StartsWith("#")) continue;
-			if (line == "quit") return 0;
+			if (line == "quit") break;
 			try {
 				Do(line);
 			} catch (Exception e) {
 				Console.WriteLine("[player] " + line + ": " + (e.InnerException ?? e).Message);
 			}
 		}
-		Engine.Run(2f, Fps);
+		if (line == null) Engine.Run(2f, Fps);
+		// As a phone does when an app is closed: it goes to the background first.
+		Engine.SendToAll("OnApplicationPause", true);
 		return 0;
 	}
 
@@ -45,6 +50,28 @@ public static class Program
 		case "type":
 			TypeText(words[1], words.Length > 2 ? words[2] : "");
 			break;
+		case "touch":
+			Finger(Point(words, 1), Point(words, 1), 0);
+			break;
+		case "drag":
+			Finger(Point(words, 1), Point(words, 3), 8);
+			break;
+		case "key":
+			KeyCode key = (KeyCode)Enum.Parse(typeof(KeyCode), words[1]);
+			Input.QueueKey(key, true);
+			Engine.Step(1f / Fps);
+			Input.QueueKey(key, false);
+			Engine.Step(1f / Fps);
+			break;
+		case "hit":
+			Hit(words[1], words[2]);
+			break;
+		case "show":
+			Show(words[1]);
+			break;
+		case "rate":
+			if (!EasyMobile.StoreReview.Answer(int.Parse(words[1], CultureInfo.InvariantCulture))) Console.WriteLine("[player] no rating asked");
+			break;
 		case "pause":
 			Engine.SendToAll("OnApplicationPause", true);
 			break;
@@ -55,6 +82,84 @@ public static class Program
 			Console.WriteLine("[player] unknown line: " + line);
 			break;
 		}
+	}
+
+	// Screen points: "X Y" from that word on (drag gives "X1 Y1 X2 Y2").
+	static Vector2 Point(string[] words, int at)
+	{
+		string[] xy = string.Join(" ", words, 1, words.Length - 1).Split(' ', StringSplitOptions.RemoveEmptyEntries);
+		return new Vector2(float.Parse(xy[at - 1], CultureInfo.InvariantCulture), float.Parse(xy[at], CultureInfo.InvariantCulture));
+	}
+
+	// A finger: pressed at one point, moved to the other over that many frames, and lifted there; one phase a frame.
+	static void Finger(Vector2 from, Vector2 to, int moves)
+	{
+		Input.QueueTouch(from, TouchPhase.Began);
+		Engine.Step(1f / Fps);
+		for (int i = 1; i <= moves; i++) {
+			Input.QueueTouch(from + (to - from) * ((float)i / moves), TouchPhase.Moved);
+			Engine.Step(1f / Fps);
+		}
+		Input.QueueTouch(to, TouchPhase.Ended);
+		Engine.Step(1f / Fps);
+	}
+
+	// The collision Unity's physics would report: TARGET's behaviours get OnTriggerEnter2D (a trigger on either side, or the only
+	// message they have) or else OnCollisionEnter2D, with OTHER's collider; OTHER is the one nearest TARGET of those that match.
+	static void Hit(string targetName, string otherName)
+	{
+		Collider2D target = Colliders(targetName, null).FirstOrDefault();
+		if (target == null) throw new Exception("nothing live named " + targetName);
+		Vector2 at = target.transform.position;
+		Collider2D other = Colliders(otherName, target).OrderBy(c => Vector2.Distance(c.transform.position, at)).FirstOrDefault();
+		if (other == null) throw new Exception("nothing live named " + otherName + " to hit");
+		bool trigger = Engine.Has(target.gameObject, "OnTriggerEnter2D", 1);
+		bool collision = Engine.Has(target.gameObject, "OnCollisionEnter2D", 1);
+		if (trigger && (!collision || target.isTrigger || other.isTrigger)) Engine.SendTo(target.gameObject, "OnTriggerEnter2D", other);
+		else if (collision) Engine.SendTo(target.gameObject, "OnCollisionEnter2D", new Collision2D(other.gameObject));
+		else throw new Exception(targetName + " takes no collisions");
+	}
+
+	// The enabled colliders of live objects with that tag, or else that name (a copy of a prefab is named "X(Clone)"); a collider
+	// scaled to nothing touches nothing.
+	static IEnumerable<Collider2D> Colliders(string name, Collider2D besides)
+	{
+		Collider2D[] all = UnityEngine.Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled && c != besides && c.transform.lossyScale.x != 0f && c.transform.lossyScale.y != 0f).ToArray();
+		Collider2D[] tagged = all.Where(c => c.CompareTag(name)).ToArray();
+		return tagged.Length > 0 ? tagged : all.Where(c => c.name == name || c.name == name + "(Clone)");
+	}
+
+	// What the screen shows there: a text, a bar's fill, whether an object is shown, or a number or name; a list, each of its elements.
+	static void Show(string path)
+	{
+		string[] members = path.Split('.');
+		foreach (object value in Walk(Live(members[0]), members, 1)) Console.WriteLine("[show] " + path + ": " + Shown(value));
+	}
+
+	static IEnumerable<object> Walk(object value, string[] members, int at)
+	{
+		if (at == members.Length) return new[] { value };
+		if (value is IEnumerable && !(value is string) && !(value is Transform)) return ((IEnumerable)value).Cast<object>().SelectMany(v => Walk(v, members, at));
+		if (value == null) return new object[] { null };
+		const BindingFlags any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+		for (Type t = value.GetType(); t != null; t = t.BaseType) {
+			FieldInfo f = t.GetField(members[at], any);
+			if (f != null) return Walk(f.GetValue(value), members, at + 1);
+			PropertyInfo p = t.GetProperty(members[at], any);
+			if (p != null) return Walk(p.GetValue(value), members, at + 1);
+		}
+		throw new Exception("no member " + members[at] + " in " + value.GetType().Name);
+	}
+
+	static string Shown(object value)
+	{
+		UnityEngine.Object o = value as UnityEngine.Object;
+		if (value is UnityEngine.Object && o == null) return "none";
+		if (o is Text) return ((Text)o).text;
+		if (o is Image) return ((Image)o).fillAmount.ToString(CultureInfo.InvariantCulture);
+		if (o is GameObject) return ((GameObject)o).activeInHierarchy ? "shown" : "hidden";
+		if (o != null) return o.name;
+		return value == null ? "none" : Convert.ToString(value, CultureInfo.InvariantCulture);
 	}
 
 	static UnityEngine.Object Live(string typeName)

@@ -25,11 +25,7 @@ public static class SceneTable
 			});
 		};
 		Engine.scenes["MainScene"] = () => {
-			Engine.Spawn<Camera>("Main Camera", c => {
-				c.gameObject.tag = "MainCamera";
-				c.orthographicSize = 960;
-				c.transform.position = new Vector3(540, 960, -10);
-			});
+			PixelCamera(new Vector2(540, 960));
 			Transform canvas = Engine.Spawn<Canvas>("MainCanvas").transform;
 			Engine.Spawn<Canvas>("ForcedModalCanvas");
 			Engine.Spawn<Canvas>("ModalCanvas");
@@ -129,18 +125,21 @@ public static class SceneTable
 		};
 		Engine.scenes["BasketMiniGameScene"] = () => {
 			Transform scene = MinigameScene();
+			PixelCamera(Vector2.zero);
 			GameObject ball = Prefab("Prefabs/MiniGames/Basket/BasketBall", go => {
-				go.AddComponent<Rigidbody2D>().isKinematic = true;
+				Rigidbody2D body = go.AddComponent<Rigidbody2D>();
+				body.isKinematic = true;
+				body.gravityScale = 100;
 				go.AddComponent<SpringJoint2D>();
-				go.AddComponent<CircleCollider2D>();
+				go.AddComponent<CircleCollider2D>().radius = 40;
 				go.AddComponent<TriggerBall>();
 			});
-			Tagged("MidPoint", "minigame.basket.midpoint", scene).AddComponent<Rigidbody2D>();
+			Tagged("MidPoint", "minigame.basket.midpoint", scene).AddComponent<Rigidbody2D>().isKinematic = true;
 			foreach (string colour in new[] { "red", "green", "yellow" }) {
-				Tagged("Star", "minigame.basket.star." + colour, scene).AddComponent<BoxCollider2D>();
-				Tagged("Need", "minigame.basket.need." + colour, scene).AddComponent<BoxCollider2D>();
+				Tagged("Star", "minigame.basket.star." + colour, scene).AddComponent<BoxCollider2D>().isTrigger = true;
+				Tagged("Need", "minigame.basket.need." + colour, scene).AddComponent<BoxCollider2D>().isTrigger = true;
 			}
-			Tagged("Down", "minigame.basket.down", scene).AddComponent<BoxCollider2D>();
+			Tagged("Down", "minigame.basket.down", scene).AddComponent<BoxCollider2D>().isTrigger = true;
 			Engine.Spawn<BasketMiniGameManager>("BasketMiniGameManager", m => {
 				m.gameObject.AddComponent<TimerMiniGameController>();
 				m.extraContinueTime = 10f;
@@ -149,6 +148,7 @@ public static class SceneTable
 				b.minTimeSpawn = 4f;
 				b.maxTimeSpawn = 8f;
 				b.TimerIcon.tag = "minigame.basket.timer";
+				b.TimerIcon.AddComponent<BoxCollider2D>().isTrigger = true;
 			}, scene);
 			Engine.Spawn<PlayerBasketMiniGameController>("PlayerBasketMiniGameController", p => {
 				p.basketBallPrefab = ball;
@@ -161,12 +161,14 @@ public static class SceneTable
 			GameObject bubble = Prefab("Prefabs/MiniGames/Bubbles/Bubble", go => {
 				go.tag = "minigame.bubbles.bubble";
 				go.AddComponent<SpriteRenderer>().sprite = new Sprite();
-				go.AddComponent<Rigidbody2D>().isKinematic = true;
+				Rigidbody2D body = go.AddComponent<Rigidbody2D>();
+				body.isKinematic = true;
+				body.gravityScale = 0;
 				go.AddComponent<CircleCollider2D>();
 				go.AddComponent<BubbleCell>();
 			});
-			Tagged("BubblesLimit", "minigame.bubbles.bubbleslimit", scene).AddComponent<BoxCollider2D>();
-			Tagged("TopLimit", "minigame.bubbles.toplimit", scene).AddComponent<BoxCollider2D>();
+			Tagged("BubblesLimit", "minigame.bubbles.bubbleslimit", scene).AddComponent<BoxCollider2D>().isTrigger = true;
+			Tagged("TopLimit", "minigame.bubbles.toplimit", scene).AddComponent<BoxCollider2D>().isTrigger = true;
 			Engine.Spawn<BubblesMiniGameManager>("BubblesMiniGameManager", null, scene);
 			Engine.Spawn<BubblesBoardGameController>("BubblesBoardGameController", b => {
 				b.bubblePrefab = bubble;
@@ -181,17 +183,23 @@ public static class SceneTable
 		};
 		Engine.scenes["FindMiniGameScene"] = () => {
 			Transform scene = MinigameScene();
+			PixelCamera(new Vector2(540, 960));
 			GameObject cup = Prefab("Prefabs/MiniGames/Find/Cup", go => {
 				go.tag = "minigame.find.cup";
-				go.AddComponent<BoxCollider2D>();
+				go.AddComponent<BoxCollider2D>().size = new Vector2(200, 250);
 				go.AddComponent<FindCup>();
 			});
 			Engine.Spawn<FindMiniGameManager>("FindMiniGameManager", null, scene);
 			Engine.Spawn<FindBoardGameController>("FindBoardGameController", b => {
 				b.cupPrefab = cup;
+				// The cup slots, in rows of three (two for four cups), row by row from the top.
 				foreach (int n in new[] { 3, 4, 6 }) {
 					Transform[] points = new Transform[n];
-					for (int i = 0; i < n; i++) points[i] = Tagged("Cup" + n + "-" + i, "Untagged", b.transform).transform;
+					int cols = n == 4 ? 2 : 3;
+					for (int i = 0; i < n; i++) {
+						points[i] = Tagged("Cup" + n + "-" + i, "Untagged", b.transform).transform;
+						points[i].position = new Vector3(1080 * (i % cols + 1) / (cols + 1), n == 3 ? 900 : 1100 - 400 * (i / cols));
+					}
 					Set(b, "cups" + n + "Position", points);
 				}
 			}, scene);
@@ -340,9 +348,9 @@ public static class SceneTable
 					Piece<Car>(prefabs, "Car", "minigame.car.enemycar", c => c.probability = 4).gameObject,
 					Piece<CarFargo>(prefabs, "CarFargo", "minigame.car.enemycar", c => c.probability = 1).gameObject,
 					Piece<CarCobra>(prefabs, "CarCobra", "minigame.car.enemycar", c => c.probability = 1).gameObject,
-					Piece<RoadObstacle>(prefabs, "Hole", "minigame.car.hole", o => o.probability = 2).gameObject,
-					Piece<RoadObstacle>(prefabs, "Oil", "minigame.car.oil", o => o.probability = 2).gameObject });
-				Set(w, "powerups", new[] { Piece<RoadObstacle>(prefabs, "Star", "minigame.car.star").gameObject });
+					Piece<RoadObstacle>(prefabs, "Hole", "minigame.car.hole", o => { o.probability = 2; o.GetComponent<BoxCollider2D>().isTrigger = true; }).gameObject,
+					Piece<RoadObstacle>(prefabs, "Oil", "minigame.car.oil", o => { o.probability = 2; o.GetComponent<BoxCollider2D>().isTrigger = true; }).gameObject });
+				Set(w, "powerups", new[] { Piece<RoadObstacle>(prefabs, "Star", "minigame.car.star", o => o.GetComponent<BoxCollider2D>().isTrigger = true).gameObject });
 			}, root);
 			root.gameObject.SetActive(true);
 		};
@@ -434,6 +442,16 @@ public static class SceneTable
 		popup.AddComponent<CanvasGroup>().alpha = 0;
 		animation.gameObject.SetActive(false);
 		errorLabel.color = blackFront.color = new Color(0, 0, 0, 0);
+	}
+
+	// The scene's camera, one world unit a screen pixel, centred on that point.
+	static void PixelCamera(Vector2 centre)
+	{
+		Engine.Spawn<Camera>("Main Camera", c => {
+			c.gameObject.tag = "MainCamera";
+			c.orthographicSize = 960;
+			c.transform.position = new Vector3(centre.x, centre.y, -10);
+		});
 	}
 
 	// A minigame scene's root, with the UI view.

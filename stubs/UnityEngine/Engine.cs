@@ -36,7 +36,7 @@ namespace UnityEngine
 			public float due, repeat;
 		}
 
-		// One frame: time, Starts, FixedUpdate, Update, scene loads, coroutines, Invoke timers, tweens, LateUpdate, destroys.
+		// One frame: time, Starts, FixedUpdate, physics, mouse messages, Update, scene loads, coroutines, Invoke timers, tweens, LateUpdate, destroys.
 		public static void Step(float dt)
 		{
 			Time.unscaledDeltaTime = dt;
@@ -47,6 +47,8 @@ namespace UnityEngine
 			Input.NextFrame();
 			for (int pass = 0; pass < 10 && RunStarts(); pass++) { }
 			foreach (Component c in Live(true)) Send(c, "FixedUpdate");
+			foreach (Component c in Live(false)) if (c is Rigidbody2D) ((Rigidbody2D)c).Simulate(Time.deltaTime);
+			MouseMessages();
 			foreach (Component c in Live(true)) Send(c, "Update");
 			RunLoads();
 			RunCoroutines();
@@ -81,6 +83,7 @@ namespace UnityEngine
 			doomed.Clear();
 			loads.Clear();
 			activeScene = "";
+			mouseTarget = null;
 			Application.logMessageReceived = null;
 			Screen.orientation = ScreenOrientation.Portrait;
 			Time.Reset();
@@ -102,14 +105,49 @@ namespace UnityEngine
 			return c;
 		}
 
-		// Calls that message (with the argument if the method takes one) on every live component, as Unity does for OnApplicationPause.
+		// Calls that message on every live component, as Unity does for OnApplicationPause: with the argument where the
+		// method takes one, and without where it takes none (a behaviour that has both gets both).
 		public static void SendToAll(string message, object arg)
 		{
 			foreach (Component c in Live(false)) {
 				MethodInfo m = Method(c.GetType(), message, 1);
 				if (m != null) Call(c, m, new[] { arg });
-				else if ((m = Method(c.GetType(), message, 0)) != null) Call(c, m, null);
+				if ((m = Method(c.GetType(), message, 0)) != null) Call(c, m, null);
 			}
+		}
+
+		// Whether a live behaviour of the object has that message with that many parameters.
+		public static bool Has(GameObject go, string message, int args)
+		{
+			return go.components.Any(c => Running(c) && Method(c.GetType(), message, args) != null);
+		}
+
+		// Calls that message (taking those arguments) on every live behaviour of the object, as the engine sends a collision or a click.
+		public static void SendTo(GameObject go, string message, params object[] args)
+		{
+			foreach (Component c in go.components.ToArray()) {
+				MethodInfo m = Method(c.GetType(), message, args.Length);
+				if (m != null && Running(c)) Call(c, m, args.Length == 0 ? null : args);
+			}
+		}
+
+		// As Unity does for a click or a touch: OnMouseDown to the behaviours of the enabled collider under it that take
+		// mouse messages, and OnMouseUp to the same object when it is lifted.
+		static GameObject mouseTarget;
+
+		static void MouseMessages()
+		{
+			if (Input.GetKeyUp(KeyCode.Mouse0) && mouseTarget != null) {
+				SendTo(mouseTarget, "OnMouseUp");
+				mouseTarget = null;
+			}
+			if (!Input.GetKeyDown(KeyCode.Mouse0)) return;
+			Func<Component, bool> clickable = c => Has(c.gameObject, "OnMouseDown", 0) || Has(c.gameObject, "OnMouseUp", 0);
+			if (!FindAll(typeof(Collider2D)).Any(c => clickable((Component)c))) return;
+			Vector2 point = Camera.main.ScreenToWorldPoint(Input.mousePosition);
+			RaycastHit2D hit = Physics2D.RaycastAll(point, Vector2.zero).FirstOrDefault(h => clickable(h.collider));
+			mouseTarget = hit.collider != null ? hit.collider.gameObject : null;
+			if (mouseTarget != null) SendTo(mouseTarget, "OnMouseDown");
 		}
 
 		static IEnumerable<Component> Live(bool started)

@@ -85,14 +85,15 @@ public class MinigamesTests : GameTest
 		Live<PlayerBasketMiniGameController>().Tutorial();
 		Assert.Equal(MiniGameState.Playing, manager.GetCurrentMiniGameState());
 
+		// The sling pulled down and let go throws the ball up, and it then falls.
 		Input.QueueMouse(new Vector2(540, 300), true);
 		Run(0.2f);
 		Input.QueueMouse(new Vector2(540, 300), false);
 		Run(0.1f);
 		TriggerBall ball = Live<TriggerBall>();
-		Assert.False(ball.GetComponent<Rigidbody2D>().isKinematic);
-		ball.GetComponent<Rigidbody2D>().velocity = new Vector2(0, -300);
-		Run(0.1f);
+		Assert.True(ball.GetComponent<Rigidbody2D>().velocity.y > 0);
+		Until(() => Live<PlayerBasketMiniGameController>().falling);
+		Assert.True(ball.transform.position.y > 0);
 		foreach (string colour in new[] { "red", "green" }) {
 			Send(ball, "OnTriggerEnter2D", Tagged("minigame.basket.need." + colour));
 			Send(ball, "OnTriggerEnter2D", Tagged("minigame.basket.star." + colour));

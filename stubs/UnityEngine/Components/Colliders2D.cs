@@ -4,6 +4,8 @@ namespace UnityEngine
 	public class Collider2D : Behaviour
 	{
 		public Vector2 offset;
+		// A trigger gets OnTriggerEnter2D where a solid collider gets OnCollisionEnter2D (see the player's hit line).
+		public bool isTrigger;
 
 		internal virtual Vector2 LocalSize => Vector2.zero;
 

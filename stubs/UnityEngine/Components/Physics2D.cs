@@ -18,6 +18,8 @@ namespace UnityEngine
 
 	public static class Physics2D
 	{
+		public static Vector2 gravity = new Vector2(0f, -9.81f);
+
 		// Every collider the ray meets within distance, nearest first; a zero direction tests the origin point.
 		public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = float.PositiveInfinity)
 		{
