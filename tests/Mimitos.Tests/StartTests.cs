@@ -135,6 +135,28 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
+	public void OfflineALaterRunOpensWithTheCatalogueOfTheLastLogInAndThePetIsFed()
+	{
+		ServerStandIn.Start();
+		SavedGame(p => {
+			p.status.Hunger = 5000;
+			p.status.currentRoom = ROOM.KITCHEN;
+			p.boughtFood.Add(new BoughtFoodObject { id = 2, currentQuantity = 2 });
+		});
+		Open(3);
+		Assert.Equal("MainScene", Scene);
+
+		NewWorld();
+		Environment.SetEnvironmentVariable("MIMITOS_OFFLINE", "1");
+		Open(3);
+		Assert.Equal("MainScene", Scene);
+		Assert.Equal(6, ProductController.I.productsFood.Count);
+		MainSceneTests.Feed();
+		Assert.Equal(1, PlayerController.I.boughtFood[0].currentQuantity);
+		Assert.Equal(0.6f, Live<StatusBarsController>().hungerGreenBar.fillAmount, 2);
+	}
+
+	[Fact]
 	public void AnInvalidNickFlashesTheErrorAndChangesNothingAnEmptyOneIsShibo()
 	{
 		LoadingSceneController loading = Open(0.1f);

@@ -230,6 +230,11 @@ public static class GamePersistController {
 		return Path.Combine(Application.persistentDataPath, "gameStatus.json");
 	}
 
+	// The last config the server sent, kept beside the save for a start without connection.
+	static string ConfigFilePath() {
+		return Path.Combine(Application.persistentDataPath, "gameConfig.json");
+	}
+
 	public static void SaveGameToDisk() {
 		File.WriteAllText(SaveFilePath(), JsonUtility.ToJson(GetGameStatusData()));
 	}
@@ -242,6 +247,9 @@ public static class GamePersistController {
 			GC.I().remoteLogLevel = (LOG_TYPE)data.remoteLogLevel;
 			GC.I().saveDate = ToDate(data.saveDate);
 			Singleton<LifeCycleController>.I.ForwardFromSaveDate(GC.I().saveDate, true);
+		}
+		if (File.Exists(ConfigFilePath())) {
+			LoadGameConfig(JSONNode.Parse(File.ReadAllText(ConfigFilePath())));
 		}
 		if (string.IsNullOrEmpty(Singleton<PlayerController>.I.uid)) {
 			Singleton<PlayerController>.I.GenerateUID();
@@ -256,6 +264,11 @@ public static class GamePersistController {
 	}
 
 	public static void LoadGameConfigFromServer(JSONNode N) {
+		File.WriteAllText(ConfigFilePath(), N.ToString());
+		LoadGameConfig(N);
+	}
+
+	static void LoadGameConfig(JSONNode N) {
 		GameConfigData config = JsonUtility.FromJson<GameConfigData>(N.ToString());
 		ProductController products = Singleton<ProductController>.I;
 		products.InitProducts();
