@@ -47,6 +47,9 @@ public static class SceneTable
 						rt.sizeDelta = new Vector2(900, 400);
 					}
 					room.lightsOff = Engine.Spawn<UnityEngine.UI.Image>("LightsOff", null, room.transform).gameObject;
+					// The bathroom's showerhead, up and to the right of the pet, with the collider a finger presses to drag it.
+					if (r.Item1 == ROOM.BATHROOM)
+						Engine.Spawn<ShowerheadController>("Showerhead", s => { s.transform.position = new Vector3(900, 1500); s.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(160, 160); }, room.transform);
 					if (r.Item1 != ROOM.KITCHEN) return;
 					// The kitchen table: 6 plates (food first, then potions), each with a "ConsumableIcon" collider.
 					Engine.Spawn<BoxCollider2D>("Table", t => { t.size = new Vector2(1080, 150); t.transform.position = new Vector3(540, 200); }, room.transform);

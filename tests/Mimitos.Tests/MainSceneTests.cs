@@ -239,6 +239,29 @@ public class MainSceneTests : GameTest
 		Assert.Equal(exp + 1, PlayerController.I.Exp);
 	}
 
+	// The showerhead dragged over the pet, one phase a frame as a player's drag line queues them.
+	[Fact]
+	public void TheShowerheadDraggedOverThePetWashesItOnlyInTheBathroom()
+	{
+		MainSceneController scene = Open(ROOM.BATHROOM, setup: p => p.status.Hygiene = 5000);
+		Action drag = () => {
+			Input.QueueTouch(new Vector2(900, 1500), TouchPhase.Began);
+			Run(1f / 30f);
+			for (int i = 0; i < 3; i++) {
+				Input.QueueTouch(new Vector2(540, 1000 + 20 * i), TouchPhase.Moved);
+				Run(1f / 30f);
+			}
+			Input.QueueTouch(new Vector2(540, 1040), TouchPhase.Ended);
+			Run(0.5f);
+		};
+		drag();
+		Assert.Equal(5900, PlayerController.I.status.Hygiene);
+		Assert.Equal(0.59f, Live<StatusBarsController>().hygieneGreenBar.fillAmount, 2);
+		scene.NextRoom();
+		drag();
+		Assert.Equal(5900, PlayerController.I.status.Hygiene);
+	}
+
 	[Fact]
 	public void EachPotionKeepsItsRule()
 	{
