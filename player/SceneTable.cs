@@ -351,7 +351,11 @@ public static class SceneTable
 		};
 		Engine.scenes["RunMiniGameScene"] = () => {
 			Transform root = MinigameScene(), prefabs = Holder(root);
-			PlayerCharacterController player = Engine.Spawn<PlayerCharacterController>("PlayerCharacter", p => p.gameObject.AddComponent<BoxCollider2D>(), root);
+			// The runner stands on the initial platform's top (a platform's top is its position plus its middle sprite's height).
+			PlayerCharacterController player = Engine.Spawn<PlayerCharacterController>("PlayerCharacter", p => {
+				p.gameObject.AddComponent<BoxCollider2D>();
+				p.transform.position = new Vector3(0, 1);
+			}, root);
 			Engine.Spawn<RunMiniGameManager>("RunMiniGameManager", m => {
 				m.gameObject.AddComponent<TimerMiniGameController>();
 				m.playerCharacterController = player;

@@ -62,7 +62,7 @@ public class ArcadeGamesTests : GameTest
 		RunMiniGameManager m = Open<RunMiniGameManager>(MINIGAME.RUN);
 		RunBoardGameController board = Live<RunBoardGameController>();
 		Input.QueueKey(KeyCode.Space, true);
-		Run(5f);
+		Run(1f);
 		Assert.Equal(MiniGameState.Playing, m.GetCurrentMiniGameState());
 		Assert.Equal(10, board.platformsOnGame.Count);
 		Assert.True(board.platformsOnGame[3].transform.position.x > board.goPlayerCharacter.transform.position.x);
@@ -70,9 +70,33 @@ public class ArcadeGamesTests : GameTest
 		Send(m.playerCharacterController, "OnTriggerEnter2D", coin.GetComponent<Collider2D>());
 		Assert.Equal(1, m.minigameStatus.GetCurrentScore());
 		Assert.Equal(Vector3.zero, coin.localScale);
-		Run(26f);
+		m.miniGameTimerController.SetCurrentTime(0.2f);
+		Run(0.5f);
 		Assert.Equal(MiniGameState.Continue, m.GetCurrentMiniGameState());
 		QuitCounts(m, 1);
+	}
+
+	// Left running, the runner goes off the initial platform against the higher next one and falls below the board.
+	[Fact]
+	public void RunFallsBelowTheBoardIntoContinueAndIsPutBackOnAPlatformToJumpAgain()
+	{
+		RunMiniGameManager m = Open<RunMiniGameManager>(MINIGAME.RUN);
+		RunBoardGameController board = Live<RunBoardGameController>();
+		Transform runner = m.playerCharacterController.transform;
+		Input.QueueKey(KeyCode.Space, true);
+		Run(1f);
+		Assert.Equal(1f, runner.position.y);
+		Run(2f);
+		Assert.Equal(MiniGameState.Continue, m.GetCurrentMiniGameState());
+		Assert.True(runner.position.y < board.bottomLimitPoint.transform.position.y);
+		Live<PopupContinueMiniGameController>().OnContinuePayingClick();
+		Run(0.3f);
+		Assert.Equal(MiniGameState.Playing, m.GetCurrentMiniGameState());
+		float top = board.platformsOnGame[0].transform.position.y + 1;
+		Assert.Equal(top, runner.position.y);
+		Input.QueueTouch(new Vector2(500, 500), TouchPhase.Began);
+		Run(0.2f);
+		Assert.True(runner.position.y > top + 1);
 	}
 
 	[Fact]

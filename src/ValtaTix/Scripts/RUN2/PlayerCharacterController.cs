@@ -1,4 +1,4 @@
-using DG.Tweening;
+using System.Linq;
 using EazyTools.SoundManager;
 using UnityEngine;
 
@@ -6,21 +6,23 @@ public class PlayerCharacterController : MonoBehaviour
 {
     public float runSpeed = 6.0f;
     public float jumpHeight = 3.0f;
+    public float gravity = 30.0f;
 
     [HideInInspector]
     public Audio jetpackSound;
 
     private RunMiniGameManager runMiniGameManager;
     private RunBoardGameController runBoardGameController;
-    private float groundY;
+    private GameObject initialPlatform;
+    private float verticalSpeed = 0.0f;
+    private bool grounded = true;
     private bool running = false;
-    private Tween jump;
 
     void Start()
     {
         runMiniGameManager = FindObjectOfType<RunMiniGameManager>();
         runBoardGameController = FindObjectOfType<RunBoardGameController>();
-        groundY = transform.position.y;
+        initialPlatform = GameObject.Find("Initial Platform");
     }
 
     void Update()
@@ -36,21 +38,54 @@ public class PlayerCharacterController : MonoBehaviour
             return;
         }
         transform.position += Vector3.right * runSpeed * Time.deltaTime;
-        if (tap)
+        if (tap && grounded)
         {
-            Jump(jumpHeight, 0.35f);
+            Jump(jumpHeight);
+        }
+        Fall();
+    }
+
+    // Moves the runner by its vertical speed: it lands on the platform under it, or falls below the board and the run ends.
+    void Fall()
+    {
+        float ground = GetGroundUnder(transform.position);
+        verticalSpeed -= gravity * Time.deltaTime;
+        float y = transform.position.y + verticalSpeed * Time.deltaTime;
+        grounded = y <= ground;
+        if (grounded)
+        {
+            y = ground;
+            verticalSpeed = 0.0f;
+        }
+        transform.position = new Vector3(transform.position.x, y, transform.position.z);
+
+        if (y < runBoardGameController.bottomLimitPoint.transform.position.y)
+        {
+            running = false;
+            runMiniGameManager.EndMiniGame(GAMEOVER_REASON.FAIL);
         }
     }
 
-    void Jump(float height, float duration)
+    // The top of the highest platform under that point that is not above it. The board lays each platform
+    // its width either side of its centre, with the bushes on its top.
+    float GetGroundUnder(Vector3 position)
     {
-        if (jump.IsActive())
+        float ground = float.NegativeInfinity;
+        foreach (GameObject platform in runBoardGameController.platformsOnGame.Concat(new[] { initialPlatform }))
         {
-            return;
+            float top = platform.transform.position.y + runBoardGameController.GetHeightByPlatform(platform);
+            if (Mathf.Abs(position.x - platform.transform.position.x) <= runBoardGameController.GetWidthByPlatform(platform) && top <= position.y && top > ground)
+            {
+                ground = top;
+            }
         }
-        jump = DOTween.Sequence()
-            .Append(transform.DOMoveY(groundY + height, duration).SetEase(Ease.OutQuad))
-            .Append(transform.DOMoveY(groundY, duration).SetEase(Ease.InOutQuad));
+        return ground;
+    }
+
+    void Jump(float height)
+    {
+        verticalSpeed = Mathf.Sqrt(2.0f * gravity * height);
+        grounded = false;
     }
 
     public void InitPlayerCharacter()
@@ -60,8 +95,10 @@ public class PlayerCharacterController : MonoBehaviour
 
     public void MovePlayerCharacterToRespawnPoint()
     {
-        jump.Kill();
-        transform.position = new Vector3(runBoardGameController.GetClosetsPlatform(), groundY, transform.position.z);
+        float x = runBoardGameController.GetClosetsPlatform();
+        verticalSpeed = 0.0f;
+        grounded = true;
+        transform.position = new Vector3(x, GetGroundUnder(new Vector3(x, float.PositiveInfinity, 0)), transform.position.z);
     }
 
     void OnTriggerEnter2D(Collider2D other)
@@ -75,8 +112,7 @@ public class PlayerCharacterController : MonoBehaviour
         else if (other.CompareTag("minigame.run.rocket"))
         {
             other.gameObject.SetActive(false);
-            jump.Kill();
-            Jump(jumpHeight * 2, 1.5f);
+            Jump(jumpHeight * 2);
         }
     }
 }
