@@ -210,6 +210,11 @@ public static class SceneTable
 				c.character = Pet(c.transform, true, false).gameObject;
 			});
 		};
+		Engine.scenes["PotionsShopScene"] = () => {
+			Engine.Spawn<PotionsShopSceneController>("PotionsShopSceneController", c => {
+				for (int i = 0; i < 5; i++) c.potions.Add(Engine.Spawn<PotionElementController>("Potion" + i, p => p.gameObject.AddComponent<UnityEngine.UI.Button>(), c.transform));
+			});
+		};
 		Engine.scenes["ClothesShopScene"] = () => {
 			Pet(null, false);
 			ClothesShopSelectorController selector = Engine.Spawn<ClothesShopSelectorController>("ClothesShopSelector", null, null, false);

@@ -14,6 +14,7 @@ public class ShopsTests : GameTest
 		Run(0.5f);
 		if (scene == "FoodShopScene") Live<ButtonShopController>().PressFoodShopButton();
 		else if (scene == "ClothesShopScene") Live<ButtonShopController>().PressClothesShopButton();
+		else if (scene == "PotionsShopScene") Live<ButtonShopController>().PressPotionsShopButton();
 		else SceneLoader.I.Load(scene, null, true);
 		Run(0.5f);
 		return Live<T>();
@@ -70,6 +71,28 @@ public class ShopsTests : GameTest
 		shop.NextSection();
 		Assert.Equal(new[] { 1, 2 }, shop.food.Where(f => f.gameObject.activeSelf).Select(f => f.foodObject.id));
 		Assert.Equal("LV 1", shop.food[0].foodShelf.level.text);
+	}
+
+	[Fact]
+	public void PotionsAreBoughtWithDiamondsAndWaitOnTheKitchenTableAfterTheFood()
+	{
+		Login();
+		PlayerController.I.boughtFood.Add(new BoughtFoodObject { id = 1, currentQuantity = 1 });
+		PlayerController.I.status.currentRoom = ROOM.KITCHEN;
+		PotionsShopSceneController shop = Open<PotionsShopSceneController>("PotionsShopScene");
+		PotionElementController injection = shop.potions[2];
+		Assert.Equal(new[] { "Injection", "5", "x0" }, new[] { injection.nameLabel.text, injection.price.text, injection.quantity.text });
+		shop.BuyPotion(injection);
+		shop.BuyPotion(shop.potions[4]);
+		Assert.Equal(new[] { 5, 5, 1 }, new[] { PlayerController.I.Diamonds, Saved().diamonds, PlayerController.I.boughtPotions.Single().currentQuantity });
+		Assert.Equal("x1", injection.quantity.text);
+
+		shop.GoBack();
+		Run(1f);
+		ConsumablePlateElement[] plates = UnityEngine.Object.FindObjectsOfType<ConsumablePlateElement>().OrderBy(p => p.name).ToArray();
+		Assert.Equal(2, plates.Length);
+		Assert.Equal(3, Assert.IsType<BoughtPotionObject>(plates[1].consumableObject).id);
+		Assert.Equal("potionInjection", plates[1].consumableIcon.sprite.name);
 	}
 
 	[Fact]
