@@ -36,6 +36,8 @@ public static class SceneTable
 
 			// The four rooms (order = NextRoom order), each with the children DirtController looks up by name.
 			var rooms = new System.Collections.Generic.List<RoomController>();
+			var decorationTypes = new System.Collections.Generic.Dictionary<ROOM, string> { { ROOM.BEDROOM, "Bed Deco Floor Lamp Nightstand Quilt Wall Window" },
+				{ ROOM.BATHROOM, "Bath Carpet Floor WC Wall Window" }, { ROOM.DINNINGROOM, "Carpet Deco Floor Sofa Table Tv Wall Window" }, { ROOM.KITCHEN, "Floor Refrigerator Table Wall Window" } };
 			foreach (var r in new[] { (ROOM.BEDROOM, "BedroomContainer"), (ROOM.BATHROOM, "BathroomContainer"),
 					(ROOM.DINNINGROOM, "DinningroomContainer"), (ROOM.KITCHEN, "KitchenContainer") }) {
 				rooms.Add(Engine.Spawn<RoomController>(r.Item2, room => {
@@ -47,6 +49,8 @@ public static class SceneTable
 						rt.sizeDelta = new Vector2(900, 400);
 					}
 					room.lightsOff = Engine.Spawn<UnityEngine.UI.Image>("LightsOff", null, room.transform).gameObject;
+					// The decoration slots, an Image named by each decoration type of the room.
+					foreach (string type in decorationTypes[r.Item1].Split(' ')) room.decorationSlots.Add(Engine.Spawn<UnityEngine.UI.Image>(type, null, room.transform));
 					if (r.Item1 != ROOM.KITCHEN) return;
 					// The kitchen table: 6 plates (food first, then potions), each with a "ConsumableIcon" collider.
 					Engine.Spawn<BoxCollider2D>("Table", t => { t.size = new Vector2(1080, 150); t.transform.position = new Vector3(540, 200); }, room.transform);
@@ -86,6 +90,9 @@ public static class SceneTable
 			// each dirt image named by DIRT_ELEMENT, with a Canvas and a Button that picks it up); the two reference each other.
 			Engine.Spawn<MainSceneController>("MainSceneController", m => {
 				m.rooms = rooms;
+				// Edit mode (hidden until a room shop button opens it) holds the decoration selector.
+				m.editModeContainer.SetActive(false);
+				Engine.Spawn<DecorationShopSelectorController>("DecorationShopSelector", null, m.editModeContainer.transform);
 				m.character = character;
 				m.dirtController = Engine.Spawn<DirtController>("DirtController", d => {
 					d.mainSceneController = m;

@@ -158,6 +158,33 @@ public class MainSceneTests : GameTest
 	}
 
 	[Fact]
+	public void ADecorationBoughtInEditModeIsInTheRoomAfterARestart()
+	{
+		MainSceneController scene = Open(setup: p => GC.I().introViewed = true);
+		Live<ButtonShopController>().PressShopButton();
+		Live<ButtonShopController>().PressKitchenShopButton();
+		DecorationShopSelectorController selector = Live<DecorationShopSelectorController>();
+		Func<string> fridge = () => Live<MainSceneController>().GetCurrentRoom().decorationSlots.Find(x => x.name == "Refrigerator").sprite.name;
+		Assert.Equal(new[] { "Red fridge", "400", "kitchenRefrigeratorRed" }, new[] { selector.nameLabel.text, selector.priceLabel.text, fridge() });
+		selector.NextElement();
+		selector.BuyProduct();
+		Assert.NotNull(Live<PopupProductLockedController>());
+		selector.PreviousElement();
+		selector.BuyProduct();
+		Assert.Equal(600, PlayerController.I.Coins);
+		Assert.True(selector.buttonUnequip.gameObject.activeSelf);
+		scene.GoBack();
+		Assert.Equal("kitchenRefrigeratorRed", fridge());
+
+		NewWorld();
+		SceneManager.LoadScene("LoadingScene");
+		Until(() => Scene == "MainScene");
+		Run(0.5f);
+		Assert.True(PlayerController.I.boughtDecoration.Find(x => x.id == 7).Equipped());
+		Assert.Equal("kitchenRefrigeratorRed", fridge());
+	}
+
+	[Fact]
 	public void TheFirstRunTutorialEndsWithARepairedFridgeAndAKeptSave()
 	{
 		MainSceneController scene = Open(ROOM.BEDROOM, STEP.STEP_000_INITIAL);

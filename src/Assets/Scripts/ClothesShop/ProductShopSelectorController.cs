@@ -54,27 +54,36 @@ public class ProductShopSelectorController : MonoBehaviour
 
     public virtual void LoadCurrentElement(bool onlyRefresh = false)
     {
-        ClothesObject product = (ClothesObject)this.currentProducts[this.currIdx];
-        BoughtClothesObject bought = PlayerController.I.boughtClothes.Find(x => x.id == product.id);
+        ProductObject product = this.currentProducts[this.currIdx];
+        bool isDecoration = product.GetType() == typeof(DecorationObject);
+        BoughtProductObject bought = ProductController.I.GetBoughtProductObjectById(isDecoration ? typeof(BoughtDecorationObject) : typeof(BoughtClothesObject), product.id);
+        bool equipped = bought != null && (isDecoration ? ((BoughtDecorationObject)bought).equipped : ((BoughtClothesObject)bought).equipped);
+        bool byDefault = isDecoration ? ((DecorationObject)product).byDefault : ((ClothesObject)product).byDefault;
+        List<int> newProducts = isDecoration ? GC.I().newDecorations : GC.I().newClothes;
+        List<int> checkedProducts = isDecoration ? PlayerController.I.newProductsDecorationChecked : PlayerController.I.newProductsClothesChecked;
 
         if (!onlyRefresh)
         {
             this.nameLabel.text = GameObjectTranslator.i18n(product.nameKey);
             this.priceLabel.text = product.price.GetValue().ToString();
             this.priceIcon.sprite = product.price.GetSpriteIcon();
-            GC.I().newClothes.Remove(product.id);
-            if (!PlayerController.I.newProductsClothesChecked.Contains(product.id))
-                PlayerController.I.newProductsClothesChecked.Add(product.id);
+            newProducts.Remove(product.id);
+            if (!checkedProducts.Contains(product.id))
+                checkedProducts.Add(product.id);
         }
 
         this.buttonBuy.gameObject.SetActive(bought == null);
-        this.buttonEquip.gameObject.SetActive(bought != null && !bought.equipped);
-        this.buttonUnequip.gameObject.SetActive(bought != null && bought.equipped && !product.byDefault);
+        this.buttonEquip.gameObject.SetActive(bought != null && !equipped);
+        this.buttonUnequip.gameObject.SetActive(equipped && !byDefault);
     }
 
     public void BuyProduct()
     {
-        if (CashTransactionsController.I.BuyClothes((ClothesObject)this.currentProducts[this.currIdx], true, false, true) == PURCHASE_RESULT.OK)
+        ProductObject product = this.currentProducts[this.currIdx];
+        PURCHASE_RESULT result = product.GetType() == typeof(DecorationObject)
+            ? CashTransactionsController.I.BuyDecoration((DecorationObject)product, true, false, true)
+            : CashTransactionsController.I.BuyClothes((ClothesObject)product, true, false, true);
+        if (result == PURCHASE_RESULT.OK)
         {
             SoundManager.SoundManager.I.PlaySound(AudioController.I.sfxUIBuyItem);
             this.OnConfirmPurchaseProduct();

@@ -1,0 +1,52 @@
+using System.Linq;
+using UnityEngine;
+using SoundManager = EazyTools.SoundManager;
+
+// The decoration selector of the room's edit mode: the current room's decorations, shown in the room as they are browsed.
+public class DecorationShopSelectorController : ProductShopSelectorController
+{
+    void OnEnable()
+    {
+        this.Load(ProductController.I.productsDecoration.OrderBy(x => x.levelRequired).First(x => x.locationRoom == PlayerController.I.status.currentRoom.ToString() && x.byDefault == false));
+    }
+
+    protected override void LoadProducts(ProductObject productObject)
+    {
+        this.currentProducts = ProductController.I.productsDecoration.FindAll(x => x.locationRoom == ((DecorationObject)productObject).locationRoom && x.byDefault == false).OrderBy(x => x.levelRequired).Cast<ProductObject>().ToList();
+    }
+
+    protected override ProductObject LoadProduct()
+    {
+        this.TryDecoration();
+
+        return this.currentProducts[this.currIdx];
+    }
+
+    public void TryDecoration()
+    {
+        DecorationObject decoration = (DecorationObject)this.currentProducts[this.currIdx];
+        RoomController room = FindObjectOfType<MainSceneController>().GetCurrentRoom();
+
+        room.LoadRoomWithDecoration();
+        room.decorationSlots.Find(x => x.name == decoration.type).sprite = Resources.Load<Sprite>("Sprites/Shop/ProductObjects/DecorationObjects/" + decoration.imageName);
+    }
+
+    public override void Equip()
+    {
+        SoundManager.SoundManager.I.PlaySound(AudioController.I.sfxUISwitchOn);
+        PlayerController.I.boughtDecoration.Find(x => x.id == this.currentProducts[this.currIdx].id).Equip();
+        GC.I().Save();
+
+        this.LoadCurrentElement(true);
+    }
+
+    public override void Unequip()
+    {
+        SoundManager.SoundManager.I.PlaySound(AudioController.I.sfxUISwitchOn);
+        PlayerController.I.boughtDecoration.Find(x => x.id == this.currentProducts[this.currIdx].id).Unequip();
+        GC.I().Save();
+
+        FindObjectOfType<MainSceneController>().GetCurrentRoom().LoadRoomWithDecoration();
+        this.LoadCurrentElement(true);
+    }
+}
