@@ -32,6 +32,8 @@ public static class SceneTable
 
 			// The four rooms (order = NextRoom order), each with the children DirtController looks up by name.
 			var rooms = new System.Collections.Generic.List<RoomController>();
+			var decorationTypes = new System.Collections.Generic.Dictionary<ROOM, string> { { ROOM.BEDROOM, "Bed Deco Floor Lamp Nightstand Quilt Wall Window" },
+				{ ROOM.BATHROOM, "Bath Carpet Floor WC Wall Window" }, { ROOM.DINNINGROOM, "Carpet Deco Floor Sofa Table Tv Wall Window" }, { ROOM.KITCHEN, "Floor Refrigerator Table Wall Window" } };
 			foreach (var r in new[] { (ROOM.BEDROOM, "BedroomContainer"), (ROOM.BATHROOM, "BathroomContainer"),
 					(ROOM.DINNINGROOM, "DinningroomContainer"), (ROOM.KITCHEN, "KitchenContainer") }) {
 				rooms.Add(Engine.Spawn<RoomController>(r.Item2, room => {
@@ -46,6 +48,8 @@ public static class SceneTable
 					// The bathroom's showerhead, up and to the right of the pet, with the collider a finger presses to drag it.
 					if (r.Item1 == ROOM.BATHROOM)
 						Engine.Spawn<ShowerheadController>("Showerhead", s => { s.transform.position = new Vector3(900, 1500); s.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(160, 160); }, room.transform);
+					// The decoration slots, an Image named by each decoration type of the room.
+					foreach (string type in decorationTypes[r.Item1].Split(' ')) room.decorationSlots.Add(Engine.Spawn<UnityEngine.UI.Image>(type, null, room.transform));
 					if (r.Item1 != ROOM.KITCHEN) return;
 					// The kitchen table: 6 plates (food first, then potions), each with a "ConsumableIcon" collider.
 					Engine.Spawn<BoxCollider2D>("Table", t => { t.size = new Vector2(1080, 150); t.transform.position = new Vector3(540, 200); }, room.transform);
@@ -85,6 +89,9 @@ public static class SceneTable
 			// each dirt image named by DIRT_ELEMENT, with a Canvas and a Button that picks it up); the two reference each other.
 			Engine.Spawn<MainSceneController>("MainSceneController", m => {
 				m.rooms = rooms;
+				// Edit mode (hidden until a room shop button opens it) holds the decoration selector.
+				m.editModeContainer.SetActive(false);
+				Engine.Spawn<DecorationShopSelectorController>("DecorationShopSelector", null, m.editModeContainer.transform);
 				m.character = character;
 				m.dirtController = Engine.Spawn<DirtController>("DirtController", d => {
 					d.mainSceneController = m;
@@ -219,6 +226,11 @@ public static class SceneTable
 				}
 				c.elementsToHideInTutorial = new[] { Tagged("ButtonBack", "Untagged", c.transform), Tagged("ButtonPotions", "Untagged", c.transform) };
 				c.character = Pet(c.transform, true, false).gameObject;
+			});
+		};
+		Engine.scenes["PotionsShopScene"] = () => {
+			Engine.Spawn<PotionsShopSceneController>("PotionsShopSceneController", c => {
+				for (int i = 0; i < 5; i++) c.potions.Add(Engine.Spawn<PotionElementController>("Potion" + i, p => p.gameObject.AddComponent<UnityEngine.UI.Button>(), c.transform));
 			});
 		};
 		Engine.scenes["ClothesShopScene"] = () => {
