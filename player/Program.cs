@@ -129,7 +129,8 @@ public static class Program
 		return tagged.Length > 0 ? tagged : all.Where(c => c.name == name || c.name == name + "(Clone)");
 	}
 
-	// What the screen shows there: a text, a bar's fill, whether an object is shown, or a number or name; a list, each of its elements.
+	// What the screen shows there (fields, properties and getters without parameters): a text, a bar's fill, whether an object is
+	// shown, or a number or name; a list, each of its elements.
 	static void Show(string path)
 	{
 		string[] members = path.Split('.');
@@ -147,6 +148,8 @@ public static class Program
 			if (f != null) return Walk(f.GetValue(value), members, at + 1);
 			PropertyInfo p = t.GetProperty(members[at], any);
 			if (p != null) return Walk(p.GetValue(value), members, at + 1);
+			MethodInfo m = t.GetMethod(members[at], any, null, Type.EmptyTypes, null);
+			if (m != null) return Walk(m.Invoke(value, null), members, at + 1);
 		}
 		throw new Exception("no member " + members[at] + " in " + value.GetType().Name);
 	}
@@ -155,6 +158,7 @@ public static class Program
 	{
 		UnityEngine.Object o = value as UnityEngine.Object;
 		if (value is UnityEngine.Object && o == null) return "none";
+		if (o is Component && !((Component)o).gameObject.activeInHierarchy) return "hidden";
 		if (o is Text) return ((Text)o).text;
 		if (o is Image) return ((Image)o).fillAmount.ToString(CultureInfo.InvariantCulture);
 		if (o is GameObject) return ((GameObject)o).activeInHierarchy ? "shown" : "hidden";

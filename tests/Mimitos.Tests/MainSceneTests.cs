@@ -66,6 +66,21 @@ public class MainSceneTests : GameTest
 	}
 
 	[Fact]
+	public void FoodEatenBeforeTheAppGoesToTheBackgroundIsKept()
+	{
+		Open(setup: p => {
+			p.status.Hunger = 5000;
+			p.boughtFood.Add(new BoughtFoodObject { id = 2, currentQuantity = 2 });
+		});
+		Feed();
+		Engine.SendToAll("OnApplicationPause", true);
+		NewWorld();
+		GC.I().Load();
+		Assert.Equal(6000, PlayerController.I.status.Hunger);
+		Assert.Equal(1, PlayerController.I.boughtFood[0].currentQuantity);
+	}
+
+	[Fact]
 	public void APotionIsRefusedUntilItsRuleHolds()
 	{
 		Open(setup: p => p.boughtPotions.Add(new BoughtPotionObject { id = 3, currentQuantity = 1 }));

@@ -156,6 +156,15 @@ public class MinigamesTests : GameTest
 		AssertReturnedWithScore(MINIGAME.BUBBLES, manager.pointValue);
 	}
 
+	// A finger on the cup (the scene's camera shows a world unit a pixel).
+	static void Touch(FindCup cup)
+	{
+		Input.QueueTouch(cup.transform.position, TouchPhase.Began);
+		Engine.Step(1f / 30f);
+		Input.QueueTouch(cup.transform.position, TouchPhase.Ended);
+		Engine.Step(1f / 30f);
+	}
+
 	[Fact]
 	public void FindScoresTheRightCupAndEndsOnAWrongOne()
 	{
@@ -165,12 +174,12 @@ public class MinigamesTests : GameTest
 		Assert.Equal(MiniGameState.Playing, manager.GetCurrentMiniGameState());
 		Until(() => board.playerActionEnabled);
 		Assert.Equal(3, board.logicalBoardCup.Count);
-		Send(board.logicalBoardCup.First(c => c.haveTheBall()), "OnMouseDown");
+		Touch(board.logicalBoardCup.First(c => c.haveTheBall()));
 		Run(2f);
 		Assert.Equal(1, manager.minigameStatus.GetCurrentScore());
 
 		Until(() => board.playerActionEnabled);
-		Send(board.logicalBoardCup.First(c => !c.haveTheBall()), "OnMouseDown");
+		Touch(board.logicalBoardCup.First(c => !c.haveTheBall()));
 		Run(2.5f);
 		Assert.Equal(MiniGameState.Continue, manager.GetCurrentMiniGameState());
 		Live<PopupContinueMiniGameController>().GameOver();

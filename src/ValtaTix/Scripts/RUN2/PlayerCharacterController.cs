@@ -5,7 +5,7 @@ using UnityEngine;
 public class PlayerCharacterController : MonoBehaviour
 {
     public float runSpeed = 6.0f;
-    public float jumpHeight = 3.0f;
+    public float jumpHeight = 4.0f;
     public float gravity = 30.0f;
 
     [HideInInspector]
