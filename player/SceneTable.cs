@@ -16,6 +16,8 @@ public static class SceneTable
 				c.popupIntro.transform.SetParent(c.introCanvas.transform, false);
 				c.popupAdopt.transform.SetParent(c.introCanvas.transform, false);
 				AdoptPopup(c.popupAdopt, c.popupAnimation, c.errorLabel, c.blackFront);
+				c.errorLabel.text = "Popup.NickInvalid.Text";
+				c.errorLabel.gameObject.AddComponent<GameObjectTranslator>();
 			});
 		};
 		Engine.scenes["IntroScene"] = () => {
@@ -47,6 +49,8 @@ public static class SceneTable
 						rt.sizeDelta = new Vector2(900, 400);
 					}
 					room.lightsOff = Engine.Spawn<UnityEngine.UI.Image>("LightsOff", null, room.transform).gameObject;
+					// The shop button's badge as this room shows it: what is new in the shops the button opens here.
+					Badge(room.transform, (NotificationBadgeController.VALUE_TYPE)System.Enum.Parse(typeof(NotificationBadgeController.VALUE_TYPE), "NEWS_FOR_" + r.Item1));
 					if (r.Item1 != ROOM.KITCHEN) return;
 					// The kitchen table: 6 plates (food first, then potions), each with a "ConsumableIcon" collider.
 					Engine.Spawn<BoxCollider2D>("Table", t => { t.size = new Vector2(1080, 150); t.transform.position = new Vector3(540, 200); }, room.transform);
@@ -78,7 +82,18 @@ public static class SceneTable
 			Engine.Spawn<StatusBarsController>("StatusBars", null, canvas);
 			Engine.Spawn<ExpBarController>("ExpBar", null, canvas);
 			CashBar(canvas);
-			Engine.Spawn<ButtonShopController>("ButtonShop", null, canvas);
+			Engine.Spawn<ButtonShopController>("ButtonShop", b => {
+				Badge(b.buttonKitchen.transform, NotificationBadgeController.VALUE_TYPE.NEW_DECORATION_KITCHEN);
+				Badge(b.buttonBedroom.transform, NotificationBadgeController.VALUE_TYPE.NEW_DECORATION_BEDROOM);
+				Badge(b.buttonDinningroom.transform, NotificationBadgeController.VALUE_TYPE.NEW_DECORATION_DINNINGROOM);
+				Badge(b.buttonBathroom.transform, NotificationBadgeController.VALUE_TYPE.NEW_DECORATION_BATHROOM);
+				Badge(b.buttonClothes.transform, NotificationBadgeController.VALUE_TYPE.NEW_CLOTHES_BADGE);
+				Badge(b.buttonFood.transform, NotificationBadgeController.VALUE_TYPE.NEW_FOOD_BADGE);
+			}, canvas);
+			// The buttons to the other scenes, with their badges.
+			foreach (var button in new[] { ("ButtonMinigames", NotificationBadgeController.VALUE_TYPE.NEW_MINIGAMES_BADGE), ("ButtonAlbum", NotificationBadgeController.VALUE_TYPE.STICKERS_PACKS_BADGE_COUNT),
+					("ButtonDailyMission", NotificationBadgeController.VALUE_TYPE.AVAILABLE_DAILY_MISION_BADGE), ("ButtonBlog", NotificationBadgeController.VALUE_TYPE.BLOG_PENDING_ENTRY) })
+				Badge(Tagged(button.Item1, "Untagged", canvas).transform, button.Item2);
 			Engine.Spawn<InitialPackButtonController>("InitialPackButton", null, canvas);
 			RoulettePopup(canvas);
 
@@ -351,6 +366,7 @@ public static class SceneTable
 			PlayerCharacterController player = Engine.Spawn<PlayerCharacterController>("PlayerCharacter", p => p.gameObject.AddComponent<BoxCollider2D>(), root);
 			Engine.Spawn<RunMiniGameManager>("RunMiniGameManager", m => {
 				m.gameObject.AddComponent<TimerMiniGameController>();
+				m.extraContinueTime = 10f;
 				m.playerCharacterController = player;
 			}, root);
 			Platform(root, "Initial Platform", 5);
@@ -383,6 +399,12 @@ public static class SceneTable
 			Engine.Spawn<TrafficMiniGameManager>("TrafficMiniGameManager", null, root);
 			Engine.Spawn<Transform>("TutorialPad", null, root);
 			Engine.Spawn<Transform>("TileDestroyer", t => t.position = new Vector3(0, -1200), root);
+			// The screen's edges (bottom, left, right): the cat that leaves the screen ends the game.
+			foreach (var e in new[] { (0f, -1010f, 1080f, 100f), (-590f, 0f, 100f, 1920f), (590f, 0f, 100f, 1920f) }) {
+				BoxCollider2D edge = Tagged("DeadlyBound", "minigame.traffic.deadlybound", root).AddComponent<BoxCollider2D>();
+				edge.transform.position = new Vector3(e.Item1, e.Item2);
+				edge.size = new Vector2(e.Item3, e.Item4);
+			}
 			TrafficPlayerController player = Piece<TrafficPlayerController>(root, "PlayerCat", "Player", p => { p.gameObject.AddComponent<UnityEngine.UI.Image>(); p.gameObject.AddComponent<Canvas>(); });
 			GameObject[] cars = { Piece<TrafficCarBehavior>(prefabs, "Car", "minigame.traffic.car").gameObject, Piece<TrafficTruckBehavior>(prefabs, "Truck", "minigame.traffic.car").gameObject };
 			GameObject[] trains = { Piece<TrafficTrainBehavior>(prefabs, "Train", "minigame.traffic.car").gameObject };
@@ -391,6 +413,8 @@ public static class SceneTable
 			Engine.Spawn<TrafficBoardGameController>("TrafficBoardGame", b => {
 				b.player = player;
 				b.tilesParent.SetParent(b.boardParent, false);
+				// The rows stand one above the other: the tiles' parent stacks them bottom up, each tile a row 95 high.
+				b.tilesParent.gameObject.AddComponent<UnityEngine.UI.VerticalLayoutGroup>().reverseArrangement = true;
 				Set(b, "initialBoardSpeed", 30f);
 				Set(b, "boardSpeedPerTile", 2f);
 				Set(b, "maxBoardSpeed", 120f);
@@ -398,6 +422,7 @@ public static class SceneTable
 				GameObject[] tiles = new GameObject[12];
 				for (int i = 0; i < 12; i++) tiles[i] = Piece<TileDestroyer>(prefabs, "Tile" + i, "minigame.traffic.tile", t => {
 					t.gameObject.AddComponent<UnityEngine.UI.Image>();
+					t.GetComponent<RectTransform>().sizeDelta = new Vector2(1080, 95);
 					if (i < 1 || i > 3) return;
 					TrafficSpawner s = t.gameObject.AddComponent<TrafficSpawner>();
 					s.minDuration = 4;
@@ -414,7 +439,10 @@ public static class SceneTable
 		};
 		Engine.scenes["PianoMiniGameScene"] = () => {
 			Transform root = MinigameScene(), prefabs = Holder(root);
-			Engine.Spawn<PianoMiniGameManager>("PianoMiniGameManager", m => m.gameObject.AddComponent<TimerMiniGameController>(), root);
+			Engine.Spawn<PianoMiniGameManager>("PianoMiniGameManager", m => {
+				m.gameObject.AddComponent<TimerMiniGameController>();
+				m.extraContinueTime = 10f;
+			}, root);
 			Engine.Spawn<TutorialController>("Tutorial", null, root);
 			Engine.Spawn<PianoBoardGameController>("PianoBoardGame", b => {
 				b.prefabTile = Piece<Transform>(prefabs, "Tile", "Untagged", t => {
@@ -434,6 +462,12 @@ public static class SceneTable
 		popup.AddComponent<CanvasGroup>().alpha = 0;
 		animation.gameObject.SetActive(false);
 		errorLabel.color = blackFront.color = new Color(0, 0, 0, 0);
+	}
+
+	// A button's badge: the count of what is new behind the button (its value type), hidden at zero.
+	static void Badge(Transform button, NotificationBadgeController.VALUE_TYPE type)
+	{
+		Engine.Spawn<NotificationBadgeController>("Badge", b => b.valueType = type, button);
 	}
 
 	// A minigame scene's root, with the UI view.

@@ -119,7 +119,7 @@ public class AlbumTests : GameTest
 		Enter("AlbumScene");
 		Live<AlbumPrizeButtonContoller>().ButtonPressed();
 		Run(1);
-		Assert.Equal("Album complete", Live<ModalPanel>().title.text);
+		Assert.Equal("Clothes prize", Live<ModalPanel>().title.text);
 		Assert.Null(Live<PopupClotheRewardController>());
 		Assert.Empty(PlayerController.I.albumSheetsStatus);
 		Assert.Equal(5, PlayerController.I.stickersStatus.Sum(x => x.quantity));

@@ -238,4 +238,28 @@ public class ArcadeGamesTests : GameTest
 		Assert.False(wrong.enabled);
 		Assert.Equal(MiniGameState.Playing, m.GetCurrentMiniGameState());
 	}
+
+	[Fact]
+	public void RunAfterTimesUpAVideoContinueAddsTenSeconds()
+	{
+		RunMiniGameManager m = Open<RunMiniGameManager>(MINIGAME.RUN);
+		Input.QueueKey(KeyCode.Space, true);
+		Run(31f);
+		Assert.Equal(MiniGameState.Continue, m.GetCurrentMiniGameState());
+		Live<PopupContinueMiniGameController>().OnContinueWatchingVideoClick();
+		Run(9.5f);
+		Assert.Equal(MiniGameState.Playing, m.GetCurrentMiniGameState());
+		Run(3f);
+		Assert.Equal(MiniGameState.Continue, m.GetCurrentMiniGameState());
+	}
+
+	[Fact]
+	public void TrafficRowsStandOneAboveTheOtherAndRecycleOneByOne()
+	{
+		Open<TrafficMiniGameManager>(MINIGAME.TRAFFIC);
+		TrafficBoardGameController board = Live<TrafficBoardGameController>();
+		Live<TrafficPlayerController>().Tutorial();
+		Run(45f);
+		Assert.InRange(board.logicalBoard.Count, 25, 30);
+	}
 }

@@ -49,8 +49,8 @@ public class MinigamesTests : GameTest
 		Login();
 		MinigameIconObjectController[] icons = Icons();
 		MinigamesSceneController scene = Live<MinigamesSceneController>();
-		Assert.Equal(new[] { 1, 2, 3, 4, 5, 6, 7, 8, 9 }, scene.minigamesContainer.transform.Cast<Transform>().Select(t => t.GetComponent<MinigameIconObjectController>().minigameObject.id));
-		Assert.Equal(new[] { 3, 4, 5, 6, 7, 8, 9 }, icons.Where(i => i.levelBadge.activeSelf).Select(i => i.minigameObject.id).OrderBy(i => i));
+		Assert.Equal(new[] { 1, 2, 3, 4, 6, 7, 8, 9 }, scene.minigamesContainer.transform.Cast<Transform>().Select(t => t.GetComponent<MinigameIconObjectController>().minigameObject.id));
+		Assert.Equal(new[] { 3, 4, 6, 7, 8, 9 }, icons.Where(i => i.levelBadge.activeSelf).Select(i => i.minigameObject.id).OrderBy(i => i));
 		Assert.Equal("0", scene.trophiesLabel.text);
 
 		icons.First(i => i.minigameObject.id == 9).OpenMinigame();

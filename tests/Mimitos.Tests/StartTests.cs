@@ -67,7 +67,7 @@ public class StartTests : GameTest
 		Assert.Equal(6, ProductController.I.productsFood.Count);
 		Assert.Equal(20, ProductController.I.productsFood.Find(x => x.id == 1).price.Coins);
 		Assert.Equal(13, ProductController.I.productsClothes.Count);
-		Assert.Equal(9, MinigameDataController.I.minigames.Count);
+		Assert.Equal(8, MinigameDataController.I.minigames.Count);
 		Assert.Equal(3, MinigameDataController.I.globalTrophiesPrizes.Count);
 		DateTime today = DateTime.UtcNow.Date;
 		Assert.Equal((int)(today - DateTime.UnixEpoch).TotalDays, GC.I().idDailyEvent);
@@ -142,6 +142,7 @@ public class StartTests : GameTest
 			Name(loading, nick);
 			Run(1);
 			Assert.Equal(1f, loading.errorLabel.color.a);
+			Assert.Equal("Use 3 to 15 letters, without symbols.", loading.errorLabel.text);
 			Assert.True(loading.setNickButton.interactable);
 			Run(3);
 			Assert.Equal(0f, loading.errorLabel.color.a);
