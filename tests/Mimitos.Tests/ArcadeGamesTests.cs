@@ -243,7 +243,7 @@ public class ArcadeGamesTests : GameTest
 	}
 
 	[Fact]
-	public void PianoTimerEndsTheGameAndAContinueClearsTheWrongKey()
+	public void PianoTimerEndsTheGameAndAContinueAddsTimeAndClearsTheWrongKey()
 	{
 		PianoMiniGameManager m = Open<PianoMiniGameManager>(MINIGAME.PIANO);
 		PianoBoardGameController board = Live<PianoBoardGameController>();
@@ -253,7 +253,9 @@ public class ArcadeGamesTests : GameTest
 		m.PressKey(right);
 		Run(31f);
 		Assert.Equal(MiniGameState.Continue, m.GetCurrentMiniGameState());
+		// A continue after the time is up gives the seconds the scene's manager adds.
 		m.ContinueMiniGame();
+		Assert.Equal(10f, m.miniGameTimerController.GetCurrentTime(), 1);
 		int next = System.Array.FindIndex(new[] { 0, 1, 2, 3 }, c => board.CheckClick(c));
 		m.PressKey((next + 1) % 4);
 		SpriteRenderer wrong = GameObject.Find("2-" + (next + 1) % 4).GetComponentsInChildren<SpriteRenderer>()[4];
@@ -261,5 +263,15 @@ public class ArcadeGamesTests : GameTest
 		m.ContinueMiniGame();
 		Assert.False(wrong.enabled);
 		Assert.Equal(MiniGameState.Playing, m.GetCurrentMiniGameState());
+	}
+
+	[Fact]
+	public void TrafficRowsStandOneAboveTheOtherAndRecycleOneByOne()
+	{
+		Open<TrafficMiniGameManager>(MINIGAME.TRAFFIC);
+		TrafficBoardGameController board = Live<TrafficBoardGameController>();
+		Live<TrafficPlayerController>().Tutorial();
+		Run(45f);
+		Assert.InRange(board.logicalBoard.Count, 25, 30);
 	}
 }
