@@ -134,24 +134,37 @@ public static class Program
 	static void Show(string path)
 	{
 		string[] members = path.Split('.');
-		foreach (object value in Walk(Live(members[0]), members, 1)) Console.WriteLine("[show] " + path + ": " + Shown(value));
+		UnityEngine.Object one = Live(members[0]);
+		// Several alike live behaviours (the badges of the buttons) each say where they stand.
+		UnityEngine.Object[] all = UnityEngine.Object.FindObjectsOfType(one.GetType());
+		foreach (UnityEngine.Object live in all.Length > 1 ? all : new[] { one }) {
+			Transform at = ((Component)live).transform;
+			string where = all.Length > 1 ? " (" + (at.parent != null ? at.parent.name + "/" : "") + at.name + ")" : "";
+			foreach (object value in Walk(live, members, 1)) Console.WriteLine("[show] " + path + where + ": " + Shown(value));
+		}
 	}
 
 	static IEnumerable<object> Walk(object value, string[] members, int at)
 	{
-		if (at == members.Length) return new[] { value };
-		if (value is IEnumerable && !(value is string) && !(value is Transform)) return ((IEnumerable)value).Cast<object>().SelectMany(v => Walk(v, members, at));
-		if (value == null) return new object[] { null };
+		Func<object> member = at < members.Length && value != null ? Member(value, members[at]) : null;
+		if (member == null && value is IEnumerable && !(value is string) && !(value is Transform)) return ((IEnumerable)value).Cast<object>().SelectMany(v => Walk(v, members, at));
+		if (at == members.Length || value == null) return new[] { value };
+		if (member == null) throw new Exception("no member " + members[at] + " in " + value.GetType().Name);
+		return Walk(member(), members, at + 1);
+	}
+
+	static Func<object> Member(object value, string name)
+	{
 		const BindingFlags any = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
 		for (Type t = value.GetType(); t != null; t = t.BaseType) {
-			FieldInfo f = t.GetField(members[at], any);
-			if (f != null) return Walk(f.GetValue(value), members, at + 1);
-			PropertyInfo p = t.GetProperty(members[at], any);
-			if (p != null) return Walk(p.GetValue(value), members, at + 1);
-			MethodInfo m = t.GetMethod(members[at], any, null, Type.EmptyTypes, null);
-			if (m != null) return Walk(m.Invoke(value, null), members, at + 1);
+			FieldInfo f = t.GetField(name, any);
+			if (f != null) return () => f.GetValue(value);
+			PropertyInfo p = t.GetProperty(name, any);
+			if (p != null && p.GetIndexParameters().Length == 0) return () => p.GetValue(value);
+			MethodInfo m = t.GetMethod(name, any, null, Type.EmptyTypes, null);
+			if (m != null) return () => m.Invoke(value, null);
 		}
-		throw new Exception("no member " + members[at] + " in " + value.GetType().Name);
+		return null;
 	}
 
 	static string Shown(object value)
