@@ -28,7 +28,7 @@ public class DecorationShopSelectorController : ProductShopSelectorController
         RoomController room = FindObjectOfType<MainSceneController>().GetCurrentRoom();
 
         room.LoadRoomWithDecoration();
-        room.decorationSlots.Find(x => x.name == decoration.type).sprite = Resources.Load<Sprite>("Sprites/Shop/ProductObjects/DecorationObjects/" + decoration.imageName);
+        room.ShowDecoration(decoration);
     }
 
     public override void Equip()
