@@ -183,9 +183,12 @@ public static class SceneTable
 		};
 		Engine.scenes["BubblesMiniGameScene"] = () => {
 			Transform scene = MinigameScene();
+			PixelCamera(new Vector2(540, 960));
 			GameObject bubble = Prefab("Prefabs/MiniGames/Bubbles/Bubble", go => {
 				go.tag = "minigame.bubbles.bubble";
-				go.AddComponent<SpriteRenderer>().sprite = new Sprite();
+				SpriteRenderer sprite = go.AddComponent<SpriteRenderer>();
+				sprite.sprite = new Sprite();
+				sprite.size = new Vector2(120, 120);
 				Rigidbody2D body = go.AddComponent<Rigidbody2D>();
 				body.isKinematic = true;
 				body.gravityScale = 0;
@@ -201,8 +204,15 @@ public static class SceneTable
 				b.gridEmptyHeight = 14;
 				b.bubblePanelHeight = 5;
 				b.colorsAmount = 3;
+				// The board's first cell at the top right, its rows (running to the left) added upwards as it moves down.
+				b.bubblesParent = Engine.Spawn<Transform>("Bubbles", t => {
+					t.position = new Vector3(960, 1800);
+					t.rotation = Quaternion.Euler(0, 0, -120);
+				}, scene);
 			}, scene);
-			BubblesPlayerController player = Engine.Spawn<BubblesPlayerController>("BubblesPlayerController", null, scene);
+			BubblesPlayerController player = Engine.Spawn<BubblesPlayerController>("BubblesPlayerController", p => {
+				p.currentBubbleSpawnPosition = Engine.Spawn<Transform>("CurrentBubble", t => t.position = new Vector3(540, 200), p.transform);
+			}, scene);
 			Engine.Spawn<GuideLine>("GuideLine", null, player.transform);
 			scene.gameObject.SetActive(true);
 		};
@@ -587,12 +597,18 @@ public static class SceneTable
 		return go;
 	}
 
-	// The roulette popup (a panel of MainScene, opened by its button): the wheel with a slice per prize of the catalogue.
+	// The roulette popup (a panel of MainScene, opened by its button): the wheel, turned by the spin, with a slice per prize of the catalogue, clockwise from the top.
 	public static PopupRouletteController RoulettePopup(Transform parent)
 	{
 		return Panel<PopupRouletteController>("PopupRoulette", parent, p => {
 			Transform wheel = Tagged("RouletteBg", "Untagged", Tagged("RouletteContainer", "Untagged", Tagged("PopupContainer", "Untagged", p.transform).transform).transform).transform;
-			for (int id = 1; id <= 8; id++) Labelled("Prize" + id, wheel, "Label", "Icon").AddComponent<RoulettePrizeObject>();
+			p.roulette = wheel.gameObject.AddComponent<UnityEngine.UI.Image>();
+			for (int id = 1; id <= 8; id++) {
+				GameObject prize = Labelled("Prize" + id, wheel, "Label", "Icon");
+				prize.AddComponent<RoulettePrizeObject>();
+				double slice = (90 - (id - 1) * 45) * System.Math.PI / 180;
+				prize.transform.localPosition = new Vector3((float)System.Math.Cos(slice), (float)System.Math.Sin(slice)) * 200;
+			}
 		});
 	}
 

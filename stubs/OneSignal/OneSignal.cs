@@ -1,4 +1,4 @@
-// Stand-in for OneSignal's Unity SDK: answers IdsAvailable with ids generated once and kept; sends nothing.
+// Stand-in for OneSignal's Unity SDK: answers IdsAvailable with the device's ids, generated once and kept in PlayerPrefs; sends nothing.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -9,13 +9,6 @@ public class OneSignal
 
 	public delegate void NotificationOpened(OSNotificationOpenedResult result);
 	public delegate void IdsAvailableCallback(string playerID, string pushToken);
-
-	static string userId, pushToken;
-
-	static OneSignal()
-	{
-		Engine.onReset += () => { userId = pushToken = null; };
-	}
 
 	public class UnityBuilder
 	{
@@ -31,11 +24,12 @@ public class OneSignal
 
 	public static void IdsAvailable(IdsAvailableCallback inIdsAvailableDelegate)
 	{
-		if (userId == null) {
-			userId = Guid.NewGuid().ToString();
-			pushToken = Guid.NewGuid().ToString("N");
+		if (!PlayerPrefs.HasKey("OneSignal.userId")) {
+			PlayerPrefs.SetString("OneSignal.userId", Guid.NewGuid().ToString());
+			PlayerPrefs.SetString("OneSignal.pushToken", Guid.NewGuid().ToString("N"));
+			PlayerPrefs.Save();
 		}
-		inIdsAvailableDelegate(userId, pushToken);
+		inIdsAvailableDelegate(PlayerPrefs.GetString("OneSignal.userId"), PlayerPrefs.GetString("OneSignal.pushToken"));
 	}
 }
 

@@ -266,6 +266,22 @@ public class ArcadeGamesTests : GameTest
 	}
 
 	[Fact]
+	public void PianoContinuesAfterTheOldestRowsLeftTheBoard()
+	{
+		PianoMiniGameManager m = Open<PianoMiniGameManager>(MINIGAME.PIANO);
+		PianoBoardGameController board = Live<PianoBoardGameController>();
+		for (int i = 0; i < 8; i++) {
+			m.PressKey(System.Array.FindIndex(new[] { 0, 1, 2, 3 }, c => board.CheckClick(c)));
+			Run(0.2f);
+		}
+		Run(31f);
+		Assert.Equal(MiniGameState.Continue, m.GetCurrentMiniGameState());
+		m.ContinueMiniGame();
+		Assert.Equal(MiniGameState.Playing, m.GetCurrentMiniGameState());
+		Assert.Equal(10f, m.miniGameTimerController.GetCurrentTime(), 1);
+	}
+
+	[Fact]
 	public void TrafficRowsStandOneAboveTheOtherAndRecycleOneByOne()
 	{
 		Open<TrafficMiniGameManager>(MINIGAME.TRAFFIC);

@@ -136,7 +136,7 @@ public class MinigamesTests : GameTest
 		}
 		foreach (BubbleCell b in new[] { shot, hit, other }) b.SetColor(BUBBLE_COLOR.RED);
 		hit.SetStar(true);
-		shot.transform.position = board.bubblesParent.position + (Vector3)HexCell.HexToPixel(board.GetAllEmptyNeigbors(hit.hexcell)[0], board.cellSize);
+		shot.transform.position = board.bubblesParent.TransformPoint(HexCell.HexToPixel(board.GetAllEmptyNeigbors(hit.hexcell)[0], board.cellSize));
 		Send(shot, "OnCollisionEnter2D", new Collision2D(hit.gameObject));
 		Run(2f);
 		Assert.False(hit);

@@ -37,6 +37,7 @@ public class DecorationShopSelectorController : ProductShopSelectorController
         PlayerController.I.boughtDecoration.Find(x => x.id == this.currentProducts[this.currIdx].id).Equip();
         GC.I().Save();
 
+        FindObjectOfType<MainSceneController>().GetCurrentRoom().LoadRoomWithDecoration();
         this.LoadCurrentElement(true);
     }
 

@@ -321,7 +321,7 @@ public class PianoBoardGameController : MonoBehaviour
 	//clean and reset the tiles to continue the end of minigame state when the user lose the minigame.
 	public void CleanWrongTilesToContinue()
 	{
-		foreach (RowTileLogical tmpRowTile in rowTileLogicalList)
+		foreach (RowTileLogical tmpRowTile in rowTileLogicalList.GetRange(this.indexDestroyRow, rowTileLogicalList.Count - this.indexDestroyRow))
 		{
 			foreach (PianoTile tmpPianoTile in tmpRowTile.pianoTileRow)
 			{

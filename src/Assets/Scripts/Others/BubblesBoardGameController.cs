@@ -81,7 +81,7 @@ public class BubblesBoardGameController : MonoBehaviour
     {
         List<HexCell> newRow;
 
-        if (lastMainHexCell.Z % 2 != 0)
+        if (lastMainHexCell.Y % 2 != 0)
         {
             newRow = HexCell.HexRow(HexCell.Add(lastMainHexCell, HexCell.GetDirection(HEX_DIRECTION.DOWN_LEFT)), gridEmptyWidth);
         }
