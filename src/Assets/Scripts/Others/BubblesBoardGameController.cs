@@ -208,7 +208,7 @@ public class BubblesBoardGameController : MonoBehaviour
                 bool haveConnectionToMain = true;
                 foreach(BubbleCell _bubbleCell in unitedBubbles)
                 {
-                    if(_bubbleCell.hexcell.Z == lastMainHexCell.Z)
+                    if(_bubbleCell.hexcell.Y == lastMainHexCell.Y)
                     {
                         haveConnectionToMain = false;
                         break;
