@@ -33,18 +33,23 @@ public class DecorationShopSelectorController : ProductShopSelectorController
 
     public override void Equip()
     {
-        SoundManager.SoundManager.I.PlaySound(AudioController.I.sfxUISwitchOn);
-        PlayerController.I.boughtDecoration.Find(x => x.id == this.currentProducts[this.currIdx].id).Equip();
-        GC.I().Save();
-
-        FindObjectOfType<MainSceneController>().GetCurrentRoom().LoadRoomWithDecoration();
-        this.LoadCurrentElement(true);
+        this.SetEquipped(true);
     }
 
     public override void Unequip()
     {
+        this.SetEquipped(false);
+    }
+
+    // Equips or unequips the decoration shown, keeps it, and shows the room as it now is.
+    private void SetEquipped(bool equip)
+    {
         SoundManager.SoundManager.I.PlaySound(AudioController.I.sfxUISwitchOn);
-        PlayerController.I.boughtDecoration.Find(x => x.id == this.currentProducts[this.currIdx].id).Unequip();
+        BoughtDecorationObject bought = PlayerController.I.boughtDecoration.Find(x => x.id == this.currentProducts[this.currIdx].id);
+        if (equip)
+            bought.Equip();
+        else
+            bought.Unequip();
         GC.I().Save();
 
         FindObjectOfType<MainSceneController>().GetCurrentRoom().LoadRoomWithDecoration();
