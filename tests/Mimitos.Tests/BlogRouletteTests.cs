@@ -24,9 +24,11 @@ public class BlogRouletteTests : GameTest
 		Assert.Equal(3, blog.currentEntry.id);
 		blog.NextEntry();
 		Assert.Equal("New minigames", blog.titleLabel.text);
+		Assert.Equal("Win trophies in the daily rankings!", blog.text2Label.text);
 		Assert.True(blog.previousButton.interactable && blog.nextButton.interactable);
 		blog.PreviousEntry();
 		Assert.Equal(3, blog.currentEntry.id);
+		Assert.Equal("", blog.text2Label.text);
 		blog.SetLike();
 		Assert.Equal("6", blog.likesCountLabel.text);
 		Until(() => blog.likeButton.interactable);

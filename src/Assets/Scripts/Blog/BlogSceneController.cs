@@ -53,7 +53,7 @@ public class BlogSceneController : GenericSceneController
             }
 
             this.topContent.gameObject.SetActive(true);
-            this.subscribeText.text = string.Format(GameObjectTranslator.i18n("Blog.Subscribe"), InAppPurchasing.GetProductLocalizedData("subscription_s2").localizedPriceString);
+            this.subscribeText.text = string.Format(GameObjectTranslator.i18n("Blog.Subscribe"), InAppPurchasing.IsInitialized() ? InAppPurchasing.GetProductLocalizedData("subscription_s2").localizedPriceString : "-");
         }
     }
 
@@ -140,6 +140,7 @@ public class BlogSceneController : GenericSceneController
         this.image.sprite = null;
 
         string[] texts = null;
+        string price = InAppPurchasing.IsInitialized() ? InAppPurchasing.GetProductLocalizedData("subscription_s2").localizedPriceString : "-";
 
         if (LocalizationController.I.GetCurrentLang() == Languages.Spanish)
         {
@@ -152,10 +153,12 @@ public class BlogSceneController : GenericSceneController
             texts = this.currentEntry.textEN.Split(new string[] { "[IMAGE]" }, System.StringSplitOptions.RemoveEmptyEntries);
         }
 
-        this.textLabel.text = texts[0].Replace("[PRICE]", (InAppPurchasing.GetProductLocalizedData("subscription_s2").localizedPriceString));
+        this.textLabel.text = texts[0].Replace("[PRICE]", price);
 
         if (texts.Length > 1)
-            this.text2Label.text = texts[1].Replace("[PRICE]", (InAppPurchasing.GetProductLocalizedData("subscription_s2").localizedPriceString));
+            this.text2Label.text = texts[1].Replace("[PRICE]", price);
+        else
+            this.text2Label.text = string.Empty;
 
         this.dateTimeLabel.text = this.currentEntry.publishDate;
         this.likesCountLabel.text = this.currentEntry.likes.ToString();
@@ -253,9 +256,12 @@ public class BlogSceneController : GenericSceneController
 
     IEnumerator LoadImageAsync()
     {
-        WWW www = new WWW(this.currentEntry.imageURL);
+        BlogEntry entry = this.currentEntry;
+        WWW www = new WWW(entry.imageURL);
         yield return www;
-        this.image.sprite = Sprite.Create(www.texture, new Rect(0.0f, 0.0f, www.texture.width, www.texture.height), new Vector2(0, 0));
+        if (entry == this.currentEntry)
+            this.image.sprite = Sprite.Create(www.texture, new Rect(0.0f, 0.0f, www.texture.width, www.texture.height), new Vector2(0, 0));
+        www.Dispose();
     }
 
     public void GoPrivacyPolicy()
