@@ -235,4 +235,16 @@ public class PurchasesTests : GameTest
 		cash.MakePossitiveTransaction(TRANSACTION_TYPE.GENERIC_REWARD, new Price(50, 0));
 		Assert.Equal(950, P.Coins);
 	}
+
+	[Fact]
+	public void ABoughtFarmObjectFindsItsProductAndIsEquipped()
+	{
+		Login();
+		ProductController.I.productsFarm.Add(new FarmObject { id = 1 });
+		BoughtFarmObject farm = new BoughtFarmObject { id = 1 };
+		P.boughtFarm.Add(farm);
+		Assert.Same(ProductController.I.productsFarm[0], farm.GetProductObject());
+		farm.Equip();
+		Assert.True(farm.Equipped());
+	}
 }

@@ -155,6 +155,10 @@ public class ProductController : Singleton<ProductController>
         {
            return typeof(DecorationObject); 
         }
+        else if(type == typeof(BoughtFarmObject))
+        {
+            return typeof(FarmObject);
+        }
         else if(type == typeof(BoughtDiamondsObject))
         {
             return typeof(DiamondsObject);
