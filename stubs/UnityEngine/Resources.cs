@@ -1,6 +1,10 @@
-// Stand-in for Unity's UnityEngine.Resources: every path answers with a blank placeholder asset (kept per path).
+// Stand-in for Unity's UnityEngine.Resources: a TextAsset is the file of that path, without its extension, under Resources/
+// beside the program (the game's src/Resources, copied there), or null; every other path answers with a blank placeholder
+// asset (kept per path).
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -18,7 +22,12 @@ namespace UnityEngine
 			Object o;
 			if (!loaded.TryGetValue(key, out o)) {
 				string name = path.Substring(path.LastIndexOf('/') + 1);
-				if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) {
+				if (type == typeof(TextAsset)) {
+					string dir = Path.Combine(AppContext.BaseDirectory, "Resources", Path.GetDirectoryName(path));
+					string file = Directory.Exists(dir) ? Directory.GetFiles(dir, name + ".*").FirstOrDefault() : null;
+					if (file == null) return null;
+					o = new TextAsset { text = File.ReadAllText(file), name = name };
+				} else if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) {
 					GameObject go = new GameObject(name, true, true) { placeholder = true };
 					o = type == typeof(GameObject) ? go : (Object)Engine.AddBlank(go, type);
 				} else {

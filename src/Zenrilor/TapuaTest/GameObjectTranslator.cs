@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using SimpleJSON;
@@ -17,8 +15,8 @@ public class GameObjectTranslator : MonoBehaviour {
 
 	public static string i18n(string key) {
 		if (texts == null) {
-			string path = Path.Combine(AppContext.BaseDirectory, "Resources/i18n/en.json");
-			texts = File.Exists(path) ? JSON.Parse(File.ReadAllText(path)) : new JSONObject();
+			TextAsset asset = Resources.Load<TextAsset>("i18n/en");
+			texts = asset != null ? JSON.Parse(asset.text) : new JSONObject();
 		}
 		string text = texts[key];
 		return string.IsNullOrEmpty(text) ? key : text;
