@@ -21,7 +21,7 @@ public class PopupInitialPackController : MonoBehaviour {
         // We keep a reference to the script for its methods
         PopupInitialPackController popupInstance = modalInstance.GetComponent<PopupInitialPackController>();
         popupInstance.name = "PopupInitialPackController";
-        popupInstance.price.text = InAppPurchasing.GetProductLocalizedData("starter_pack_s2").localizedPriceString;
+        popupInstance.price.text = InAppPurchasing.IsInitialized() ? InAppPurchasing.GetProductLocalizedData("starter_pack_s2").localizedPriceString : "-";
 
         popupInstance.transform.SetParent(GameObject.Find("ForcedModalCanvas").GetComponent<Transform>(), false);
         return popupInstance;

@@ -16,7 +16,10 @@ public class UIPanelUnlockAllGames : GenericPanelController
 
 		IAPObject iap = (IAPObject) Singleton<ProductController>.I.GetProductObjectById (typeof(IAPObject), 2);
 		string productName = iap.providerName;
-		labelPrice.text = EasyMobile.InAppPurchasing.GetProductLocalizedData (productName).localizedPriceString;
+		if (EasyMobile.InAppPurchasing.IsInitialized ())
+			labelPrice.text = EasyMobile.InAppPurchasing.GetProductLocalizedData (productName).localizedPriceString;
+		else
+			labelPrice.text = "-";
 	}
 
 	public void OpenPanel(UnityEngine.Events.UnityAction callback){
