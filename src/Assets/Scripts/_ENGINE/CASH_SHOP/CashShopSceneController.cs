@@ -7,6 +7,7 @@ public class CashShopSceneController: GenericSceneController
 {
     public DiamondsProductButtonController[] diamondsProductButtonControllers;
     public CoinsProductButtonController[] coinsProductButtonControllers;
+    private int checks;
 
     private void Start()
     {
@@ -28,7 +29,7 @@ public class CashShopSceneController: GenericSceneController
             this.LoadCashPanel();
             LockWhileLoadController.Hide();
         }
-        else if (Application.internetReachability == NetworkReachability.NotReachable)
+        else if (Application.internetReachability == NetworkReachability.NotReachable || ++this.checks >= 20) // or the store has not started in 10 s
         {
             this.CancelInvoke();
             LockWhileLoadController.Hide();
