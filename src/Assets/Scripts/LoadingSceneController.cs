@@ -108,6 +108,7 @@ public class LoadingSceneController : MonoBehaviour
             Singleton<SoundManager>.I.PlaySound(Singleton<AudioController>.I.sfxUIButtonClick);
             setNickButton.interactable = false;
             blackFront.GetComponent<Image>().DOFade(1, 2.4f).OnComplete(() => {
+                SoundManager.StopAll();
                 Singleton<PlayerController>.I.Nick = textInput.text == string.Empty ? "Shibo" : textInput.text;
                 GC.I().introViewed = true;
                 LoadGameStep();
@@ -123,8 +124,6 @@ public class LoadingSceneController : MonoBehaviour
             parpalleigError.AppendInterval(3f);
             parpalleigError.Append(errorLabel.DOFade(0, 0.2f));
         }
-
-        SoundManager.StopAll();
     }
 
     bool validateNick(string nick)
@@ -260,7 +259,7 @@ public class LoadingSceneController : MonoBehaviour
 
         while (!ao.isDone)
         {
-            progressBar.InstantProgressSet(50 + Mathf.Clamp01((ao.progress) / 0.5f) * 100);
+            progressBar.InstantProgressSet(50 + Mathf.Clamp01((ao.progress) / 0.9f) * 50);
 
             if (ao.progress == 0.9f)
             {
