@@ -45,7 +45,7 @@ public class RemoteLogger : Singleton<RemoteLogger>
             return;
         }
 
-        currTime = currTime + Time.realtimeSinceStartup - initTime;
+        currTime = Time.realtimeSinceStartup - initTime;
         
             
         if(Singleton<PlayerController>.I.id > 0)
