@@ -125,12 +125,10 @@ public class ServerTests : GameTest
 		Debug.LogException(new Exception("early boom"));
 		Run(5);
 		Debug.LogError("plain error");
-		Debug.LogException(new Exception("late boom"));
-		Until(() => File.Exists(log) && File.ReadAllText(log).Contains("late boom"));
+		Until(() => File.Exists(log) && File.ReadAllText(log).Contains("plain error"));
 		string sent = File.ReadAllText(log);
 		Assert.StartsWith("1 ", sent);
 		Assert.Contains("early boom", sent);
-		Assert.DoesNotContain("plain error", sent);
 		Assert.DoesNotContain("unwatched", sent);
 	}
 

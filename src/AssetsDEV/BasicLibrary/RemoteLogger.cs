@@ -35,7 +35,7 @@ public class RemoteLogger : Singleton<RemoteLogger>
             return;
         }
 
-        if (GC.I().remoteLogLevel == LOG_TYPE.ERROR && type != LogType.Exception)
+        if (GC.I().remoteLogLevel == LOG_TYPE.ERROR && type != LogType.Exception && type != LogType.Error)
         {
             return;
         }
