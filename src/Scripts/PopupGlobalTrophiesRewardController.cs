@@ -47,6 +47,7 @@ public class PopupGlobalTrophiesRewardController : GenericPanelController
                 HidePanel();
             });
         }, (string error) => {
+            claimButton.interactable = true;
             SoundManager.I.PlaySound(AudioController.I.sfxUIButtonClickFail); 
             ModalPanel modalPanel = ModalPanel.CreateI(ModalPanel.ModalPanelCreateOptions.Default);
             ModalPanelDetails modalPanelDetails = new ModalPanelDetails {

@@ -46,7 +46,7 @@ public class DailyMissionTests : GameTest
 		missions.ManageDailyMission();
 		Assert.Equal(2, missions.day);
 		Assert.Equal(DAILY_MISSION_TYPE.MINIGAME_GAMES_PLAYED, Mission.type);
-		missions.RefreshMissionMinigameGamesPlayedStatus(1);
+		missions.RefreshMissionMinigameGamesPlayedStatus(Mission.idMinigame, 1);
 		Assert.Equal(1, Mission.currentValue);
 
 		Mission.startDate = DateTime.Now.AddHours(-25);
@@ -55,7 +55,7 @@ public class DailyMissionTests : GameTest
 		Assert.Equal(0, Mission.currentValue);
 
 		Mission.currentValue = Mission.valueToReach - 1;
-		missions.RefreshMissionMinigameGamesPlayedStatus(1);
+		missions.RefreshMissionMinigameGamesPlayedStatus(Mission.idMinigame, 1);
 		Mission.startDate = DateTime.Now.AddHours(-25);
 		missions.ManageDailyMission();
 		Assert.Equal(DAILY_MISSION_STATUS.PENDING_TO_CLAIM, Mission.status);

@@ -82,6 +82,9 @@ public class ButtonShopController : MonoBehaviour
         {
             Singleton<SoundManager>.I.PlaySound(Singleton<AudioController>.I.sfxUISwitchOn);
 
+            buttonsContainer.transform.DOKill();
+            buttonsContainer.GetComponent<CanvasGroup>().DOKill();
+            background.DOKill();
             isOpened = true;
             ManageButtonsStatus();
             buttonsContainer.SetActive(true);

@@ -107,9 +107,10 @@ public class CharacterController : MonoBehaviour
     void Update()
     {
         
-        if (shadow != null && mainCharacterBone == null)
+        if (shadow != null)
         {
-            mainCharacterBone = characterAnimation.skeleton.FindBone("body");
+            if (mainCharacterBone == null)
+                mainCharacterBone = characterAnimation.skeleton.FindBone("body");
             if (mainCharacterBone != null)
             {
                 Vector3 targetPosition = mainCharacterBone.GetWorldPosition(characterAnimation.transform);
@@ -156,7 +157,7 @@ public class CharacterController : MonoBehaviour
 
         if (Input.GetMouseButtonUp(0) || (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Ended))
         {
-            endTouchPos = Input.GetTouch(0).position;
+            endTouchPos = Input.touchCount > 0 ? Input.GetTouch(0).position : (Vector2)Input.mousePosition;
             isEndTouch = true;
             isInitTouch = false;            
         }
@@ -590,7 +591,7 @@ public class CharacterController : MonoBehaviour
                 PlayEatSound(food, true);
             }
         }
-        if (Singleton<PlayerController>.I.status.Hunger + food.hunger * 100 > 10000)
+        else if (Singleton<PlayerController>.I.status.Hunger + food.hunger * 100 > 10000)
         {
             characterAnimationController.SetAnimationByName("eat_full", true, 0.5f);
         }
@@ -614,7 +615,7 @@ public class CharacterController : MonoBehaviour
         Singleton<PlayerController>.I.AddExp(food.xp);
 
         if (Singleton<DailyMissionController>.I.currentMission.type == DAILY_MISSION_TYPE.EAT_FOOD && food.id == Singleton<DailyMissionController>.I.currentMission.idFood)
-            Singleton<DailyMissionController>.I.RefreshMissionEatFood ();
+            Singleton<DailyMissionController>.I.RefreshMissionEatFood (food.id);
 
         if (TUT.IsActive() && Singleton<GameController>.I.currentTutorialStep == GameController.TUTORIAL_STEP.STEP_008_EAT) 
         {

@@ -17,6 +17,7 @@ public class InfoTooltipLayerController : MonoBehaviour
   bool isLeft;
   bool isCenter;
   bool isRight;
+  Tween autoHideCall;
 
   //Create functions
   public static InfoTooltipLayerController CreateI(GameObject targetGameObject, string text, UnityAction callbackOnClose = null)
@@ -78,6 +79,7 @@ public class InfoTooltipLayerController : MonoBehaviour
   public void Hide()
   {
     onHidding = true;
+    autoHideCall.Kill();
     gameObject.GetComponent<CanvasGroup>().DOFade(0, 0.3f);
     if (callback != null) callback();
     DOVirtual.DelayedCall(0.3f, Close);
@@ -108,7 +110,7 @@ public class InfoTooltipLayerController : MonoBehaviour
     //Tooltip
     Vector2 parentSize = tooltipObject.GetComponent<RectTransform>().rect.size * tooltipObject.GetComponent<RectTransform>().lossyScale.x;
     float targetObjectLocalScaleX = 0;
-    if (targetGameObject.GetComponent<RectTransform>() == null)
+    if (targetGameObject.GetComponent<RectTransform>() != null)
     {
       targetObjectLocalScaleX = (targetGameObject.GetComponent<RectTransform>().lossyScale.x);
     }
@@ -116,7 +118,7 @@ public class InfoTooltipLayerController : MonoBehaviour
     {
       targetObjectLocalScaleX = (targetGameObject.GetComponent<Transform>().lossyScale.x);
     }
-    Vector2 targetObjectSize = targetGameObject.GetComponent<RectTransform>().sizeDelta * targetObjectLocalScaleX;
+    Vector2 targetObjectSize = targetGameObject.GetComponent<RectTransform>() ? targetGameObject.GetComponent<RectTransform>().sizeDelta * targetObjectLocalScaleX : Vector2.zero;
     Vector3 offset = new Vector3();
     tooltipObject.transform.localScale = new Vector3(0.7f, 0.7f, 0.7f);
     tooltipObject.transform.DOScale(new Vector3(1, 1, 1), 0.3f).SetEase(Ease.OutBack);
@@ -152,6 +154,6 @@ public class InfoTooltipLayerController : MonoBehaviour
     markerObject.transform.position = tooltipObject.transform.position + offset;
 
     //Hide timer
-    DOVirtual.DelayedCall(autoHideIn, () => Hide());
+    autoHideCall = DOVirtual.DelayedCall(autoHideIn, () => Hide());
   }
 }

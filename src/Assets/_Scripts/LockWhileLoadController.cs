@@ -7,6 +7,7 @@ public class LockWhileLoadController : MonoBehaviour
     public Image loadingIcon;
     public Text waitText;
     static LockWhileLoadController instance;
+    static Tween autoHideCall;
 
     static LockWhileLoadController CreateI()
     {
@@ -30,6 +31,7 @@ public class LockWhileLoadController : MonoBehaviour
 
     static void Close()
     {
+        autoHideCall.Kill();
         instance.gameObject.SetActive(false);
         Destroy(instance.gameObject);
     }
@@ -65,7 +67,7 @@ public class LockWhileLoadController : MonoBehaviour
         s.AppendInterval(delayForTint);
         s.Append(instance.gameObject.GetComponent<CanvasGroup>().DOFade(1, 0.2f));
         s.Append(instance.loadingIcon.DOFade(1, 0.5f));
-        if (autoHideIn > 0) DOVirtual.DelayedCall(autoHideIn, Hide);
+        if (autoHideIn > 0) autoHideCall = DOVirtual.DelayedCall(autoHideIn, Hide);
     }
 
     public static void Show2()
@@ -84,7 +86,7 @@ public class LockWhileLoadController : MonoBehaviour
         Sequence s = DOTween.Sequence();
         s.AppendInterval(delayForTint);
         s.Append(instance.gameObject.GetComponent<CanvasGroup>().DOFade(1, 0.2f));
-        if (autoHideIn > 0) DOVirtual.DelayedCall(autoHideIn, Hide);
+        if (autoHideIn > 0) autoHideCall = DOVirtual.DelayedCall(autoHideIn, Hide);
     }
 
     public static void ShowFadeBlack(float timeFade = 0.2f)

@@ -126,7 +126,7 @@ public class PopupRouletteController : GenericPanelController
         Singleton<SoundManager>.I.PlaySound(Singleton<AudioController>.I.sfxUISpinRouletteClick);
 
         //Random Num (3,4 Laps)
-        int randNum = UnityEngine.Random.Range(3, 4);
+        int randNum = UnityEngine.Random.Range(3, 5);
 
         //Multipliy (randNum * RealMaxDegress) + FixOrientation - ActualPrizeOfset;
         float endAngle = (randNum * 360) + (90 - prizeGoComponent.angle);

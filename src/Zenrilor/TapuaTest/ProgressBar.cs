@@ -7,13 +7,15 @@ public class ProgressBar : MonoBehaviour
     public float percentage = 0f;
     public Image bar;
     public int percentageMax = 100;
+    private Tweener progressTween;
 
     public void AnimatedProgressUpdate(float amount)
     {
+        progressTween.Complete();
         amount /= percentageMax;
         if (amount + percentage > 1.0f) amount =  1.0f - percentage;
 
-         DOTween.To(() => percentage, x => percentage = x, percentage + amount, 0.8f)
+         progressTween = DOTween.To(() => percentage, x => percentage = x, percentage + amount, 0.8f)
             .SetEase(Ease.OutSine);
     }
 
@@ -40,7 +42,7 @@ public class ProgressBar : MonoBehaviour
 
     public bool isReady()
     {
-        return percentage == 1f;
+        return Mathf.Approximately(percentage, 1f);
     }
 
     void Update()

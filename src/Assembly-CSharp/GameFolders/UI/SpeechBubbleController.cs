@@ -43,7 +43,8 @@ public class SpeechBubbleController : MonoBehaviour
 		this.bubble.transform.DOScale (new Vector3 (0.3f, 0.3f, 1), 0.2f).SetEase (Ease.InBack);
 		this.GetComponent<CanvasGroup>().DOFade (0, 0.2f).OnComplete (delegate ()
 		{
-			this.onClickCallback ();
+			if (this.onClickCallback != null)
+				this.onClickCallback ();
 			DOVirtual.DelayedCall (0.4f, delegate ()
 			{
 				DestroyObject (this.gameObject);

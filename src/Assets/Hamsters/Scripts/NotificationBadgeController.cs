@@ -80,7 +80,7 @@ public class NotificationBadgeController : MonoBehaviour
     }
     void UpdateBadge()
     {
-        badgeCounter = 0;
+        if (valueType != VALUE_TYPE.CUSTOM) badgeCounter = 0;
 
         switch (valueType)
         {

@@ -29,14 +29,20 @@ public class DailyMissionController : Singleton<DailyMissionController>
         return this.currentMission.currentValue >= this.currentMission.valueToReach;
     }
 
-    public void RefreshMissionEatFood()
+    public void RefreshMissionEatFood(int idFood)
     {
-        this.AddProgress(1);
+        if (this.currentMission.type == DAILY_MISSION_TYPE.EAT_FOOD && idFood == this.currentMission.idFood)
+        {
+            this.AddProgress(1);
+        }
     }
 
-    public void RefreshMissionMinigameGamesPlayedStatus(int gamesPlayed)
+    public void RefreshMissionMinigameGamesPlayedStatus(int idMinigame, int gamesPlayed)
     {
-        this.AddProgress(gamesPlayed);
+        if (this.currentMission.type == DAILY_MISSION_TYPE.MINIGAME_GAMES_PLAYED && idMinigame == this.currentMission.idMinigame)
+        {
+            this.AddProgress(gamesPlayed);
+        }
     }
 
     public void RefreshMissionMinigameScore(int idMinigame, int score)

@@ -317,7 +317,7 @@ public class PlayerController : Singleton<PlayerController> {
 			retVal = CHARACTER_STATUS.EXCELLENT;
 		}
 		if (status.isSleeping) {
-			status.currentCharacterStatus = CHARACTER_STATUS.SLEEP;
+			retVal = CHARACTER_STATUS.SLEEP;
 		}
 		return retVal;
 	}

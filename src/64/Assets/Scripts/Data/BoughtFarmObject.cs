@@ -22,7 +22,7 @@ public class BoughtFarmObject:BoughtProductObject {
 	public void Equip() {
 		foreach (BoughtFarmObject item in Singleton<PlayerController>.I.boughtFarm)
 		{
-			if (item.GetProductObject ().id == this.GetProductObject ().id) {
+			if (item.GetFarmObject ().slotName == this.GetFarmObject ().slotName) {
 				item.equipped = false;
 			}
 		}
@@ -30,7 +30,7 @@ public class BoughtFarmObject:BoughtProductObject {
 	}
 
 	public void Unequip() {
-		foreach (FarmObject productFarmObject in Singleton<ProductController>.I.productsFarm.FindAll (x => x.id == this.GetProductObject().id))
+		foreach (FarmObject productFarmObject in Singleton<ProductController>.I.productsFarm.FindAll (x => x.slotName == this.GetFarmObject().slotName))
 		{
 			BoughtFarmObject bd = (BoughtFarmObject)Singleton<ProductController>.I.GetBoughtProductObjectById (typeof(BoughtFarmObject), productFarmObject.id);
 			if (bd != null) {

@@ -13,6 +13,7 @@ public class StickerElementController : MonoBehaviour
 	public Sticker sticker;
 	public Text quantityLabel;
 	public Text idLabel;
+	private Material ownMaterial;
 
 	public void Load(STICKERS_SHEETS sheet)
 	{
@@ -32,9 +33,10 @@ public class StickerElementController : MonoBehaviour
 			this.idLabel.gameObject.SetActive (false);
 
 
+			if (this.ownMaterial == null) this.ownMaterial = Instantiate (this.stickerImage.material) as Material;
 			if (aux.quantity == 0)
 			{
-				var newMaterial = Instantiate (this.stickerImage.material) as Material;
+				var newMaterial = this.ownMaterial;
 				newMaterial.SetFloat("_GrayscaleAmount", 1);
 				this.stickerImage.material = newMaterial;
 				var auxColor = this.stickerImage.color;
@@ -42,7 +44,7 @@ public class StickerElementController : MonoBehaviour
 				this.stickerImage.color = auxColor;
 			} else
 			{
-				var newMaterial = Instantiate (this.stickerImage.material) as Material;
+				var newMaterial = this.ownMaterial;
 				newMaterial.SetFloat("_GrayscaleAmount", 0);
 				this.stickerImage.material = newMaterial;
 				var auxColor = this.stickerImage.color;
@@ -74,7 +76,8 @@ public class StickerElementController : MonoBehaviour
 			{ // On new stickers
 				Debug.Log ("New Sticker");
 				this.badgeNew.gameObject.SetActive (true);
-				this.badgeNew.GetComponent<RectTransform> ().DOScale (new Vector3 (1.25f, 1.25f, 1.25f), 0.9f).SetLoops (-1, LoopType.Yoyo);
+				if (!DOTween.IsTweening (this.badgeNew.GetComponent<RectTransform> ()))
+					this.badgeNew.GetComponent<RectTransform> ().DOScale (new Vector3 (1.25f, 1.25f, 1.25f), 0.9f).SetLoops (-1, LoopType.Yoyo);
 			} else {
 				this.badgeNew.gameObject.SetActive (false);
 			}

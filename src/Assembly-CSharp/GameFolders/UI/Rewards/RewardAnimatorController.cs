@@ -41,6 +41,7 @@ public class RewardAnimatorController : MonoBehaviour
 		GameObject rewardIcon;
 		for (int i = 0; i < amoutOfIcons; i++)
 		{
+			var iconCash = i < cashToAdd % amoutOfIcons ? stepCash + 1 : stepCash;
 			if (reward.Coins > 0)
 			{
 				rewardIcon = this.coinsStack.FindObject ("CoinIcon" + i);
@@ -80,7 +81,7 @@ public class RewardAnimatorController : MonoBehaviour
 			sequence.Insert (0.4f, rewardIcon.GetComponent<RectTransform> ().DOSizeDelta (this.cashBarController.coinIco.GetComponent<RectTransform> ().sizeDelta, 0.4f));
 
 			sequence.AppendCallback (() => {
-				AddCash(stepCash);
+				AddCash(iconCash);
 			});
 
 			var image = rewardIcon.GetComponent<Image> ();

@@ -68,7 +68,7 @@ public class UIPanelLevelUp : GenericPanelController
 
 		if(Singleton<MinigameDataController>.I.minigames.FindAll(x => x.levelRequired == this.newLevel).Count > 0){
 			minigamesNewsContainer.SetActive (true);
-			minigamesBadgeCount.text = "x" + 1;
+			minigamesBadgeCount.text = "x" + Singleton<MinigameDataController>.I.minigames.FindAll(x => x.levelRequired == this.newLevel).Count;
 		} else {
 			minigamesNewsContainer.SetActive (false);
 		}
