@@ -15,6 +15,9 @@ public class DailyMissionTests : GameTest
 		Enter("MainScene");
 		Run(0.5f);
 		Assert.Equal(DAILY_MISSION_TYPE.EAT_FOOD, Mission.type);
+		DailyMissionController.I.RefreshMissionMinigameGamesPlayedStatus(Mission.idMinigame, 5);
+		DailyMissionController.I.RefreshMissionEatFood(Mission.idFood + 1);
+		Assert.Equal(0, Mission.currentValue);
 		for (int i = 0; i < Mission.valueToReach; i++) {
 			MainSceneTests.Feed();
 			Run(1f);
@@ -46,6 +49,8 @@ public class DailyMissionTests : GameTest
 		missions.ManageDailyMission();
 		Assert.Equal(2, missions.day);
 		Assert.Equal(DAILY_MISSION_TYPE.MINIGAME_GAMES_PLAYED, Mission.type);
+		missions.RefreshMissionEatFood(Mission.idFood);
+		missions.RefreshMissionMinigameGamesPlayedStatus(Mission.idMinigame + 1, 1);
 		missions.RefreshMissionMinigameGamesPlayedStatus(Mission.idMinigame, 1);
 		Assert.Equal(1, Mission.currentValue);
 
@@ -80,6 +85,9 @@ public class DailyMissionTests : GameTest
 		Mission.startDate = DateTime.Now.AddHours(-25);
 		missions.ManageDailyMission();
 		Assert.Equal(DAILY_MISSION_TYPE.MINIGAME_SCORE_ACHIEVEMENT, Mission.type);
+		missions.RefreshMissionEatFood(Mission.idFood);
+		missions.RefreshMissionMinigameGamesPlayedStatus(Mission.idMinigame, 1);
+		Assert.Equal(0, Mission.currentValue);
 		missions.RefreshMissionMinigameScore(Mission.idMinigame + 1, Mission.valueToReach);
 		missions.RefreshMissionMinigameScore(Mission.idMinigame, Mission.valueToReach - 1);
 		Assert.False(missions.IsCurrentMissionAccomplished());

@@ -354,4 +354,31 @@ public class MainSceneTests : GameTest
 		Assert.Equal(dev.animations[1], dev.currentAnimationText.text);
 		Assert.True(dev.previousAnimationButton.enabled);
 	}
+
+	[Fact]
+	public void ABubbleWithoutACallbackClosesAndAMouseReleaseIsNoError()
+	{
+		Open();
+		int errors = 0;
+		Application.logMessageReceived += (m, s, t) => { if (t == LogType.Exception) errors++; };
+		SpeechBubbleController.CreateSpeechBubble("Hi", Vector2.zero, null);
+		Bubble();
+		Assert.Null(Live<SpeechBubbleController>());
+		Input.QueueMouse(new Vector2(540, 1040), true);
+		Run(0.1f);
+		Input.QueueMouse(new Vector2(540, 1040), false);
+		Run(0.1f);
+		Assert.Equal(0, errors);
+	}
+
+	[Fact]
+	public void TwoAnimatedProgressUpdatesAddUp()
+	{
+		ProgressBar bar = Engine.Spawn<ProgressBar>("ProgressBar");
+		bar.AnimatedProgressUpdate(30);
+		Run(0.2f);
+		bar.AnimatedProgressUpdate(30);
+		Run(1f);
+		Assert.Equal(0.6f, bar.percentage, 3);
+	}
 }

@@ -113,6 +113,8 @@ public class PurchasesTests : GameTest
 		Login();
 		NotificationBadgeController Badge(NotificationBadgeController.VALUE_TYPE type) =>
 			Engine.Spawn<NotificationBadgeController>(type.ToString(), b => b.valueType = type);
+		var custom = Badge(NotificationBadgeController.VALUE_TYPE.CUSTOM);
+		custom.SetBadgeCounter(4);
 		var food = Badge(NotificationBadgeController.VALUE_TYPE.NEW_FOOD_BADGE);
 		var hats = Badge(NotificationBadgeController.VALUE_TYPE.NEW_CLOTHES_HATS_BADGE);
 		var games = Badge(NotificationBadgeController.VALUE_TYPE.NEW_MINIGAMES_BADGE);
@@ -122,13 +124,15 @@ public class PurchasesTests : GameTest
 		GC.I().newMinigames = new System.Collections.Generic.List<int> { 3 };
 		GC.I().lastReadedBlogEntryId = 0;
 		Run(1.3f);
-		Assert.Equal(new[] { "2", "2", "1", "1" }, new[] { food, hats, games, blog }.Select(b => b.badgeText.text));
+		Assert.Equal(new[] { "2", "2", "1", "1", "4" }, new[] { food, hats, games, blog, custom }.Select(b => b.badgeText.text));
+		custom.SetBadgeCounter(-1);
 
 		GC.I().newFood.Clear();
 		P.allMinigamesUnlocked = true;
 		GC.I().lastReadedBlogEntryId = 3;
 		Run(0.3f);
 		Assert.All(new[] { food, games, blog }, b => Assert.False(b.gameObject.activeSelf));
+		Assert.Equal("!", custom.badgeText.text);
 	}
 
 	[Fact]
@@ -234,5 +238,17 @@ public class PurchasesTests : GameTest
 		cash.MakePossitiveTransaction(TRANSACTION_TYPE.MINIGAME_REWARD, new Price(50, 0));
 		cash.MakePossitiveTransaction(TRANSACTION_TYPE.GENERIC_REWARD, new Price(50, 0));
 		Assert.Equal(950, P.Coins);
+	}
+
+	[Fact]
+	public void AFarmItemEquippedTakesItsSlotFromTheOneBefore()
+	{
+		Login();
+		ProductController.I.productsFarm.AddRange(new[] { new FarmObject { id = 1, slotName = "a" }, new FarmObject { id = 2, slotName = "a" }, new FarmObject { id = 3, slotName = "b" } });
+		foreach (int id in new[] { 1, 2, 3 }) P.boughtFarm.Add(new BoughtFarmObject { id = id });
+		P.boughtFarm[0].Equip();
+		P.boughtFarm[2].Equip();
+		P.boughtFarm[1].Equip();
+		Assert.Equal(new[] { false, true, true }, P.boughtFarm.Select(x => x.Equipped()));
 	}
 }
