@@ -15,8 +15,7 @@ public class DailyMissionTests : GameTest
 		Enter("MainScene");
 		Run(0.5f);
 		Assert.Equal(DAILY_MISSION_TYPE.EAT_FOOD, Mission.type);
-		DailyMissionController.I.RefreshMissionMinigameGamesPlayedStatus(Mission.idMinigame, 5);
-		DailyMissionController.I.RefreshMissionEatFood(Mission.idFood + 1);
+		DailyMissionController.I.RefreshMissionMinigameGamesPlayedStatus(5);
 		Assert.Equal(0, Mission.currentValue);
 		for (int i = 0; i < Mission.valueToReach; i++) {
 			MainSceneTests.Feed();
@@ -49,9 +48,8 @@ public class DailyMissionTests : GameTest
 		missions.ManageDailyMission();
 		Assert.Equal(2, missions.day);
 		Assert.Equal(DAILY_MISSION_TYPE.MINIGAME_GAMES_PLAYED, Mission.type);
-		missions.RefreshMissionEatFood(Mission.idFood);
-		missions.RefreshMissionMinigameGamesPlayedStatus(Mission.idMinigame + 1, 1);
-		missions.RefreshMissionMinigameGamesPlayedStatus(Mission.idMinigame, 1);
+		missions.RefreshMissionEatFood();
+		missions.RefreshMissionMinigameGamesPlayedStatus(1);
 		Assert.Equal(1, Mission.currentValue);
 
 		Mission.startDate = DateTime.Now.AddHours(-25);
@@ -60,7 +58,7 @@ public class DailyMissionTests : GameTest
 		Assert.Equal(0, Mission.currentValue);
 
 		Mission.currentValue = Mission.valueToReach - 1;
-		missions.RefreshMissionMinigameGamesPlayedStatus(Mission.idMinigame, 1);
+		missions.RefreshMissionMinigameGamesPlayedStatus(1);
 		Mission.startDate = DateTime.Now.AddHours(-25);
 		missions.ManageDailyMission();
 		Assert.Equal(DAILY_MISSION_STATUS.PENDING_TO_CLAIM, Mission.status);
@@ -85,8 +83,8 @@ public class DailyMissionTests : GameTest
 		Mission.startDate = DateTime.Now.AddHours(-25);
 		missions.ManageDailyMission();
 		Assert.Equal(DAILY_MISSION_TYPE.MINIGAME_SCORE_ACHIEVEMENT, Mission.type);
-		missions.RefreshMissionEatFood(Mission.idFood);
-		missions.RefreshMissionMinigameGamesPlayedStatus(Mission.idMinigame, 1);
+		missions.RefreshMissionEatFood();
+		missions.RefreshMissionMinigameGamesPlayedStatus(1);
 		Assert.Equal(0, Mission.currentValue);
 		missions.RefreshMissionMinigameScore(Mission.idMinigame + 1, Mission.valueToReach);
 		missions.RefreshMissionMinigameScore(Mission.idMinigame, Mission.valueToReach - 1);

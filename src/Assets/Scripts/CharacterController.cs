@@ -615,7 +615,7 @@ public class CharacterController : MonoBehaviour
         Singleton<PlayerController>.I.AddExp(food.xp);
 
         if (Singleton<DailyMissionController>.I.currentMission.type == DAILY_MISSION_TYPE.EAT_FOOD && food.id == Singleton<DailyMissionController>.I.currentMission.idFood)
-            Singleton<DailyMissionController>.I.RefreshMissionEatFood (food.id);
+            Singleton<DailyMissionController>.I.RefreshMissionEatFood ();
 
         if (TUT.IsActive() && Singleton<GameController>.I.currentTutorialStep == GameController.TUTORIAL_STEP.STEP_008_EAT) 
         {

@@ -122,7 +122,7 @@ public class MiniGameManager : GenericSceneController
 				{
                     if(this.minigameStatus.GetCurrentScore() > 0)
                     {
-                        Singleton<DailyMissionController>.I.RefreshMissionMinigameGamesPlayedStatus(this.minigameStatus.id, 1);
+                        Singleton<DailyMissionController>.I.RefreshMissionMinigameGamesPlayedStatus(1);
                     }                    
 				}
 				Singleton<DailyMissionController>.I.RefreshMissionMinigameScore(this.minigameStatus.id, this.minigameStatus.GetCurrentScore());

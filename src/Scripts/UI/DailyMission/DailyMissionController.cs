@@ -29,17 +29,17 @@ public class DailyMissionController : Singleton<DailyMissionController>
         return this.currentMission.currentValue >= this.currentMission.valueToReach;
     }
 
-    public void RefreshMissionEatFood(int idFood)
+    public void RefreshMissionEatFood()
     {
-        if (this.currentMission.type == DAILY_MISSION_TYPE.EAT_FOOD && idFood == this.currentMission.idFood)
+        if (this.currentMission.type == DAILY_MISSION_TYPE.EAT_FOOD)
         {
             this.AddProgress(1);
         }
     }
 
-    public void RefreshMissionMinigameGamesPlayedStatus(int idMinigame, int gamesPlayed)
+    public void RefreshMissionMinigameGamesPlayedStatus(int gamesPlayed)
     {
-        if (this.currentMission.type == DAILY_MISSION_TYPE.MINIGAME_GAMES_PLAYED && idMinigame == this.currentMission.idMinigame)
+        if (this.currentMission.type == DAILY_MISSION_TYPE.MINIGAME_GAMES_PLAYED)
         {
             this.AddProgress(gamesPlayed);
         }
