@@ -528,7 +528,7 @@ public class TrafficPlayerController : MonoBehaviour
         
         if (Input.GetMouseButton(0) || (Input.touchCount > 0 && Input.GetTouch(0).phase == TouchPhase.Began))
         {
-            bool touchedOnUI = EventSystem.current.IsPointerOverGameObject(Input.GetTouch(0).fingerId);
+            bool touchedOnUI = EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1);
             if (touchedOnUI)
             {
                 Debug.Log("Clicked on the UI");
@@ -708,7 +708,7 @@ public class TrafficPlayerController : MonoBehaviour
             RectTransform parent = other.GetComponent<RectTransform>();
             rectTransform.SetParent(parent);
 
-            transform.localPosition.Scale(new Vector3(1, 0, 1));
+            transform.localPosition = new Vector3(transform.localPosition.x, 0, transform.localPosition.z);
 
             currentMovementLimit = parent.rect.width / 2;
         }

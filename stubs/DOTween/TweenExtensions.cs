@@ -14,6 +14,8 @@ namespace DG.Tweening
 			return t;
 		}
 
+		public static T SetId<T>(this T t, object id) where T : Tween { if (Usable(t)) t.id = id; return t; }
+
 		public static T SetLoops<T>(this T t, int loops) where T : Tween { return t.SetLoops(loops, Usable(t) ? t.loopType : LoopType.Restart); }
 
 		public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween

@@ -290,4 +290,46 @@ public class ArcadeGamesTests : GameTest
 		Run(45f);
 		Assert.InRange(board.logicalBoard.Count, 25, 30);
 	}
+
+	[Fact]
+	public void CarEngineStartGoesOnAfterAPause()
+	{
+		Open<CarMiniGameManager>(MINIGAME.RACE);
+		CarBoardGameController board = Live<CarBoardGameController>();
+		Live<PlayerCarMovement>().ButtonRightPressed();
+		Run(0.3f);
+		Engine.SendToAll("OnApplicationPause", true);
+		Live<PopupMinigamesPauseController>().Continue();
+		Run(1.5f);
+		Assert.True(board.motorSound.playing);
+	}
+
+	[Fact]
+	public void CarEngineStartStopsOnACrash()
+	{
+		Open<CarMiniGameManager>(MINIGAME.RACE);
+		CarBoardGameController board = Live<CarBoardGameController>();
+		PlayerCarMovement car = Live<PlayerCarMovement>();
+		car.ButtonRightPressed();
+		Run(0.3f);
+		Send(car, "OnTriggerEnter2D", Thing("minigame.car.hole"));
+		Run(1.5f);
+		Assert.False(board.motorSound != null && board.motorSound.playing);
+	}
+
+	[Fact]
+	public void TrafficTakesAnArrowKeyWhileTheMouseIsHeld()
+	{
+		Open<TrafficMiniGameManager>(MINIGAME.TRAFFIC);
+		TrafficBoardGameController board = Live<TrafficBoardGameController>();
+		TrafficPlayerController cat = Live<TrafficPlayerController>();
+		for (int i = 0; i < 5; i++) board.logicalBoard[i] = TileType.GRASS;
+		cat.Tutorial();
+		Run(0.5f);
+		Input.QueueMouse(new Vector2(500, 500), true);
+		Run(0.1f);
+		Input.QueueKey(KeyCode.UpArrow, true);
+		Run(0.5f);
+		Assert.Equal(3, cat.logicPos);
+	}
 }

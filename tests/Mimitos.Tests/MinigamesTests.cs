@@ -63,7 +63,7 @@ public class MinigamesTests : GameTest
 	public void ShortOfEnergyAVideoRestoresSomeAndThePlayGoesOn()
 	{
 		Login();
-		PlayerController.I.status.Energy = 0;
+		PlayerController.I.status.Energy = 150;
 		UIPanelMinigame panel = OpenPanel(MINIGAME.FIND);
 		panel.OpenMinigameScene();
 		Run(0.5f);
@@ -71,7 +71,7 @@ public class MinigamesTests : GameTest
 		Live<PopupEnergyOptionsController>().OnWatchVideoReward();
 		Run(2.5f);
 		Assert.Equal("FindMiniGameScene", Scene);
-		Assert.Equal(2500 - 200, PlayerController.I.status.Energy);
+		Assert.Equal(150 + 2500 - 200, PlayerController.I.status.Energy);
 	}
 
 	[Fact]
@@ -282,5 +282,71 @@ public class MinigamesTests : GameTest
 		string[] rows = ranking.rankingContainer.transform.Cast<Transform>().Select(r => r.gameObject)
 			.Where(r => r.activeSelf).Select(r => r.FindObject("LabelNick").GetComponent<Text>().text + " " + r.FindObject("LabelScoreValue").GetComponent<Text>().text).ToArray();
 		Assert.True(Array.IndexOf(rows, first + " 50") >= 0 && Array.IndexOf(rows, first + " 50") < Array.IndexOf(rows, second + " 30"), string.Join(", ", rows));
+	}
+
+	[Fact]
+	public void TheLevelTableHoldsItsUpperLevelsAndBasketSpeedRisesOnceWithTheScore()
+	{
+		MinigameDataController.I.LoadLevelData();
+		Assert.All(MinigameDataController.I.levelData, l => Assert.True(l.expForLevel > 0 && l.totalExpForLevel > l.startExpForLevel));
+		Assert.Equal(83, MinigameDataController.I.GetLevelForCustomExp(int.MaxValue));
+
+		Login();
+		BasketMiniGameManager manager = Play<BasketMiniGameManager>(MINIGAME.BASKET);
+		BasketBoardGameController board = Live<BasketBoardGameController>();
+		float speed = board.redBasketVelocity;
+		manager.minigameStatus.AddToCurrentScore(12);
+		board.UpdateScore();
+		board.UpdateScore();
+		Assert.Equal(speed + 2, board.redBasketVelocity);
+	}
+
+	[Fact]
+	public void BubblesDropOnlyWhatHangsFromNothingAndTheMouseShoots()
+	{
+		HexCell o = new HexCell(0, 0, 0);
+		Assert.Equal(HexCell.GetAllNeighbors(o).Select(h => (h.X, h.Y, h.Z)).OrderBy(h => h), HexCell.HexRing(o, 1).Select(h => (h.X, h.Y, h.Z)).OrderBy(h => h));
+		HexCell p = HexCell.PixelToHex(new Vector2(-1f, -0.3f), 1f);
+		Assert.Equal((-1, 1, 0), (p.X, p.Y, p.Z));
+
+		Login();
+		Play<BubblesMiniGameManager>(MINIGAME.BUBBLES);
+		BubblesBoardGameController board = Live<BubblesBoardGameController>();
+		Live<BubblesPlayerController>().Tutorial();
+		Run(1f);
+		Input.QueueMouse(new Vector2(540, 1800), true);
+		Run(0.1f);
+		Input.QueueMouse(new Vector2(540, 1800), false);
+		Run(0.1f);
+		Assert.Contains(UnityEngine.Object.FindObjectsOfType<BubbleCell>(), b => !b.GetComponent<Rigidbody2D>().isKinematic);
+
+		BubbleCell top = board.bubblesCells.First(b => b.hexcell.Y == 0);
+		board.bubblesCells.RemoveAll(b => b.hexcell.Y == -1 || b.hexcell.Y == 0 && b != top);
+		var air = board.GetAllBubblesInAir();
+		Assert.NotEmpty(air);
+		Assert.DoesNotContain(top, air);
+		Assert.Equal(air.Count, air.Distinct().Count());
+	}
+
+	[Fact]
+	public void TheGlobalRankingNumbersEachPlayerOnceWhateverTheyWearAndPooledThingsComeBack()
+	{
+		Login();
+		Icons();
+		UIPanelGlobalRanking panel = Live<MinigamesSceneController>().UIPanelGlobalRanking;
+		Send(panel, "OnGlobalRankingLoaded", "[{\"id\":1,\"idsProductClothes\":\"\"},{\"id\":1,\"idProductClothes\":3},{\"id\":2,\"idsProductClothes\":\"\"}]");
+		Assert.Equal(new[] { "1º", "2º" }, panel.rankingContainer.transform.Cast<Transform>().Select(r => r.gameObject.FindObject("LabelPosition").GetComponent<Text>().text));
+
+		GameObject prefab = new GameObject("pooled");
+		prefab.SetActive(false);
+		new GameObject("sprite").AddComponent<SpriteRenderer>().gameObject.AddComponent<OutScreenObjectControl>().transform.SetParent(prefab.transform);
+		GameObject thing = SimplePool.Spawn(prefab, Vector3.zero, Quaternion.identity);
+		Run(0.1f);
+		thing.transform.position = new Vector3(100000, 0);
+		Run(0.1f);
+		Assert.False(thing.activeSelf);
+		Assert.Same(thing, SimplePool.Spawn(prefab, new Vector3(0, 100000), Quaternion.identity));
+		Run(0.1f);
+		Assert.True(thing.activeSelf);
 	}
 }

@@ -29,9 +29,9 @@ public class MinigameDataController : Singleton<MinigameDataController>
     {
         public int level;
         public Price reward;
-        public int startExpForLevel;
-        public int totalExpForLevel;
-        public int expForLevel;
+        public long startExpForLevel;
+        public long totalExpForLevel;
+        public long expForLevel;
     }
     
     public List<LevelData> levelData;
@@ -74,7 +74,7 @@ public class MinigameDataController : Singleton<MinigameDataController>
     public void LoadLevelData()
     {
         levelData = new List<LevelData>();
-        int total = 0;
+        long total = 0;
         for(int i = 2; i <= 101; i++)
         {
             //the amount of money and exp to get to the next level from here

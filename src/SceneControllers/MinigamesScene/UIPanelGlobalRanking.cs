@@ -123,11 +123,11 @@ public class UIPanelGlobalRanking : GenericPanelController
                 go.FindObject("LabelNick").GetComponent<Text>().text = (string)data["nick"];
                 go.FindObject("LabelLevel").GetComponent<Text>().text = "LVL " + (string)data["level"];
                 go.FindObject("LabelTrophies").GetComponent<Text>().text = (string)data["globalTrophies"];
+                i += 1;
             }
             else{
                 playerClothesIds.Add( data["idProductClothes"].AsInt);
             }
-            i += 1;
         }
     }
 

@@ -20,6 +20,7 @@ public class OutScreenObjectControl : MonoBehaviour
 	    if (seen && !renderer.isVisible)
 	    {
 	    	SimplePool.Despawn(this.gameObject.transform.parent.gameObject);
+	    	seen = false;
 	    }
     }
 }

@@ -140,10 +140,10 @@ public class BasketBoardGameController : MonoBehaviour
         _currentScore = _basketMiniGameManager.minigameStatus.GetCurrentScore();
         if (_currentScore > 10)
         {
+            redBasketVelocity = redBasketVelocity + _currentScore - 10 - _extraCurrentScore;
+            yellowBasketVelocity = yellowBasketVelocity + _currentScore - 10 - _extraCurrentScore;
+            greenBasketVelocity = greenBasketVelocity + _currentScore - 10 - _extraCurrentScore;
             _extraCurrentScore = _currentScore - 10;
-            redBasketVelocity = redBasketVelocity + _extraCurrentScore;
-            yellowBasketVelocity = yellowBasketVelocity + _extraCurrentScore;
-            greenBasketVelocity = greenBasketVelocity + _extraCurrentScore;
         }
     }
 

@@ -205,7 +205,7 @@ public class BubblesBoardGameController : MonoBehaviour
                 List<BubbleCell> unitedBubbles = new List<BubbleCell>();
                 GetAllUnitedBubbles(bubbleCell, unitedBubbles);
                 
-                bool haveConnectionToMain = true;
+                bool haveConnectionToMain = bubbleCell.hexcell.Y != lastMainHexCell.Y;
                 foreach(BubbleCell _bubbleCell in unitedBubbles)
                 {
                     if(_bubbleCell.hexcell.Y == lastMainHexCell.Y)
@@ -218,7 +218,7 @@ public class BubblesBoardGameController : MonoBehaviour
                 if(haveConnectionToMain)
                 {
                     bubbleCellInAir.Add(bubbleCell);
-                    bubbleCellInAir.AddRange(unitedBubbles);
+                    bubbleCellInAir.AddRange(unitedBubbles.FindAll(b => b != bubbleCell));
                 }
                 else
                 {

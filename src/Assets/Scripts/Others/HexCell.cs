@@ -68,7 +68,7 @@ public class HexCell
     {
         List<HexCell> list = new List<HexCell>();
 
-        HexCell hex = HexCell.Add(center, HexCell.Scale(HexCell.GetDirection(HEX_DIRECTION.DOWN_LEFT), radius));
+        HexCell hex = HexCell.Add(center, HexCell.Scale(HexCell.GetDirection(HEX_DIRECTION.LEFT), radius));
 
         for (int i = 0; i < 6; i++)
         {
@@ -139,7 +139,7 @@ public class HexCell
         float decimalsY = Mathf.Abs(y - decimals.y);
         float decimalsZ = Mathf.Abs(z - decimals.z);
 
-        if(decimalsX > decimalsY && decimalsX < decimalsZ)
+        if(decimalsX > decimalsY && decimalsX > decimalsZ)
         {
             x = -y - z;
         }

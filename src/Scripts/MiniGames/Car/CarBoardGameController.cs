@@ -74,7 +74,10 @@ public class CarBoardGameController : MonoBehaviour
 
     public void StartCarEngineSequence(int occasion)
     {
-        carEngineSequence = DOTween.Sequence();
+        if (occasion != 2)
+        {
+            carEngineSequence = DOTween.Sequence().SetId(this);
+        }
         if (occasion == 0)
         {
             motorSound = null;

@@ -209,7 +209,7 @@ public class UIPanelMinigame : GenericPanelController
     
   }
 
-  private void AddExpToMinigame(int amount, int targetToLevelUp)
+  private void AddExpToMinigame(int amount, long targetToLevelUp)
   {
     // Compruebo a qué nivel pertenece la experiencia total
     if(amount == 0){return;}
@@ -269,7 +269,7 @@ public class UIPanelMinigame : GenericPanelController
 
   public void OpenMinigameScene()
   {
-    if(PlayerController.I.status.Energy < 10)
+    if(PlayerController.I.status.Energy < 200)
     {
       popupEnergyOptions.OpenPanel((energyRestored) => 
       {
