@@ -314,11 +314,11 @@ public class MinigamesTests : GameTest
 		BubblesBoardGameController board = Live<BubblesBoardGameController>();
 		Live<BubblesPlayerController>().Tutorial();
 		Run(1f);
-		Input.QueueMouse(new Vector2(540, 1800), true);
+		Input.QueueMouse(new Vector2(900, 1500), true);
 		Run(0.1f);
-		Input.QueueMouse(new Vector2(540, 1800), false);
+		Input.QueueMouse(new Vector2(900, 1500), false);
 		Run(0.1f);
-		Assert.Contains(UnityEngine.Object.FindObjectsOfType<BubbleCell>(), b => !b.GetComponent<Rigidbody2D>().isKinematic);
+		Assert.Contains(UnityEngine.Object.FindObjectsOfType<BubbleCell>(), b => !b.GetComponent<Rigidbody2D>().isKinematic && b.GetComponent<Rigidbody2D>().velocity.x > 0);
 
 		BubbleCell top = board.bubblesCells.First(b => b.hexcell.Y == 0);
 		board.bubblesCells.RemoveAll(b => b.hexcell.Y == -1 || b.hexcell.Y == 0 && b != top);
