@@ -305,13 +305,16 @@ public class ArcadeGamesTests : GameTest
 	}
 
 	[Fact]
-	public void CarEngineStartStopsOnACrash()
+	public void CarEngineStartStopsOnACrashAfterAPause()
 	{
 		Open<CarMiniGameManager>(MINIGAME.RACE);
 		CarBoardGameController board = Live<CarBoardGameController>();
 		PlayerCarMovement car = Live<PlayerCarMovement>();
 		car.ButtonRightPressed();
 		Run(0.3f);
+		Engine.SendToAll("OnApplicationPause", true);
+		Live<PopupMinigamesPauseController>().Continue();
+		Run(0.1f);
 		Send(car, "OnTriggerEnter2D", Thing("minigame.car.hole"));
 		Run(1.5f);
 		Assert.False(board.motorSound != null && board.motorSound.playing);
