@@ -148,7 +148,7 @@ public class PianoBoardGameController : MonoBehaviour
 		int specialTile = Random.Range(0, 10); //tile that gives extra seconds if is pressed before timeLimit
 		
 		//only in the first tile we can have extraseconds
-		if(properline == 0 && specialTile == 9)
+		if(properline == 1 && specialTile == 9)
 		{
 			tileAddTime = true;
 		}

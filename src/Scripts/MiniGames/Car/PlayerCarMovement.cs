@@ -102,6 +102,7 @@ public class PlayerCarMovement : MonoBehaviour
                 oilSeq.Append(transform.DORotate(new Vector3(0, 0, 12), .2f));
                 oilSeq.Append(transform.DORotate(new Vector3(0, 0, -12), .2f));
                 oilSeq.SetLoops(2).OnComplete(()=>{
+                    if (crashed) return;
                     transform.DORotate(new Vector3(0, 0, 0), .2f);
                     controlEnabled = true;
                 });

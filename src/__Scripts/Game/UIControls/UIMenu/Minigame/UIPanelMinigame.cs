@@ -172,13 +172,14 @@ public class UIPanelMinigame : GenericPanelController
     UploadMinigameStatus(
       () => 
       {
+        DOTween.Kill(forceUploadScoreIcon.transform);
         LoadWithMinigame(MinigameDataController.I.GetMinigamesById(idMinigame), VIEW_MODE.AFTER_FORCE_UPLOAD_SCORE);
         recordResult.text = minigameStatus.dailyRecordScore.ToString("#,##0");
       },
       () => 
       {
         DOTween.Kill(forceUploadScoreIcon.transform);
-        recordResult.text = GameObjectTranslator.i18n("Network.Dailyrecord.NoConnection");
+        recordResult.text = GameObjectTranslator.i18n("Network.DailyRecord.NoConnection");
       });
   }
 
