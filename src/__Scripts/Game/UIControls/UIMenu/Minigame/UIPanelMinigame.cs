@@ -172,13 +172,14 @@ public class UIPanelMinigame : GenericPanelController
     UploadMinigameStatus(
       () => 
       {
+        DOTween.Kill(forceUploadScoreIcon.transform);
         LoadWithMinigame(MinigameDataController.I.GetMinigamesById(idMinigame), VIEW_MODE.AFTER_FORCE_UPLOAD_SCORE);
         recordResult.text = minigameStatus.dailyRecordScore.ToString("#,##0");
       },
       () => 
       {
         DOTween.Kill(forceUploadScoreIcon.transform);
-        recordResult.text = GameObjectTranslator.i18n("Network.Dailyrecord.NoConnection");
+        recordResult.text = GameObjectTranslator.i18n("Network.DailyRecord.NoConnection");
       });
   }
 
@@ -209,7 +210,7 @@ public class UIPanelMinigame : GenericPanelController
     
   }
 
-  private void AddExpToMinigame(int amount, int targetToLevelUp)
+  private void AddExpToMinigame(int amount, long targetToLevelUp)
   {
     // Compruebo a qué nivel pertenece la experiencia total
     if(amount == 0){return;}
@@ -269,7 +270,7 @@ public class UIPanelMinigame : GenericPanelController
 
   public void OpenMinigameScene()
   {
-    if(PlayerController.I.status.Energy < 10)
+    if(PlayerController.I.status.Energy < 200)
     {
       popupEnergyOptions.OpenPanel((energyRestored) => 
       {
