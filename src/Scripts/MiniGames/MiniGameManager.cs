@@ -215,10 +215,10 @@ public class MiniGameManager : GenericSceneController
 	{
 		Time.timeScale = 1.0f;
 		this.isPaused = false;
-	    if (lastState != MiniGameState.NotDefined)
+	    if (this.currentState != MiniGameState.Failed && lastState != MiniGameState.NotDefined)
 	    {
 	    this.SwitchState(lastState);
-	    }   else
+	    }   else if (this.currentState != MiniGameState.Failed)
 	    {
 	    	this.SwitchState(MiniGameState.Playing);
 	    }
