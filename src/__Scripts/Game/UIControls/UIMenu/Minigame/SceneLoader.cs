@@ -26,9 +26,15 @@ public class SceneLoader : Singleton<SceneLoader> {
 		} else {
 			SceneManager.LoadScene(sceneName);
 			if (onLoaded != null) {
-				onLoaded();
+				StartCoroutine(AfterLoad(onLoaded));
 			}
 		}
+	}
+
+	// The scene loads in the next frame: the callback waits for it.
+	IEnumerator AfterLoad(UnityAction onLoaded) {
+		yield return null;
+		onLoaded();
 	}
 
 	IEnumerator LoadAsync(string sceneName, UnityAction onLoaded) {
