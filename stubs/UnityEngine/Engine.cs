@@ -25,7 +25,7 @@ namespace UnityEngine
 		static readonly List<Timer> timers = new List<Timer>();
 		static readonly List<Object> doomed = new List<Object>();
 		static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
-		const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+		const BindingFlags DeclaredMembers = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 		const float Eps = 1e-4f;
 
 		class Timer
@@ -178,7 +178,7 @@ namespace UnityEngine
 			MethodInfo found;
 			if (methods.TryGetValue((type, name, args), out found)) return found;
 			for (Type t = type; found == null && t != typeof(Object); t = t.BaseType)
-				found = t.GetMethods(Fields).FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args && !m.IsGenericMethodDefinition);
+				found = t.GetMethods(DeclaredMembers).FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args && !m.IsGenericMethodDefinition);
 			return methods[(type, name, args)] = found;
 		}
 
@@ -260,7 +260,7 @@ namespace UnityEngine
 		static IEnumerable<FieldInfo> SerializedFields(Component c)
 		{
 			for (Type t = c.GetType(); t.Assembly != typeof(Object).Assembly; t = t.BaseType)
-				foreach (FieldInfo f in t.GetFields(Fields))
+				foreach (FieldInfo f in t.GetFields(DeclaredMembers))
 					if (!f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && (f.IsPublic || f.IsDefined(typeof(SerializeField), false))) yield return f;
 		}
 
@@ -390,7 +390,7 @@ namespace UnityEngine
 		{
 			Assembly stubs = typeof(Object).Assembly;
 			for (Type t = src.GetType(); t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
-				foreach (FieldInfo f in t.GetFields(Fields))
+				foreach (FieldInfo f in t.GetFields(DeclaredMembers))
 					if (!f.IsDefined(typeof(NonSerializedAttribute), false) && !f.IsLiteral && (depth > 0 || !f.IsInitOnly) && (depth > 0 || t.Assembly == stubs || f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
 						f.SetValue(dst, Copy(f.GetValue(src), map, depth));
 		}
