@@ -32,35 +32,35 @@ Post("login", r => {
 		players.Add(p);
 	}
 	p.nick = r.F("nick") ?? p.nick;
-	var N = JsonNode.Parse(catalogue).AsObject();
-	N["settings"]["NEXT_DAILY_RANKINGS"] = Unix(DateTime.UtcNow.Date.AddDays(1));
-	N["settings"]["NEXT_SUBSCRIPTION_PRIZES"] = Unix(DateTime.UtcNow.Date.AddDays(7 - ((int)DateTime.UtcNow.DayOfWeek + 6) % 7));
-	N["serverTime"] = Unix(DateTime.UtcNow);
-	N["currentDailyEvent"] = new JsonObject { ["id"] = Today() };
+	var reply = JsonNode.Parse(catalogue).AsObject();
+	reply["settings"]["NEXT_DAILY_RANKINGS"] = Unix(DateTime.UtcNow.Date.AddDays(1));
+	reply["settings"]["NEXT_SUBSCRIPTION_PRIZES"] = Unix(DateTime.UtcNow.Date.AddDays(7 - ((int)DateTime.UtcNow.DayOfWeek + 6) % 7));
+	reply["serverTime"] = Unix(DateTime.UtcNow);
+	reply["currentDailyEvent"] = new JsonObject { ["id"] = Today() };
 	DateTime created = DateTime.ParseExact(p.created, DateFormat, CultureInfo.InvariantCulture);
-	N["player"] = new JsonObject {
+	reply["player"] = new JsonObject {
 		["id"] = p.id, ["remoteLogLevel"] = p.remoteLogLevel, ["lastConnection"] = p.lastConnection ?? "",
 		["initialPackDateFrom"] = p.created, ["initialPackDateTo"] = created.AddDays(3).ToString(DateFormat, CultureInfo.InvariantCulture),
 		["forceSyncronizeGame"] = p.save != null && r.F("id") == "0" ? 1 : 0
 	};
-	foreach (JsonNode e in N["blogEntries"].AsArray()) {
+	foreach (JsonNode e in reply["blogEntries"].AsArray()) {
 		int id = (int)e["id"];
 		e["likes"] = blogLikes[id] + players.Count(x => x.liked.Contains(id));
 		e["liked"] = p.liked.Contains(id) ? 1 : 0;
 		e["imageURL"] = ((string)e["imageURL"]).Replace("{server}", r.url);
 	}
-	N["dailyRankingResults"] = new JsonArray(p.daily.Keys.Select(Key).Where(k => k.ev < Today() && k.ev > p.notifiedEvent)
+	reply["dailyRankingResults"] = new JsonArray(p.daily.Keys.Select(Key).Where(k => k.ev < Today() && k.ev > p.notifiedEvent)
 		.Select(k => (JsonNode)new JsonObject {
 			["idMinigame"] = k.mg, ["position"] = Position(p, k.ev, k.mg), ["trophies"] = Trophies(p, k.ev, k.mg),
 			["dailyRecordScore"] = p.daily[k.ev + ":" + k.mg], ["notified"] = 0 }).ToArray());
 	p.lastConnection = Now();
-	return N.ToJsonString();
+	return reply.ToJsonString();
 }, true);
 Post("loadGame", r => r.p.save?.ToJsonString() ?? "{}");
 Post("saveGame", r => {
 	r.p.save = JsonNode.Parse(r.F("save"));
 	Keep(r);
-	return "-200020";
+	return "-200020"; // the game's WWWController.RETURN_CODES.SAVE_GAME_OK
 });
 Post("remoteLog", r => {
 	File.AppendAllText(Path.Combine(stateDir, "remote.log"), r.p.id + " " + r.F("logs") + "\n");
