@@ -50,7 +50,7 @@ public class MainSceneTests : GameTest
 		int exp = PlayerController.I.Exp;
 		Feed();
 		Assert.Equal(6000, PlayerController.I.status.Hunger);
-		Assert.Equal(10000 - 60 * 20, PlayerController.I.status.Hygiene);
+		Assert.Equal(PlayerController.MAX_STATUS_VALUE - 60 * 20, PlayerController.I.status.Hygiene);
 		Assert.Equal(1, PlayerController.I.boughtFood[0].currentQuantity);
 		Assert.Equal(exp + 5, PlayerController.I.Exp);
 		Assert.Equal("x1", Live<ConsumablePlateElement>().quantityLabel.text);

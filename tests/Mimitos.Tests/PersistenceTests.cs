@@ -96,9 +96,9 @@ public class PersistenceTests : GameTest
 		Engine.SendToAll("OnApplicationPause", false);
 
 		int ticks = (int)(3 * 3600 / lifeCycle.lifeCycleWhereAppIsClosed);
-		Assert.Equal(10000 - ticks * lifeCycle.hungerPerTick, player.status.Hunger);
-		Assert.Equal(10000 - ticks * lifeCycle.hygienePerTick, player.status.Hygiene);
-		Assert.Equal(10000 - ticks * lifeCycle.happinessPerTick, player.status.Happiness);
+		Assert.Equal(PlayerController.MAX_STATUS_VALUE - ticks * lifeCycle.hungerPerTick, player.status.Hunger);
+		Assert.Equal(PlayerController.MAX_STATUS_VALUE - ticks * lifeCycle.hygienePerTick, player.status.Hygiene);
+		Assert.Equal(PlayerController.MAX_STATUS_VALUE - ticks * lifeCycle.happinessPerTick, player.status.Happiness);
 		Assert.Equal(2000 + ticks * lifeCycle.energyRestoredSleepingPerTick, player.status.Energy);
 		Assert.InRange(GameController.I.elapsedTimeSinceLastSession, 3 * 3600, 3 * 3600 + 60);
 	}

@@ -88,7 +88,7 @@ public class ServerTests : GameTest
 		server.Prefixes.Add(url);
 		server.Start();
 		server.GetContextAsync().ContinueWith(t => {
-			byte[] code = Encoding.UTF8.GetBytes("-400020");
+			byte[] code = Encoding.UTF8.GetBytes(((int)WWWController.ERROR_CODES.MAINTENANCE_MODE).ToString());
 			t.Result.Response.OutputStream.Write(code, 0, code.Length);
 			t.Result.Response.Close();
 		});
