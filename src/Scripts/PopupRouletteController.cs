@@ -37,7 +37,7 @@ public class PopupRouletteController : GenericPanelController
 
             if (roulettePrize.prize.GetValue() > 999)
             {
-                text.text = ((int)(roulettePrize.prize.GetValue() / 1000)).ToString("D") + "K";
+                text.text = (roulettePrize.prize.GetValue() / 1000).ToString("D") + "K";
             }
             else
             {

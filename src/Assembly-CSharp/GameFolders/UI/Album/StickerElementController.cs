@@ -33,20 +33,18 @@ public class StickerElementController : MonoBehaviour
 			this.idLabel.gameObject.SetActive (false);
 
 
-			if (this.ownMaterial == null) this.ownMaterial = Instantiate (this.stickerImage.material) as Material;
+			if (this.ownMaterial == null) this.ownMaterial = Instantiate (this.stickerImage.material);
 			if (aux.quantity == 0)
 			{
-				var newMaterial = this.ownMaterial;
-				newMaterial.SetFloat("_GrayscaleAmount", 1);
-				this.stickerImage.material = newMaterial;
+				this.ownMaterial.SetFloat("_GrayscaleAmount", 1);
+				this.stickerImage.material = this.ownMaterial;
 				var auxColor = this.stickerImage.color;
 				auxColor.a = 0.5f;
 				this.stickerImage.color = auxColor;
 			} else
 			{
-				var newMaterial = this.ownMaterial;
-				newMaterial.SetFloat("_GrayscaleAmount", 0);
-				this.stickerImage.material = newMaterial;
+				this.ownMaterial.SetFloat("_GrayscaleAmount", 0);
+				this.stickerImage.material = this.ownMaterial;
 				var auxColor = this.stickerImage.color;
 				auxColor.a = 1;
 				this.stickerImage.color = auxColor;
