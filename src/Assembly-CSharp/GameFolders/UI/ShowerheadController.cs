@@ -11,10 +11,6 @@ public class ShowerheadController : MonoBehaviour
 	private Vector3 initPosition;
 	private bool isDragging = false;
 
-	public ShowerheadController()
-	{
-	}
-
 	void Start()
 	{
 		initPosition = transform.position;
