@@ -499,7 +499,7 @@ public class CharacterController : MonoBehaviour
                     return false;
                 }
                 characterAnimationController.SetAnimationByName("drink_potion", true, 0.5f);
-                Singleton<PlayerController>.I.status.Energy = 10000;
+                Singleton<PlayerController>.I.status.Energy = PlayerController.MAX_STATUS_VALUE;
                 break;
             case 2:
                 if (Singleton<PlayerController>.I.status.Hunger < 1000)
@@ -530,10 +530,10 @@ public class CharacterController : MonoBehaviour
                 break;
             case 4:
                 characterAnimationController.SetAnimationByName("drink_potion", true, 0.5f);
-                Singleton<PlayerController>.I.status.Hunger = 10000;
-                Singleton<PlayerController>.I.status.Hygiene = 10000;
-                Singleton<PlayerController>.I.status.Energy = 10000;
-                Singleton<PlayerController>.I.status.Happiness = 10000;
+                Singleton<PlayerController>.I.status.Hunger = PlayerController.MAX_STATUS_VALUE;
+                Singleton<PlayerController>.I.status.Hygiene = PlayerController.MAX_STATUS_VALUE;
+                Singleton<PlayerController>.I.status.Energy = PlayerController.MAX_STATUS_VALUE;
+                Singleton<PlayerController>.I.status.Happiness = PlayerController.MAX_STATUS_VALUE;
                 Singleton<PlayerController>.I.characterAnimationController.CheckDirtyStatus();
                 break;
             case 5:
@@ -591,7 +591,7 @@ public class CharacterController : MonoBehaviour
                 PlayEatSound(food, true);
             }
         }
-        else if (Singleton<PlayerController>.I.status.Hunger + food.hunger * 100 > 10000)
+        else if (Singleton<PlayerController>.I.status.Hunger + food.hunger * 100 > PlayerController.MAX_STATUS_VALUE)
         {
             characterAnimationController.SetAnimationByName("eat_full", true, 0.5f);
         }

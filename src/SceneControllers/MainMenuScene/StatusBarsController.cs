@@ -33,10 +33,10 @@ public class StatusBarsController : MonoBehaviour
 
     private void RefreshStatusBars()
     {
-        happinessGreenBar.GetComponent<Image>().fillAmount = 1f - ((10000f - (float)Singleton<PlayerController>.I.status.Happiness +1)/10000f);
-        hungerGreenBar.GetComponent<Image>().fillAmount = 1f - ((10000f - (float)Singleton<PlayerController>.I.status.Hunger +1 )/10000f);
-        energyGreenBar.GetComponent<Image>().fillAmount = 1f - ((10000f - (float)Singleton<PlayerController>.I.status.Energy +1)/10000f);
-        hygieneGreenBar.GetComponent<Image>().fillAmount = 1f - ((10000f - (float)Singleton<PlayerController>.I.status.Hygiene +1)/10000f);
+        happinessGreenBar.GetComponent<Image>().fillAmount = 1f - ((PlayerController.MAX_STATUS_VALUE - (float)Singleton<PlayerController>.I.status.Happiness +1)/PlayerController.MAX_STATUS_VALUE);
+        hungerGreenBar.GetComponent<Image>().fillAmount = 1f - ((PlayerController.MAX_STATUS_VALUE - (float)Singleton<PlayerController>.I.status.Hunger +1 )/PlayerController.MAX_STATUS_VALUE);
+        energyGreenBar.GetComponent<Image>().fillAmount = 1f - ((PlayerController.MAX_STATUS_VALUE - (float)Singleton<PlayerController>.I.status.Energy +1)/PlayerController.MAX_STATUS_VALUE);
+        hygieneGreenBar.GetComponent<Image>().fillAmount = 1f - ((PlayerController.MAX_STATUS_VALUE - (float)Singleton<PlayerController>.I.status.Hygiene +1)/PlayerController.MAX_STATUS_VALUE);
 
         if (Singleton<PlayerController>.I.status.Happiness < 500)
         {
