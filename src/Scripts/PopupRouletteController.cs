@@ -193,7 +193,7 @@ public class PopupRouletteController : GenericPanelController
         if (action == StoreReview.UserAction.Feedback)
         {
             ModalPanel modalPanel = ModalPanel.CreateI(ModalPanel.ModalPanelCreateOptions.Default);
-            ModalPanelDetails modalPanelDetailsGatcha = new ModalPanelDetails
+            ModalPanelDetails modalPanelDetails = new ModalPanelDetails
             {
                 title = GameObjectTranslator.i18n("Popup.RateNegative.Title"),
                 question = GameObjectTranslator.i18n("Popup.RateNegative.Text"),
@@ -201,14 +201,14 @@ public class PopupRouletteController : GenericPanelController
 
             };
 
-            modalPanelDetailsGatcha.button1Details = new EventButtonDetails
+            modalPanelDetails.button1Details = new EventButtonDetails
             {
                 buttonTitle = GameObjectTranslator.i18n("Word.Send"),
                 buttonColor = BUTTON_COLOR.GOLD,
                 actionWithInputValue = SendFeedbackToServer
             };
 
-            modalPanel.NewChoice(modalPanelDetailsGatcha);
+            modalPanel.NewChoice(modalPanelDetails);
         }
     }
 
