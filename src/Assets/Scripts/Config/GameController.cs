@@ -326,7 +326,7 @@ public class GameController : Singleton<GameController> {
 						string.Format (GameObjectTranslator.i18n ("Notification.Hunger.Text"), Singleton<PlayerController>.I.Nick), 
 						new Color (1f, 0f, 0f), NotificationIcon.Biohazard, false);
 				}
-				if (Singleton<PlayerController>.I.status.simulatedEnergy >= 10000 && Singleton<PlayerController>.I.status.isSleeping && !energyMessageAdded) {
+				if (Singleton<PlayerController>.I.status.simulatedEnergy >= PlayerController.MAX_STATUS_VALUE && Singleton<PlayerController>.I.status.isSleeping && !energyMessageAdded) {
 					energyMessageAdded = true;
 					NotificationManager.SendWithAppIcon (GetNextLocalOptimTimeFromTimeSpan (
 						TimeSpan.FromSeconds (elapsedTimeInSeconds + 30)), 
