@@ -225,7 +225,6 @@ public class ProductController : Singleton<ProductController>
         {
             if(prod.isNew)
             {
-                 GameStatusData gameData = new GameStatusData();
                  if(!Singleton<PlayerController>.I.newProductsClothesChecked.Contains(prod.id) && !GC.I().newClothes.Contains(prod.id))
                  {
                     GC.I().newClothes.Add(prod.id);
@@ -236,7 +235,6 @@ public class ProductController : Singleton<ProductController>
         {
             if(prod.isNew)
             {
-                 GameStatusData gameData = new GameStatusData();
                  if(!Singleton<PlayerController>.I.newProductsDecorationChecked.Contains(prod.id) && !GC.I().newDecorations.Contains(prod.id))
                  {
                     GC.I().newDecorations.Add(prod.id);

@@ -156,7 +156,7 @@ public class PlayerController : Singleton<PlayerController> {
 				lvlData.expForLevel = 50;
 				lvlData.startExpForLevel = 0;
 			} else {
-				lvlData.expForLevel = (int)Mathf.Pow((float)levelData[i-3].expForLevel, 1.0115f) + 25;
+				lvlData.expForLevel = (int)Mathf.Pow(levelData[i-3].expForLevel, 1.0115f) + 25;
 				lvlData.startExpForLevel = levelData [i - 3].totalExpForLevel;
 				lvlData.totalExpForLevel += lvlData.expForLevel;
 			}
@@ -386,8 +386,7 @@ public class PlayerController : Singleton<PlayerController> {
 		if (Level == 60) {
 			return;
 		}
-		int currentLevel = Level;
-		int aux = currentLevel;
+		int aux = Level;
 		if (applyMultiplier) {
 			expToAdd = (int)(status.ExpMultiplier * expToAdd);
 		}
