@@ -4,7 +4,7 @@ public class FindMiniGameManager : MiniGameManager
 {
     void Start()
     {
-        minigameStatus = Singleton<PlayerController>.I.minigamesStatus.Find(x => x.id == 8);
+        minigameStatus = Singleton<PlayerController>.I.minigamesStatus.Find(x => x.id == (int)MINIGAME.FIND);
         minigameStatus.ResetCurrentScore();
     }
 

@@ -10,7 +10,7 @@ public class BubblesMiniGameManager : MiniGameManager
         bubblesBoardGameController = FindObjectOfType<BubblesBoardGameController>();
         bubblesPlayerController = FindObjectOfType<BubblesPlayerController>();
 
-        minigameStatus = Singleton<PlayerController>.I.minigamesStatus.Find(x=> x.id == 7);
+        minigameStatus = Singleton<PlayerController>.I.minigamesStatus.Find(x=> x.id == (int)MINIGAME.BUBBLES);
         minigameStatus.ResetCurrentScore();
     }
 

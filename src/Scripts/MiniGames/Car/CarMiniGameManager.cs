@@ -8,7 +8,7 @@ public class CarMiniGameManager : MiniGameManager
     private CarBoardGameController carBoardGameController;
     // Start is called before the first frame update
     void Start() {
-        minigameStatus = Singleton<PlayerController>.I.minigamesStatus.Find(x => x.id == 3);
+        minigameStatus = Singleton<PlayerController>.I.minigamesStatus.Find(x => x.id == (int)MINIGAME.RACE);
         minigameStatus.ResetCurrentScore();
 
         carPlayerController = FindObjectOfType<PlayerCarMovement>();

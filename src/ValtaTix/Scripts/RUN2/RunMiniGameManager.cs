@@ -36,7 +36,7 @@ public class RunMiniGameManager : MiniGameManager
             miniGameTimerController.SetCurrentTime(runnerMiniGameTime);           
         }
 
-		minigameStatus = Singleton<PlayerController>.I.minigamesStatus.Find (x => x.id == 2);
+		minigameStatus = Singleton<PlayerController>.I.minigamesStatus.Find (x => x.id == (int)MINIGAME.RUN);
 		minigameStatus.ResetCurrentScore ();
         
         playerCharacterController = FindObjectOfType<PlayerCharacterController>();

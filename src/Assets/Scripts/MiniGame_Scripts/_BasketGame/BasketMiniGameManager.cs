@@ -14,7 +14,7 @@ public class BasketMiniGameManager : MiniGameManager
     {
         miniGameTimerController.SetLimitTime(basketMiniGameTime);
         miniGameTimerController.SetCurrentTime(basketMiniGameTime);
-        minigameStatus = PlayerController.I.minigamesStatus.Find(x => x.id == 9);
+        minigameStatus = PlayerController.I.minigamesStatus.Find(x => x.id == (int)MINIGAME.BASKET);
         minigameStatus.ResetCurrentScore();
     }
 
