@@ -97,8 +97,8 @@ public class WaveGeneratorController : MonoBehaviour
         GameObject firstCarSpawn = null;
         for (int i = 0; i < randomObstacles.Length; i++) {
             GameObject goSpawned = Instantiate(randomObstacles[i], grid[i].position, Quaternion.identity, grid[i]);
-            RoadElement rome = goSpawned.GetComponent<RoadElement>();
-            rome.positionSpawned = grid[i];
+            RoadElement roadElement = goSpawned.GetComponent<RoadElement>();
+            roadElement.positionSpawned = grid[i];
 
             Car c = goSpawned.GetComponent<Car>();
             if(c != null)

@@ -174,7 +174,7 @@ public class BasketBoardGameController : MonoBehaviour
             _basketMiniGameManager.minigameStatus.AddToCurrentScore(_basketMiniGameManager.pointValue);
             UpdateScore();              
 
-            GameObject waterInstance = Instantiate(starScore, position, starScore.transform.rotation);
+            GameObject starInstance = Instantiate(starScore, position, starScore.transform.rotation);
 
             var screenPosition = (Vector2)position;
 
@@ -185,9 +185,9 @@ public class BasketBoardGameController : MonoBehaviour
 
             SoundManager.I.PlaySound(AudioController.I.sfxMinigameBasketGetBasket, .8f);
 
-            sequence.Append(waterInstance.transform.DOLocalPath(newPath, .9f, PathType.CatmullRom, PathMode.Full3D, 10)).SetEase(Ease.InOutSine).Insert(0.6f, waterInstance.GetComponent<SpriteRenderer>().DOFade(0, 0.3f)).OnComplete(() =>
+            sequence.Append(starInstance.transform.DOLocalPath(newPath, .9f, PathType.CatmullRom, PathMode.Full3D, 10)).SetEase(Ease.InOutSine).Insert(0.6f, starInstance.GetComponent<SpriteRenderer>().DOFade(0, 0.3f)).OnComplete(() =>
             {
-                Destroy(waterInstance);
+                Destroy(starInstance);
             });
 
         }

@@ -46,9 +46,9 @@ public class BubbleCell : MonoBehaviour
             if(bubblesBoardGameController.CellIsInBoard(minHexcell)) {
                 hexcell = minHexcell;
             } else{
-                var ree = collision.gameObject.GetComponent<BubbleCell>();
+                var hitBubble = collision.gameObject.GetComponent<BubbleCell>();
                 var pos = HexCell.HexToPixel(minHexcell, bubblesBoardGameController.cellSize);
-                var empty = bubblesBoardGameController.GetAllEmptyNeigbors(ree.hexcell);
+                var empty = bubblesBoardGameController.GetAllEmptyNeigbors(hitBubble.hexcell);
 
                 HexCell minCell = null;
                 foreach(HexCell cell in empty) {
