@@ -53,7 +53,7 @@ public class WaveGeneratorController : MonoBehaviour
         bool hasMinimumCars = false;
         do
         {
-            int randomObstaclesSize = (int)Mathf.CeilToInt(Mathf.Clamp(UnityEngine.Random.Range(1, 4) + UnityEngine.Random.Range(0f, (currentDifficulty / 10f)), 1f, 3f));
+            int randomObstaclesSize = Mathf.CeilToInt(Mathf.Clamp(UnityEngine.Random.Range(1, 4) + UnityEngine.Random.Range(0f, (currentDifficulty / 10f)), 1f, 3f));
 
             randomObstacles = new GameObject[randomObstaclesSize];
 

@@ -92,10 +92,10 @@ public class MinigamesSceneController : GenericSceneController
                      if(!Singleton<PlayerController>.I.pendingPrizes.Exists(x => x.id == orders["id"].AsInt))
                      {
                         PlayerController.PendingPrize prize = new PlayerController.PendingPrize();
-                        prize.id = (int)orders["id"].AsInt;
-                        prize.diamondsPrize = (int)orders["coinsPrize"].AsInt;
-                        prize.stickersPackId = (int)orders["stickersPackId"].AsInt;
-                        prize.stickersPackAmount = (int)orders["stickersPackAmount"].AsInt;
+                        prize.id = orders["id"].AsInt;
+                        prize.diamondsPrize = orders["coinsPrize"].AsInt;
+                        prize.stickersPackId = orders["stickersPackId"].AsInt;
+                        prize.stickersPackAmount = orders["stickersPackAmount"].AsInt;
                         prize.type = (string)orders["type"];
                         Singleton<PlayerController>.I.pendingPrizes.Add(prize);                        
                      }

@@ -15,7 +15,7 @@ public class GuideLine : MonoBehaviour
     void Start() {
         dots = new GameObject[Mathf.FloorToInt(length)];
 
-        float alphaDiviser = 1 / (float)length;
+        float alphaDiviser = 1 / length;
 
         for (int i = 0; i < dots.Length; i++)
         {
