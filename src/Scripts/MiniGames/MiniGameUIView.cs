@@ -14,8 +14,6 @@ public class MiniGameUIView : MonoBehaviour
 	
 	public GameObject bumperPanel;
 	
-	static TweenCallback adj;
-	
 	private void Awake()
 	{
 		this.miniGameManager = FindObjectOfType<MiniGameManager>().GetComponent<MiniGameManager>();

@@ -24,8 +24,6 @@ public class RunMiniGameManager : MiniGameManager
         base.ContinueMiniGame();
     }
 
-    static System.Predicate<MinigameStatus> ads;
-
     public float runnerMiniGameTime=30.0f;
 
     // Start is called before the first frame update

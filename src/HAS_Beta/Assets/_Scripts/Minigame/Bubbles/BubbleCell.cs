@@ -19,7 +19,6 @@ public class BubbleCell : MonoBehaviour
     private BubblesBoardGameController bubblesBoardGameController;
     private BubblesPlayerController bubblesPlayerController;
 
-    private static UnityEngine.Events.UnityAction abo;
     private void Awake() {
         bubblesBoardGameController = FindObjectOfType<BubblesBoardGameController>();
         bubblesPlayerController = FindObjectOfType<BubblesPlayerController>();
