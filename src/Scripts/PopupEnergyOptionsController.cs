@@ -50,7 +50,7 @@ public class PopupEnergyOptionsController : GenericPanelController {
 
 	public void OnConfirmPurchase() {
 		EventController.I.StopListening(PURCHASE_EVENTS.CONFIRM_PURCHASE_ITEM, OnConfirmPurchase);
-		PlayerController.I.status.Energy = 10000;
+		PlayerController.I.status.Energy = PlayerController.MAX_STATUS_VALUE;
 		onCloseCallback(true);
 		PlayerController.I.boughtPotions.Find(x => x.id == 1).currentQuantity--;
 		GC.I().Save();
@@ -62,7 +62,7 @@ public class PopupEnergyOptionsController : GenericPanelController {
 	}
 
 	public void OnUseEnergyPotion() {
-      	PlayerController.I.status.Energy = 10000;
+      	PlayerController.I.status.Energy = PlayerController.MAX_STATUS_VALUE;
 		onCloseCallback(true);
 		PlayerController.I.boughtPotions.Find(x => x.id == 1).currentQuantity--;
 		GC.I().Save();
