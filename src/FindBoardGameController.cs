@@ -307,25 +307,25 @@ public class FindBoardGameController : MonoBehaviour
     }
     void InjectAssets()
     {
-        foreach (ClothesObject iw in Singleton<ProductController>.I.productsClothes.FindAll(x => x.byDefault == true))
+        foreach (ClothesObject defaultClothe in Singleton<ProductController>.I.productsClothes.FindAll(x => x.byDefault == true))
         {
-            if (iw.type == "skins")
+            if (defaultClothe.type == "skins")
             {
                 character.Skeleton.SetSkin("normal");
             }
             else
             {
-                character.Skeleton.SetAttachment(iw.slotName, iw.attachmentName);
+                character.Skeleton.SetAttachment(defaultClothe.slotName, defaultClothe.attachmentName);
             }
-            if (iw.type == "jackets")
+            if (defaultClothe.type == "jackets")
             {
                 character.Skeleton.SetAttachment("sleeve_l", "assets/hide");
                 character.Skeleton.SetAttachment("sleeve_r", "assets/hide");
             }
         }
-        foreach (BoughtClothesObject iw in Singleton<PlayerController>.I.boughtClothes.FindAll(x => x.Equipped() && x.GetProductObject().byDefault == false))
+        foreach (BoughtClothesObject boughtClothe in Singleton<PlayerController>.I.boughtClothes.FindAll(x => x.Equipped() && x.GetProductObject().byDefault == false))
         {
-            ClothesObject co = Singleton<ProductController>.I.productsClothes.Find(x => x.id == iw.id);
+            ClothesObject co = Singleton<ProductController>.I.productsClothes.Find(x => x.id == boughtClothe.id);
             if (co.type == "skins")
             {
                 character.Skeleton.SetSkin(co.slotName);
