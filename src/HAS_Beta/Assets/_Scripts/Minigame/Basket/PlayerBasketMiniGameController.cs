@@ -77,8 +77,7 @@ public class PlayerBasketMiniGameController : MonoBehaviour {
         maxStretchSqr = maxStrtch * maxStrtch;
         #region Circle Collider variables
 
-        CircleCollider2D cc = _collider2D;
-        circleRadius = cc.radius;
+        circleRadius = _collider2D.radius;
 
         #endregion
     }
