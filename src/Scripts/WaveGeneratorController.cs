@@ -53,7 +53,7 @@ public class WaveGeneratorController : MonoBehaviour
         bool hasMinimumCars = false;
         do
         {
-            int randomObstaclesSize = (int)Mathf.CeilToInt(Mathf.Clamp(UnityEngine.Random.Range(1, 4) + UnityEngine.Random.Range(0f, (currentDifficulty / 10f)), 1f, 3f));
+            int randomObstaclesSize = Mathf.CeilToInt(Mathf.Clamp(UnityEngine.Random.Range(1, 4) + UnityEngine.Random.Range(0f, (currentDifficulty / 10f)), 1f, 3f));
 
             randomObstacles = new GameObject[randomObstaclesSize];
 
@@ -97,8 +97,8 @@ public class WaveGeneratorController : MonoBehaviour
         GameObject firstCarSpawn = null;
         for (int i = 0; i < randomObstacles.Length; i++) {
             GameObject goSpawned = Instantiate(randomObstacles[i], grid[i].position, Quaternion.identity, grid[i]);
-            RoadElement rome = goSpawned.GetComponent<RoadElement>();
-            rome.positionSpawned = grid[i];
+            RoadElement roadElement = goSpawned.GetComponent<RoadElement>();
+            roadElement.positionSpawned = grid[i];
 
             Car c = goSpawned.GetComponent<Car>();
             if(c != null)

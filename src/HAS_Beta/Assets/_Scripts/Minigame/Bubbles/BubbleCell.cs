@@ -19,7 +19,6 @@ public class BubbleCell : MonoBehaviour
     private BubblesBoardGameController bubblesBoardGameController;
     private BubblesPlayerController bubblesPlayerController;
 
-    private static UnityEngine.Events.UnityAction abo;
     private void Awake() {
         bubblesBoardGameController = FindObjectOfType<BubblesBoardGameController>();
         bubblesPlayerController = FindObjectOfType<BubblesPlayerController>();
@@ -46,9 +45,9 @@ public class BubbleCell : MonoBehaviour
             if(bubblesBoardGameController.CellIsInBoard(minHexcell)) {
                 hexcell = minHexcell;
             } else{
-                var ree = collision.gameObject.GetComponent<BubbleCell>();
+                var hitBubble = collision.gameObject.GetComponent<BubbleCell>();
                 var pos = HexCell.HexToPixel(minHexcell, bubblesBoardGameController.cellSize);
-                var empty = bubblesBoardGameController.GetAllEmptyNeigbors(ree.hexcell);
+                var empty = bubblesBoardGameController.GetAllEmptyNeigbors(hitBubble.hexcell);
 
                 HexCell minCell = null;
                 foreach(HexCell cell in empty) {

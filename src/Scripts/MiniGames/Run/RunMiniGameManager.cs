@@ -24,8 +24,6 @@ public class RunMiniGameManager : MiniGameManager
         base.ContinueMiniGame();
     }
 
-    static System.Predicate<MinigameStatus> ads;
-
     public float runnerMiniGameTime=30.0f;
 
     // Start is called before the first frame update
@@ -36,7 +34,7 @@ public class RunMiniGameManager : MiniGameManager
             miniGameTimerController.SetCurrentTime(runnerMiniGameTime);           
         }
 
-		minigameStatus = Singleton<PlayerController>.I.minigamesStatus.Find (x => x.id == 2);
+		minigameStatus = Singleton<PlayerController>.I.minigamesStatus.Find (x => x.id == (int)MINIGAME.RUN);
 		minigameStatus.ResetCurrentScore ();
         
         playerCharacterController = FindObjectOfType<PlayerCharacterController>();
