@@ -202,15 +202,6 @@ public class GameStatusData{
 		public int percentageOfBgDirt;
 		public string lastCleaned;
 	}
-	[Serializable]
-	public class DirtRoomData2
-	{
-		public int room;
-		public List<DirtElementData> dirtElements;
-		public List<int> spiderwebElements;
-		public int percentageOfBgDirt;
-		public string lastCleaned;
-	}
 };
 
 // Keeps the player on disk as a GameStatusData JSON file and fills the game from the server's answers.
