@@ -19,8 +19,8 @@ public class SafeAreaController : MonoBehaviour
             }
             else
             {
-                Rect rectTransform = GetComponent<RectTransform>().rect;
-                GetComponent<RectTransform>().sizeDelta = new Vector2(rectTransform.width, rectTransform.height + 40);
+                Rect rect = GetComponent<RectTransform>().rect;
+                GetComponent<RectTransform>().sizeDelta = new Vector2(rect.width, rect.height + 40);
             }
             
         }

@@ -72,11 +72,11 @@ public class MinigamesSceneController : GenericSceneController
        
         Singleton<ServerController>.I.GetTrophies((result) =>
         {
-            JSONNode orders = JSONNode.Parse(result);
-            Singleton<PlayerController>.I.status.globalTrophies = orders["globalTrophies"].AsInt;
+            JSONNode data = JSONNode.Parse(result);
+            Singleton<PlayerController>.I.status.globalTrophies = data["globalTrophies"].AsInt;
             Debug.Log(Singleton<PlayerController>.I.status.globalTrophies+"pp");
             trophiesLabel.text = Singleton<PlayerController>.I.status.globalTrophies.ToString("#,##0");
-            foreach(JSONNode o in orders["minigameTrophies"].AsArray) {
+            foreach(JSONNode o in data["minigameTrophies"].AsArray) {
                     foreach (MinigameStatus minigameStatus in Singleton<PlayerController>.I.minigamesStatus)
                     {
                         if(o["idMinigame"].AsInt == minigameStatus.id){
@@ -87,16 +87,16 @@ public class MinigamesSceneController : GenericSceneController
                     
             }
             Singleton<ServerController>.I.GetGlobalTrophiesPrize((resultData)=>{
-                 orders = JSONNode.Parse(resultData);
-                 if(orders != null){
-                     if(!Singleton<PlayerController>.I.pendingPrizes.Exists(x => x.id == orders["id"].AsInt))
+                 data = JSONNode.Parse(resultData);
+                 if(data != null){
+                     if(!Singleton<PlayerController>.I.pendingPrizes.Exists(x => x.id == data["id"].AsInt))
                      {
                         PlayerController.PendingPrize prize = new PlayerController.PendingPrize();
-                        prize.id = orders["id"].AsInt;
-                        prize.diamondsPrize = orders["coinsPrize"].AsInt;
-                        prize.stickersPackId = orders["stickersPackId"].AsInt;
-                        prize.stickersPackAmount = orders["stickersPackAmount"].AsInt;
-                        prize.type = (string)orders["type"];
+                        prize.id = data["id"].AsInt;
+                        prize.diamondsPrize = data["coinsPrize"].AsInt;
+                        prize.stickersPackId = data["stickersPackId"].AsInt;
+                        prize.stickersPackAmount = data["stickersPackAmount"].AsInt;
+                        prize.type = (string)data["type"];
                         Singleton<PlayerController>.I.pendingPrizes.Add(prize);                        
                      }
                 }
@@ -109,7 +109,7 @@ public class MinigamesSceneController : GenericSceneController
         Singleton<MinigameDataController>.I.minigames.Sort((a, b) => a.order.CompareTo(b.order));
 
 		foreach(MinigameObject minigameObject in Singleton<MinigameDataController>.I.minigames) {
-			GameObject go = Instantiate(refMinigameIconObject, Vector3.zero, Quaternion.identity) as GameObject;
+			GameObject go = Instantiate(refMinigameIconObject, Vector3.zero, Quaternion.identity);
             go.SetActive(true);
             go.transform.SetParent(minigamesContainer.GetComponent<Transform>(), false);
             MinigameIconObjectController minigameIconController = go.GetComponent<MinigameIconObjectController>();

@@ -205,17 +205,17 @@ public class BubblesBoardGameController : MonoBehaviour
                 List<BubbleCell> unitedBubbles = new List<BubbleCell>();
                 GetAllUnitedBubbles(bubbleCell, unitedBubbles);
                 
-                bool haveConnectionToMain = bubbleCell.hexcell.Y != lastMainHexCell.Y;
+                bool isInAir = bubbleCell.hexcell.Y != lastMainHexCell.Y;
                 foreach(BubbleCell _bubbleCell in unitedBubbles)
                 {
                     if(_bubbleCell.hexcell.Y == lastMainHexCell.Y)
                     {
-                        haveConnectionToMain = false;
+                        isInAir = false;
                         break;
                     }
                 }
 
-                if(haveConnectionToMain)
+                if(isInAir)
                 {
                     bubbleCellInAir.Add(bubbleCell);
                     bubbleCellInAir.AddRange(unitedBubbles.FindAll(b => b != bubbleCell));
@@ -232,18 +232,18 @@ public class BubblesBoardGameController : MonoBehaviour
 
     public bool CellIsInBoard(HexCell hexcell)
     {
-        bool isEmpty = false;
+        bool isInBoard = false;
 
         foreach (HexCell logicalHexCell in logicalHexcellPanel)
         {
             if(HexCell.AreEquals(logicalHexCell, hexcell))
             {
-                isEmpty = true;
+                isInBoard = true;
                 break;
             }
         }
 
-        return isEmpty;
+        return isInBoard;
     }
 
     public bool CellIsEmpty(HexCell hexcell)

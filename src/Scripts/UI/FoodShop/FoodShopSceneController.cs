@@ -100,9 +100,9 @@ public class FoodShopSceneController : GenericSceneController
                 else
                 {
                     this.food[cont].foodShelf.band.SetActive(false);
-                    Material lockedObjectMaterial = Instantiate(this.food[cont].imageIcon.material);
-                    lockedObjectMaterial.SetFloat("_GrayscaleAmount", 0f);
-                    this.food[cont].imageIcon.material = lockedObjectMaterial;
+                    Material unlockedObjectMaterial = Instantiate(this.food[cont].imageIcon.material);
+                    unlockedObjectMaterial.SetFloat("_GrayscaleAmount", 0f);
+                    this.food[cont].imageIcon.material = unlockedObjectMaterial;
                 }
                 this.food[cont].foodShelf.level.text = "LV " + f.levelRequired;
 
