@@ -488,7 +488,7 @@ public class CharacterController : MonoBehaviour
 
         switch (potionObject.id)
         {
-            case 1:
+            case (int)PotionObject.POTION_TYPE.ENERGETIC:
                 if (Singleton<PlayerController>.I.status.Energy > 9000)
                 {
                     characterAnimationController.SetAnimationByName("eat_no", true, 0.5f);
@@ -501,7 +501,7 @@ public class CharacterController : MonoBehaviour
                 characterAnimationController.SetAnimationByName("drink_potion", true, 0.5f);
                 Singleton<PlayerController>.I.status.Energy = PlayerController.MAX_STATUS_VALUE;
                 break;
-            case 2:
+            case (int)PotionObject.POTION_TYPE.HUNGER:
                 if (Singleton<PlayerController>.I.status.Hunger < 1000)
                 {
                     characterAnimationController.SetAnimationByName("eat_no", true, 0.5f);
@@ -514,7 +514,7 @@ public class CharacterController : MonoBehaviour
                 characterAnimationController.SetAnimationByName("drink_potion", true, 0.5f);
                 Singleton<PlayerController>.I.status.Hunger = 0;
                 break;
-            case 3:
+            case (int)PotionObject.POTION_TYPE.INJECTION:
                 if (!Singleton<PlayerController>.I.status.isSick)
                 {
                     characterAnimationController.SetAnimationByName("eat_no", true, 0.5f);
@@ -528,7 +528,7 @@ public class CharacterController : MonoBehaviour
                 Singleton<PlayerController>.I.status.isSick = false;
                 characterAnimationController.SetAnimationByName("drink_potion", true, 0.5f);
                 break;
-            case 4:
+            case (int)PotionObject.POTION_TYPE.RESTORE:
                 characterAnimationController.SetAnimationByName("drink_potion", true, 0.5f);
                 Singleton<PlayerController>.I.status.Hunger = PlayerController.MAX_STATUS_VALUE;
                 Singleton<PlayerController>.I.status.Hygiene = PlayerController.MAX_STATUS_VALUE;
@@ -536,7 +536,7 @@ public class CharacterController : MonoBehaviour
                 Singleton<PlayerController>.I.status.Happiness = PlayerController.MAX_STATUS_VALUE;
                 Singleton<PlayerController>.I.characterAnimationController.CheckDirtyStatus();
                 break;
-            case 5:
+            case (int)PotionObject.POTION_TYPE.XP:
                 characterAnimationController.SetAnimationByName("drink_potion", true, 0.5f);
                 Singleton<PlayerController>.I.AddExp(
 

@@ -97,7 +97,7 @@ public class DirtController : MonoBehaviour {
         _maxSpiderWebElements -= _data.spiderwebElements.Count;
 
         if (_maxSpiderWebElements > 0) {
-            if (_data.spiderwebElements.Find(x => x == SPIDERWEB_ELEMENT.TOP_LEFT) == 0) {
+            if (_data.spiderwebElements.Find(x => x == SPIDERWEB_ELEMENT.TOP_LEFT) == SPIDERWEB_ELEMENT.NONE) {
                 spiderWebTopLeft.gameObject.SetActive(true);
                 _data.spiderwebElements.Add(SPIDERWEB_ELEMENT.TOP_LEFT);
                 _maxSpiderWebElements--;
@@ -105,7 +105,7 @@ public class DirtController : MonoBehaviour {
         }
 
         if (_maxSpiderWebElements > 0) {
-            if (_data.spiderwebElements.Find(x => x == SPIDERWEB_ELEMENT.BOTTOM_RIGHT) == 0) {
+            if (_data.spiderwebElements.Find(x => x == SPIDERWEB_ELEMENT.BOTTOM_RIGHT) == SPIDERWEB_ELEMENT.NONE) {
                 spiderWebBottomRight.gameObject.SetActive(true);
                 _data.spiderwebElements.Add(SPIDERWEB_ELEMENT.BOTTOM_RIGHT);
                 _maxSpiderWebElements--;
@@ -113,7 +113,7 @@ public class DirtController : MonoBehaviour {
         }
 
         if (_maxSpiderWebElements > 0) {
-            if (_data.spiderwebElements.Find(x => x == SPIDERWEB_ELEMENT.TOP_RIGHT) == 0) {
+            if (_data.spiderwebElements.Find(x => x == SPIDERWEB_ELEMENT.TOP_RIGHT) == SPIDERWEB_ELEMENT.NONE) {
                 spiderWebTopRight.gameObject.SetActive(true);
                 _data.spiderwebElements.Add(SPIDERWEB_ELEMENT.TOP_RIGHT);
                 _maxSpiderWebElements--;
@@ -121,7 +121,7 @@ public class DirtController : MonoBehaviour {
         }
 
         if (_maxSpiderWebElements > 0) {
-            if (_data.spiderwebElements.Find(x => x == SPIDERWEB_ELEMENT.BOTTOM_LEFT) == 0) {
+            if (_data.spiderwebElements.Find(x => x == SPIDERWEB_ELEMENT.BOTTOM_LEFT) == SPIDERWEB_ELEMENT.NONE) {
                 spiderWebBottomLeft.gameObject.SetActive(true);
                 _data.spiderwebElements.Add(SPIDERWEB_ELEMENT.BOTTOM_LEFT);
                 _maxSpiderWebElements--;
