@@ -124,9 +124,7 @@ public class CharacterController : MonoBehaviour
 
         if (!interactable) return;
 
-        string happyAnimation = "idle_happy";
         string[] upsetAnimations = new string[] { "idle_sad", "idle_tired", "idle_sick", "idle_sick_high", "idle_hungry", "idle_angry", "sad_low", "sad_medium", "sad_high", "angry_high", "angry_low", "sick_cough", "bored", "hungry" };
-        string[] idleAnimations = new string[] { "idle_happy", "idle_normal_hearsomething", "idle_normal_movetail", "idle_normal_movetailandtalk", "idle_normal_wave", "idle_normal_wave2" };
 
         if (EventSystem.current.currentSelectedGameObject != null) return;
 

@@ -101,9 +101,8 @@ public class LoadingSceneController : MonoBehaviour
     public void SetNickButtonPressed()
     {
         textInput.text = textInput.text.Replace("'", string.Empty);
-        string result = textInput.text;
 
-        if (validateNick(result) || textInput.text == string.Empty) //En cas de que el resultat sigui valid o estigui buit
+        if (validateNick(textInput.text) || textInput.text == string.Empty) //En cas de que el resultat sigui valid o estigui buit
         {
             Singleton<SoundManager>.I.PlaySound(Singleton<AudioController>.I.sfxUIButtonClick);
             setNickButton.interactable = false;

@@ -75,7 +75,7 @@ public class UIPanelGlobalRanking : GenericPanelController
                 }
                 previousPlayerId = data["id"].AsInt;
                 playerClothesIds = new List<int>();
-                GameObject go =  Instantiate(rankingListElement, Vector3.zero, Quaternion.identity) as GameObject;
+                GameObject go =  Instantiate(rankingListElement, Vector3.zero, Quaternion.identity);
                 go.SetActive(true);
                 go.transform.SetParent(rankingContainer.GetComponent<RectTransform>(), false);
 

@@ -13,8 +13,6 @@ public class AdjustScreen : MonoBehaviour {
         this.gameObject.transform.localScale = new Vector3 (width / spriteWidth/4, height / spriteHeight/4);
 
         
-        var spriteWidthWorldSize = theSprite.bounds.max.x;
-        var spriteHeightWorldSize = theSprite.textureRect.height;
         var cameraBottomLeft= Camera.main.ViewportToWorldPoint (new Vector3 (0, 0, 10));
         
         this.gameObject.transform.position = new Vector3 (cameraBottomLeft.x , cameraBottomLeft.y, 10);

@@ -113,7 +113,7 @@ public class PianoBoardGameController : MonoBehaviour
 		PianoTile [] newPianoTileRow = new PianoTile[4];
 		for(int i = 0; i < 4; i ++)
 		{
-			newGameObjectTile = new PianoTile(this.properline+"-"+i, Color.white, false, false, new Vector2((float)this.properline, i),SimplePool.Spawn(this.prefabTile, this.prefabTile.transform.position, this.prefabTile.transform.rotation));
+			newGameObjectTile = new PianoTile(this.properline+"-"+i, Color.white, false, false, new Vector2(this.properline, i),SimplePool.Spawn(this.prefabTile, this.prefabTile.transform.position, this.prefabTile.transform.rotation));
 			newGameObjectTile.goTile.name = this.properline+"-"+i;
 			newPianoTileRow[i] = newGameObjectTile;
 			newGameObjectTile.goTile.transform.SetParent(generatedRowTile.transform);
@@ -157,11 +157,11 @@ public class PianoBoardGameController : MonoBehaviour
 		{
 			if(i == positionOneTile)
 			{
-				newGameObjectTile = new PianoTile(this.properline+"-"+i, Color.black, true, specialTile == 9?true:false, new Vector2((float)this.properline, i), SimplePool.Spawn(this.prefabTile, this.prefabTile.transform.position, this.prefabTile.transform.rotation));
+				newGameObjectTile = new PianoTile(this.properline+"-"+i, Color.black, true, specialTile == 9?true:false, new Vector2(this.properline, i), SimplePool.Spawn(this.prefabTile, this.prefabTile.transform.position, this.prefabTile.transform.rotation));
 			}
 			else
 			{
-				newGameObjectTile = new PianoTile(this.properline+"-"+i, Color.white, false, false, new Vector2((float)this.properline, i), SimplePool.Spawn(this.prefabTile, this.prefabTile.transform.position, this.prefabTile.transform.rotation));
+				newGameObjectTile = new PianoTile(this.properline+"-"+i, Color.white, false, false, new Vector2(this.properline, i), SimplePool.Spawn(this.prefabTile, this.prefabTile.transform.position, this.prefabTile.transform.rotation));
 			}
 			
 			newGameObjectTile.goTile.name = this.properline+"-"+i;

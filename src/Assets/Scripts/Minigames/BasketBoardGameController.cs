@@ -176,10 +176,7 @@ public class BasketBoardGameController : MonoBehaviour
 
             GameObject starInstance = Instantiate(starScore, position, starScore.transform.rotation);
 
-            var screenPosition = (Vector2)position;
-
-            Vector3[] newPath = new Vector3[2];
-            newPath = GenerateRandomPath(screenPosition);
+            Vector3[] newPath = GenerateRandomPath(position);
 
             Sequence sequence = DOTween.Sequence();
 
@@ -200,10 +197,7 @@ public class BasketBoardGameController : MonoBehaviour
             GameObject starInstance1 = Instantiate(starScore, position, starScore.transform.rotation);
             GameObject starInstance2 = Instantiate(starScore, position, starScore.transform.rotation);
 
-            var screenPosition = (Vector2)position;
-
-            Vector3[] newPath = new Vector3[2];
-            newPath = GenerateRandomPath(screenPosition);
+            Vector3[] newPath = GenerateRandomPath(position);
 
             Sequence sequence = DOTween.Sequence();
 
@@ -229,10 +223,7 @@ public class BasketBoardGameController : MonoBehaviour
             GameObject starInstance2 = Instantiate(starScore, position, starScore.transform.rotation);
             GameObject starInstance3 = Instantiate(starScore, position, starScore.transform.rotation);
 
-            var screenPosition = (Vector2)position;
-
-            Vector3[] newPath = new Vector3[2];
-            newPath = GenerateRandomPath(screenPosition);
+            Vector3[] newPath = GenerateRandomPath(position);
 
             Sequence sequence = DOTween.Sequence();
 
@@ -489,7 +480,7 @@ public class BasketBoardGameController : MonoBehaviour
     {
         var randomPosition = Random.insideUnitCircle;
         randomPosition *= 100;
-        slingshot.transform.position = (Vector3)initialSlingshotPosition + (Vector3)randomPosition;
+        slingshot.transform.position = initialSlingshotPosition + randomPosition;
     }
 
     private void HandleSortingLayers()

@@ -290,8 +290,7 @@ public class ModalPanel : MonoBehaviour {
 	void ConfigureButton(EventButtonDetails buttonDetails, Button button)
 	{
 		// Optional colors to add a panel
-		SpriteState spriteState = new SpriteState();
-		spriteState = button.spriteState;
+		SpriteState spriteState = button.spriteState;
 		switch (buttonDetails.buttonColor)
 		{
 		case BUTTON_COLOR.BLUE:

@@ -41,9 +41,9 @@ public class CarBoardGameController : MonoBehaviour
 
         Renderer render = roadBackground.GetComponent<Renderer>();
         backgroundMovement = render.material.DOOffset(Vector3.up, 2f).SetEase(Ease.Linear).SetLoops(-1, LoopType.Restart);
-        float initialPitch = backgroundMovement.timeScale;
+        float initialTimeScale = backgroundMovement.timeScale;
         backgroundMovement.timeScale = 0;
-        backgroundMovement.DOTimeScale(initialPitch + accelerationPending, 2f).OnComplete(() =>
+        backgroundMovement.DOTimeScale(initialTimeScale + accelerationPending, 2f).OnComplete(() =>
         {
             waveGeneratorController.GenereateWave();
             playerCarMovement.EnableSmoke(true);
@@ -186,8 +186,7 @@ public class CarBoardGameController : MonoBehaviour
 
         if (motorSound != null)
         {
-            float pitch = motorSound.audioSource.pitch;
-            pitchValue = pitch + 0.05f;
+            pitchValue = motorSound.audioSource.pitch + 0.05f;
             motorSound.audioSource.DOPitch(Mathf.Clamp(pitchValue, 1f, 2f), 2f);
         }
     }

@@ -85,8 +85,7 @@ public class PlayerCarMovement : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D col)
     {
-        var colName = col.gameObject.tag;
-        switch (colName)
+        switch (col.gameObject.tag)
         {
             case "minigame.car.star":
                 SoundManager.I.PlaySound(AudioController.I.sfxMinigameStarCollect, 0.8f, 1.2f, false, 0);

@@ -70,9 +70,8 @@ public class IntroAnimationController : MonoBehaviour
     public void SetNickButtonPressed()
     {
         textInput.text = textInput.text.Replace("'", string.Empty);
-        string result = textInput.text;
 
-        if (validateNick(result) || textInput.text == string.Empty) //En cas de que el resultat sigui valid o estigui buit
+        if (validateNick(textInput.text) || textInput.text == string.Empty) //En cas de que el resultat sigui valid o estigui buit
         {
             setNickButton.interactable = false;
             blackFront.GetComponent<Image>().DOFade(1, 2.4f).OnComplete(() => 

@@ -40,8 +40,7 @@ public class AlbumPrizeButtonContoller : MonoBehaviour
 		}
 
 		this.sheet = sheet;
-		var spriteState = new SpriteState ();
-		spriteState = GetComponent<Button>().spriteState;
+		var spriteState = GetComponent<Button>().spriteState;
 
 		var aux = PlayerController.I.albumSheetsStatus.Find (x => x.idAlbumSheet == sheet.id);
 		// Album never burned

@@ -85,7 +85,6 @@ public class RewardAnimatorController : MonoBehaviour
 			});
 
 			var image = rewardIcon.GetComponent<Image> ();
-			var originalColor = image.color;
 			sequence.Append(image.DOFade(0, 0.1f));
 			sequence.AppendCallback (() => { 
 				image.gameObject.SetActive(false);

@@ -174,11 +174,10 @@ public class PlayerBasketMiniGameController : MonoBehaviour {
         ballToMidpoint.direction = mid2DPozition;
         Vector3 distToMidPointWithCircleRadius = ballToMidpoint.GetPoint(mid2DPozition.magnitude + circleRadius);
         distToMidPointWithCircleRadius.y += 20;
-        Vector3 c = distToMidPointWithCircleRadius;
 
         if (basketBall.transform.position.x >= 0) {
-            Vector3 leftC = c;
-            Vector3 rightC = c;
+            Vector3 leftC = distToMidPointWithCircleRadius;
+            Vector3 rightC = distToMidPointWithCircleRadius;
             leftC.x += 30;
             leftC.z = 0.2f;
 
@@ -189,8 +188,8 @@ public class PlayerBasketMiniGameController : MonoBehaviour {
             leftRope.SetPosition(1, leftC);
             rightRope.SetPosition(1, rightC);
         } else {
-            Vector3 leftC = c;
-            Vector3 rightC = c;
+            Vector3 leftC = distToMidPointWithCircleRadius;
+            Vector3 rightC = distToMidPointWithCircleRadius;
             leftC.x += 30;
             leftC.z = -0.1f;
 

@@ -140,8 +140,7 @@ public class TrainPlayerController : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D other) {
         Debug.Log("Collision");
-        string tag = other.tag;
-        switch (tag)
+        switch (other.tag)
         {
             case "minigame.train.goal":
                 Debug.Log("Goal");
